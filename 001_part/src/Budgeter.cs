@@ -531,7 +531,7 @@ public class Budgeter : MonoBehaviour
         int reserveCount = _budgetTic.tic.ticReserveCountTiles + _diff;
 
         // Limits the reserve to at most 10000.
-        reserveCount = Mathf.Clamp(reserveCount, (_budgetTic.countTiles_withReserve - reserveCount) * (-1) + 1, 10000);
+        reserveCount = Mathf.Clamp(reserveCount, (_budgetTic.countTiles_withReserve - _budgetTic.countTiles_reserve) * (-1) + 1, 10000);
 
         _budgetTic.tic.ChangeReserveCount(reserveCount);
 

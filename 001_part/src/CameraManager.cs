@@ -529,10 +529,8 @@ public class CameraManager : MonoBehaviour
         foreach (Wall wall in walls_01)
         {
             // A wall whose previous and next walls are both hidden is also hidden, but only while
-            // at least two walls stay visible. With integer counts, "> 1.5" means ">= 2". The
-            // check reads isInvisible, which the loops above set only for walls hidden through
-            // SetVisibilityWall.
-            if (walls_for_invisible.Contains(wall) == false && wall.prevWall.isInvisible && wall.nextWall.isInvisible && walls_01.Count - walls_for_invisible.Count > 1.5f)
+            // at least two walls stay visible. With integer counts, "> 1.5" means ">= 2".
+            if (walls_for_invisible.Contains(wall) == false && walls_for_invisible.Contains(wall.prevWall) && walls_for_invisible.Contains(wall.nextWall) && walls_01.Count - walls_for_invisible.Count > 1.5f)
             {
                 walls_for_invisible.Add(wall);
             }
@@ -558,7 +556,7 @@ public class CameraManager : MonoBehaviour
         // when both of their walls are hidden. Their miniWalls are shown or hidden to match.
         foreach (Item item in links.roomCreator.items)
         {
-            if (item.roomItem_01.roomItemType == ItemType.Item || item.roomItem_01.roomItemType == ItemType.Door)
+            if (item.roomItem_01.roomItemType == ItemType.Window || item.roomItem_01.roomItemType == ItemType.Door)
             {
                 item.SetItemLayer(item.alignWall_01.isInvisible == true ? LayerMask.NameToLayer("InvisibleItem") : LayerMask.NameToLayer("Item"));
             }
@@ -574,7 +572,7 @@ public class CameraManager : MonoBehaviour
                 }
             }
 
-            else if (item.roomItem_01.roomItemAlignMode == ItemAlighMode.SingleWall && item.alignWall_01)
+            else if (item.roomItem_01.roomItemAlignMode == ItemAlighMode.Standart && item.alignWall_01)
             {
                 bool t = item.alignWall_01.isInvisible;
                 item.SetItemLayer(t == true ? LayerMask.NameToLayer("InvisibleItem") : LayerMask.NameToLayer("Item"));
@@ -859,7 +857,7 @@ public class CameraManager : MonoBehaviour
 
         // Pixel margins for the label boxes. Simple and Mobile scale them by ratio. PC and Online
         // use fixed pixels, and metric labels get a narrower box (68 or 85 instead of 100 or 115).
-        if (links.guiManager.guiMode == GUIMode.Simple || links.guiManager.guiMode == GUIMode.Mobile)
+        if (links.guiManager.guiMode == GUIMode.Terminal || links.guiManager.guiMode == GUIMode.Mobile)
         {
             if (roomClosed == true)
             {
@@ -876,12 +874,12 @@ public class CameraManager : MonoBehaviour
         {
             if (roomClosed == true)
             {
-                additionalX = General.measurementSystem == MeasurementSystem.Meter ? 68 : 100; //выделенная зона для бокового отступа для кадра
+                additionalX = General.measurementSystem == MeasurementSystem.Metric ? 68 : 100; //выделенная зона для бокового отступа для кадра
                 additionalY = 20; //выделенная зона для фонового отступа
             }
             else
             {
-                additionalX = General.measurementSystem == MeasurementSystem.Meter ? 85 : 115;
+                additionalX = General.measurementSystem == MeasurementSystem.Metric ? 85 : 115;
                 additionalY = 25;
             }
 
@@ -892,7 +890,7 @@ public class CameraManager : MonoBehaviour
             }
         }
 
-        float additionalExtensionX = links.guiManager.guiMode == GUIMode.Simple || links.guiManager.guiMode == GUIMode.Mobile ? 5 * links.guiManager.ratio : 11; //выделенная зона для не дающих наезждать extension-ов
+        float additionalExtensionX = links.guiManager.guiMode == GUIMode.Terminal || links.guiManager.guiMode == GUIMode.Mobile ? 5 * links.guiManager.ratio : 11; //выделенная зона для не дающих наезждать extension-ов
 
         float offsetForTextMesh = additionalY;
         float offsetForLargeSizeDirectionLine = additionalY;

@@ -160,7 +160,7 @@ public class Exporter : MonoBehaviour
     /// hands off to the page generator. Only the demo path is active, since ProcessStart always
     /// sets version_demo.
     /// </summary>
-    public IEnumerator LaunchExport( PrintTarget _printTarget, string _pagesForPrint, bool _allowClearAfterFinish)
+    public IEnumerator LaunchExport( PrintTarget _printTarget, string _pagesForPrint, bool _allowClearAfterFinish = true)
     {
 		print ("LaunchExport " + _printTarget);
 		printTarget = _printTarget;
@@ -171,7 +171,7 @@ public class Exporter : MonoBehaviour
 
 		onPrint = true;
 
-		links.guiManager.OpenWaitWindow( Translator.GetString ("Идёт создание дизайн-проекта") + ((links.guiManager.guiMode == GUIMode.Prinevel && printTarget == PrintTarget.Paper && links.settingsManager.allowExtraTextForPrint) ? "\n" + links.settingsManager.extraTextForPrint : string.Empty), false);
+		links.guiManager.OpenWaitWindow( Translator.GetString ("Идёт создание дизайн-проекта") + ((links.guiManager.guiMode == GUIMode.Terminal && printTarget == PrintTarget.Paper && links.settingsManager.allowExtraTextForPrint) ? "\n" + links.settingsManager.extraTextForPrint : string.Empty), false);
 		
 		// Yielding one frame lets the wait window draw before the heavy work blocks the main
 		// thread.
@@ -198,7 +198,7 @@ public class Exporter : MonoBehaviour
 			pageSizePercent = Mathf.Clamp (pageSizePercent, 0.3f, 0.6f);
 		}
 
-		if (links.guiManager.guiMode == GUIMode.Prinevel && isTerminalMailSend)
+		if (links.guiManager.guiMode == GUIMode.Terminal && isTerminalMailSend)
 		{
 			pageSizePercent = 0.5f;
 		}
@@ -215,22 +215,22 @@ public class Exporter : MonoBehaviour
 
 		// && binds tighter than ||, so the first term reads (Online and not WebGL). With WebGL in
 		// Online mode no branch matches, and onJPG keeps its previous value.
-		if (links.guiManager.guiMode == GUIMode.Online && !links.general.isWebGL || links.guiManager.guiMode == GUIMode.Mobile || (links.guiManager.guiMode == GUIMode.Prinevel && isTerminalMailSend))
+		if (links.guiManager.guiMode == GUIMode.Online && !links.general.isWebGL || links.guiManager.guiMode == GUIMode.Mobile || (links.guiManager.guiMode == GUIMode.Terminal && isTerminalMailSend))
 		{
 			onJPG = true;
 		}
-		else if (links.guiManager.guiMode == GUIMode.Prinevel || links.guiManager.guiMode == GUIMode.PC)
+		else if (links.guiManager.guiMode == GUIMode.Terminal || links.guiManager.guiMode == GUIMode.PC)
 		{
 			onJPG = false;
 		}
 
 		//Update printers
-		if (links.guiManager.guiMode == GUIMode.Prinevel)
+		if (links.guiManager.guiMode == GUIMode.Terminal)
 		{
 			UpdatePrinters ();
 		}
 
-		links.guiManager.OpenWaitWindow( Translator.GetString ("Идёт создание дизайн-проекта\n(подготовка)") + ((links.guiManager.guiMode == GUIMode.Prinevel && printTarget == PrintTarget.Paper && links.settingsManager.allowExtraTextForPrint) ? "\n" + links.settingsManager.extraTextForPrint : string.Empty), false);
+		links.guiManager.OpenWaitWindow( Translator.GetString ("Идёт создание дизайн-проекта\n(подготовка)") + ((links.guiManager.guiMode == GUIMode.Terminal && printTarget == PrintTarget.Paper && links.settingsManager.allowExtraTextForPrint) ? "\n" + links.settingsManager.extraTextForPrint : string.Empty), false);
 
 		links.cameraManager.SetCameraInEnabled(false);
 
@@ -279,7 +279,7 @@ public class Exporter : MonoBehaviour
 
 		if (printTarget == PrintTarget.File)
 		{
-			if (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Prinevel)
+			if (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Terminal)
 			{
 				print ("FinishPrint");
 				links.guiManager.OpenCloseSaveDesignProjectPostInfo (true);
@@ -293,7 +293,7 @@ public class Exporter : MonoBehaviour
 
 		isTerminalMailSend = false;
 
-		if (links.guiManager.guiMode == GUIMode.Prinevel && links.settingsManager.allowSaveStatistics)
+		if (links.guiManager.guiMode == GUIMode.Terminal && links.settingsManager.allowSaveStatistics)
 		{
 			links.statisticsManager.IncreaseCounterForGeneral (1);
 		}
@@ -315,7 +315,7 @@ public class Exporter : MonoBehaviour
 			}
 		}
 
-		if (links.guiManager.guiMode == GUIMode.Prinevel && links.settingsManager.allowSaveStatistics)
+		if (links.guiManager.guiMode == GUIMode.Terminal && links.settingsManager.allowSaveStatistics)
 		{
 			for (int p = 0; p < collectionsInDesignProject.Count; p++)
 			{
@@ -325,7 +325,7 @@ public class Exporter : MonoBehaviour
 
 		print ("Печать завершена " + Time.realtimeSinceStartup);
 
-		if (links.guiManager.guiMode == GUIMode.Prinevel && printTarget == PrintTarget.Paper && links.settingsManager.allowExtraTextForPrint)
+		if (links.guiManager.guiMode == GUIMode.Terminal && printTarget == PrintTarget.Paper && links.settingsManager.allowExtraTextForPrint)
 		{
 			links.guiManager.OpenClosePrintWarningWindow (true);
 		}
@@ -416,16 +416,16 @@ public class Exporter : MonoBehaviour
 
 		for (int i = 0; i < links.budgeter.budgetTics.Count; i++)
 		{
-			if (links.budgeter.budgetTics [i].tic.ticType == TicType.Tile || links.budgeter.budgetTics [i].tic.ticType == TicType.Floor)
+			if (links.budgeter.budgetTics [i].tic.ticType == TicType.Face || links.budgeter.budgetTics [i].tic.ticType == TicType.Floor)
 			{
 				// The per-tile reserve is subtracted, so the ranking uses the count without
 				// reserve. For example, 120 with reserve and 10 reserve gives 110.
 				int currentCount = links.budgeter.budgetTics [i].countTiles_withReserve - links.budgeter.budgetTics [i].tic.ticReserveCountTiles;
 				if (currentCount > topCount)
 				{
-					if (ticForTopTitle != null && (ticForTopTitle.ticType == TicType.Tile || ticForTopTitle.ticType == TicType.Floor))
+					if (ticForTopTitle != null && (ticForTopTitle.ticType == TicType.Face || ticForTopTitle.ticType == TicType.Floor))
 					{
-						if (links.budgeter.budgetTics [i].tic.ticType == TicType.Tile || links.budgeter.budgetTics [i].tic.ticType == TicType.Floor)
+						if (links.budgeter.budgetTics [i].tic.ticType == TicType.Face || links.budgeter.budgetTics [i].tic.ticType == TicType.Floor)
 						{
 							topCount = currentCount;
 							ticForTopTitle = links.budgeter.budgetTics [i].tic;
@@ -455,7 +455,7 @@ public class Exporter : MonoBehaviour
 
 		// In Prinevel mode the printer is chosen again on every call, so the system default always
 		// wins there. Other modes keep a printer the user picked.
-		if (links.guiManager.guiMode == GUIMode.Prinevel)
+		if (links.guiManager.guiMode == GUIMode.Terminal)
 		{
 			currentPrinter = string.Empty;
 		}
@@ -482,9 +482,15 @@ public class Exporter : MonoBehaviour
 			// array.
 			ConvertTextureToImage (false, (i==0 || i ==1)? true : false);
 
+			// JPEG pages for mail and for the upload of the online share.
+			if (onJPG || printTarget == PrintTarget.Mail)
+			{
+				links.social.designProjectPages_bytes [i] = links.social.pagesBytes [i] = pageTexture.EncodeToJPG ((int)jpgQuality);
+			}
+
 			if (printTarget == PrintTarget.Paper)
 			{
-				PrintToPaper ();
+				if (links.settingsManager.alternativePrint) PrintToFile (); else PrintToPaper ();
 			}
 			else if (printTarget == PrintTarget.File)
 			{

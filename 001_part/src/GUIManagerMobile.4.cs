@@ -5,7 +5,7 @@ using System;
 using System.Linq;
 using Rect = UnityEngine.Rect;
 
-public class GUIManagerMobile : MonoBehaviour
+public partial class GUIManagerMobile : MonoBehaviour
 {
     public Links links;
 
@@ -22,7 +22,7 @@ public class GUIManagerMobile : MonoBehaviour
         // Only the image-loading mode shows the file thumbnail grid; the directory modes show
         // folders alone across the full width.
         bool flag = false;
-        if (links.fileBrowser.fileBrowserMode == FileBrowserMode.LoadFileIntoTexture)
+        if (links.fileBrowser.fileBrowserMode == FileBrowserMode.TilesImages)
         {
             flag = true;
         }
@@ -33,7 +33,7 @@ public class GUIManagerMobile : MonoBehaviour
         }
 
         string text = string.Empty;
-        if (links.fileBrowser.fileBrowserMode == FileBrowserMode.LoadFileIntoTexture)
+        if (links.fileBrowser.fileBrowserMode == FileBrowserMode.TilesImages)
         {
             if (links.guiManager.orientation == Orientation.Horizontal)
             {
@@ -486,7 +486,7 @@ public class GUIManagerMobile : MonoBehaviour
     private void ShowFileBrowserWindow_ChandeDriveOrComputer()
     {
         bool flag = false;
-        if (links.fileBrowser.fileBrowserMode == FileBrowserMode.LoadFileIntoTexture)
+        if (links.fileBrowser.fileBrowserMode == FileBrowserMode.TilesImages)
         {
             flag = true;
         }

@@ -212,7 +212,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
         // SCREEN BUTTONS
         if (Translator.language == Language.Ru) {
             // BELLETRO
-            if (links.guiManagerGeneral.ShowButton (bannerbelletroButton_rect, guitextures.threedplitkaBanner, (GUIStyle)null, false)) {
+            if (links.guiManagerGeneral.ShowButton (bannerbelletroButton_rect, guitextures.zenrerexBanner, (GUIStyle)null, false)) {
                 Application.OpenURL (@"http://tile-partner.example");
             }
         }

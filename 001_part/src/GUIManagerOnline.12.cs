@@ -6,32 +6,8 @@ using System.Text;
 /// This draws the settings and activation dialogs with IMGUI. Every GUI call here is only valid
 /// while Unity is processing OnGUI.
 /// </summary>
-public class GUIManagerOnline : MonoBehaviour
+public partial class GUIManagerOnline : MonoBehaviour
 {
-	/// <summary>
-	/// Every manager used by the dialogs is reached through links. Each member dereferenced below
-	/// must be assigned before a dialog draws.
-	/// </summary>
-	public  Links                          links;
-	public  StylesOnline                   styles;
-	public  GUITexturesOnline              guitextures;
-	/// <summary>
-	/// This is only reassigned while the list needs scrolling. Otherwise it keeps its last value,
-	/// and the scroll buttons still pass that value to ScrollList.
-	/// </summary>
-	private float                          applicationSettings_main_scrollHeight;
-	/// <summary>
-	/// This is used as a fraction of applicationSettings_main_scrollHeight. Anything outside 0..1
-	/// ends up clamped when the offset is computed.
-	/// </summary>
-	public  float                          applicationSettings_main_scrollValue;
-	// Блок главного меню
-	private float                          mainButton_width;
-	/// <summary>
-	/// Size of the two bottom buttons in both dialogs. Each dialog places them 5 px in from its
-	/// bottom-right corner.
-	/// </summary>
-	private float                          mainButton_height;
 
 	#region - GUIManagerHome //
 
@@ -806,7 +782,7 @@ public class GUIManagerOnline : MonoBehaviour
                               styles.standartBlueButton_01))
 				{
 					// Russian gets one instruction video, and every other language gets the other.
-					if(Translator.language == Language.Russian)
+					if(Translator.language == Language.Ru)
 					{
 						Application.OpenURL("http://www.youtube.com/watch?v=qXPOopWBHE4");
 					}

@@ -9,7 +9,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 	void ShowFileBrowserWindow_ChandeDriveOrComputer()
 	{
 		bool fileBrowser_fileMode = false;
-		if(links.fileBrowser.fileBrowserMode==FileBrowserMode.FileBrowser) fileBrowser_fileMode = true; else fileBrowser_fileMode = false;
+		if(links.fileBrowser.fileBrowserMode==FileBrowserMode.TilesImages) fileBrowser_fileMode = true; else fileBrowser_fileMode = false;
 
 		bool disable_gui = (links.guiManager.onShowWaitWindow || links.guiManager.onShowResourceUnavailableWindow) ;
 		// DisableGUI returns the previous GUI state, and EnableGUI at the end restores it. Every
@@ -175,7 +175,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		string text_title = Translator.GetString("Список изменений");
 		// The Russian changelog is shown only for the RU language; every other language gets the
 		// English one.
-		string text_changelog = (int)Translator.language==(int)LANGUAGE.RU ? links.general.changelog_ru.text : links.general.changelog_en.text;
+		string text_changelog = (int)Translator.language==(int)Language.Ru ? links.general.changelog_ru.text : links.general.changelog_en.text;
 
 		float w_closeButton = 700 * links.guiManager.ratio;
 		float h_closeButton = links.guiManagerGeneral.standartButton_height_01;
@@ -325,7 +325,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		if(links.guiManagerGeneral.ShowButton(rect_accept,Translator.GetString("Да"),styles.standartButton_01,"ffffff",44))
 		{
 			// The export starts before the window closes, and it reads the toggle's current value.
-			StartCoroutine(links.exporter.LaunchExport(links.guiManager.onShowAskPrintToFile ? PrintTarget.File : PrintTarget.Printer,links.settingsManager.pagesForPrint,true));	
+			StartCoroutine(links.exporter.LaunchExport(links.guiManager.onShowAskPrintToFile ? PrintTarget.File : PrintTarget.Paper,links.settingsManager.pagesForPrint,true));	
 			links.guiManager.OpenCloseAskPrintWindow(false);
 		}
 		

@@ -223,7 +223,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 
 		float parentRectWidth = Screen.width;
 		float parentRectHeight = Screen.height;
-		if (links.guiManager.virtualKeyboardType == VirtualKeyboardType.Letters) {
+		if (links.guiManager.virtualKeyboardType == VirtualKeyboardType.Standart) {
 			// The panel spans the full screen width, docked at the bottom. Letters get 500 times
 			// ratio and numbers 400 times ratio; any other type gets the full screen height.
 			parentRectHeight = 500f * links.guiManager.ratio;
@@ -352,7 +352,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		return size;
 	}	
 
-	float CalcHeight_richText (string _label_text, int _label_fontSize, TextAnchor _label_textAnchor, float _targetWidth, bool _wordWrap) {
+	float CalcHeight_richText (string _label_text, int _label_fontSize, TextAnchor _label_textAnchor, float _targetWidth, bool _wordWrap = true) {
 		GUIStyle style = null;
 		// Each of the nine TextAnchor values maps to one label style, and _wordWrap picks the
 		// label_wordWrap_ family.
@@ -508,7 +508,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 	}
 
 	void SetAlphaForCameraArrowsAndHelpArrow() {
-		if (links.layouter.isFirstAutoLayout == false && links.guiManager.currentLearntip == Learntip.LearnToUse) {
+		if (links.layouter.isFirstAutoLayout == false && links.guiManager.currentLearntip == Learntip.None) {
 			if (alphaForCameraSidesControls_firstProcess == true) {
 				if (Tools.Apr_00 (alphaForCameraSidesControls_firstProcess_startTime, 0f) == true) {
 					alphaForCameraSidesControls_firstProcess_startTime = Time.realtimeSinceStartup;
@@ -533,7 +533,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		// The clamp sits outside the condition because the last step can drop below 0.
 		alphaForCameraSidesControls = Mathf.Clamp (alphaForCameraSidesControls, 0f, 1f);
 
-		if (links.layouter.isFirstAutoLayout == false && links.guiManager.currentLearntip == Learntip.LearnToUse) {
+		if (links.layouter.isFirstAutoLayout == false && links.guiManager.currentLearntip == Learntip.None) {
 			if (alphaForHelpArrow_firstProcess == true) {
 				if (Tools.Apr_00 (startTimeAlphaForHelpArrow_firstProcess, 0f) == true) {
 					startTimeAlphaForHelpArrow_firstProcess = Time.realtimeSinceStartup;
@@ -615,7 +615,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 				editCollection_table_scrollValue -= 3f * Time.deltaTime * sign;
 				editCollection_table_scrollValue = Mathf.Clamp (editCollection_table_scrollValue, 0f, 1f);
 			}
-		} else if (links.guiManager.onShowFileBrowser == true && links.fileBrowser.fileBrowserMode == FileBrowserMode.changer && fileBrowserImages_rect.Contains (mousePos) == true) {
+		} else if (links.guiManager.onShowFileBrowser == true && links.fileBrowser.fileBrowserMode == FileBrowserMode.TilesImages && fileBrowserImages_rect.Contains (mousePos) == true) {
 			links.guiManager.fileBrowser_files_scrollValue -= 3f * Time.deltaTime * sign;
 		} else if (links.guiManager.onShowFileBrowser == true && fileBrowserItems_rect.Contains (mousePos) == true) {
 			if (links.fileBrowser.onChangeComputer == true) {

@@ -487,7 +487,7 @@ public partial class GUIManagerOnline : MonoBehaviour
         links.fileBrowser.ApplyCurrentDirectory_Mobile();
     }
     // Окно файлового браузера. Нажатие на заголовок текущей директории для возврата к предыдущим директориям.
-    private void FileBrowser_ParentItem_Click(int _index, string[] _allDirectories)
+    public void FileBrowser_ParentItem_Click(int _index, string[] _allDirectories)
     {
         // Создаем путь из элементов директорий, находящихся перед данной директорией
         string newCurrentDirectory = string.Empty;
@@ -509,7 +509,7 @@ public partial class GUIManagerOnline : MonoBehaviour
         }
     }
     // Окно файлового браузера. Нажатие на директорию.
-    private void FileBrowser_DirectoryItem_Click(int i)
+    public void FileBrowser_DirectoryItem_Click(int i)
     {
         try
         {
@@ -522,7 +522,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     }
 
     // Окно файлового браузера. Нажатие на файл с изображением плитки.
-    private void FileBrowser_FileItem_Click(int i)
+    public void FileBrowser_FileItem_Click(int i)
     {
         string file = links.fileBrowser.files_fileBrowser_mobile[i];
 
@@ -551,7 +551,7 @@ public partial class GUIManagerOnline : MonoBehaviour
         links.fileBrowser.lastTimeSelectImage = Time.realtimeSinceStartup;
     }
     // Окно файлового браузера. Нажатие на кнопку "Готово".
-    private void FileBrowser_DoneButton_Click()
+    public void FileBrowser_DoneButton_Click()
     {
         print("FileBrowser_DoneButton_Click");
 
@@ -843,7 +843,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     /// Обработчик комбобокса брендов плиток. 
     /// Последний пункт выпадающего списка "Добавить".
     /// </summary>
-    private void Combobox_BrandsEditCollection_AddItem_Click()
+    public void Combobox_BrandsEditCollection_AddItem_Click()
     {
         // Adding a brand sets all three flags, since a new brand needs a collection and tiles.
         links.collectionEditor.onAddBrand = true;
@@ -857,7 +857,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     /// Один из пунктов списка.
     /// </summary>
     /// <param name="_item"></param>
-    private void Combobox_BrandsEditCollection_Item_Click(string _item)
+    public void Combobox_BrandsEditCollection_Item_Click(string _item)
     {
         links.collectionEditor.ChangeBrandForEditCollectionWindow(links.parser.GetBrandByName(_item, links.parser.brandsTemp_01));
     }
@@ -866,7 +866,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     /// Обработчик комбобокса коллекций брендов плиток. 
     /// Последний пункт выпадающего списка "Добавить".
     /// </summary>
-    private void Combobox_CollectionsEditCollection_AddItem_Click()
+    public void Combobox_CollectionsEditCollection_AddItem_Click()
     {
         links.collectionEditor.onAddCollection = true;
         links.collectionEditor.onAddTile = true;
@@ -879,7 +879,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     /// Один из пунктов списка.
     /// </summary>
     /// <param name="_item"></param>
-    private void Combobox_CollectionsEditCollection_Item_Click(string _item)
+    public void Combobox_CollectionsEditCollection_Item_Click(string _item)
     {
         // The collection is looked up by name only within the brand currently shown in the edit
         // window.
@@ -891,7 +891,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     /// </summary>
     /// <param name="_item"></param>
     /// <param name="_tic"></param>
-    private void Combobox_UnitsEditCollection_Item_Click(string _item, TileInCollection _tic)
+    public void Combobox_UnitsEditCollection_Item_Click(string _item, TileInCollection _tic)
     {
         _tic.ticUnits = _item;
     }
@@ -901,7 +901,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     /// </summary>
     /// <param name="_item"></param>
     /// <param name="_tic"></param>
-    private void Combobox_TypeEditCollection_Item_Click(string _item, TileInCollection _tic)
+    public void Combobox_TypeEditCollection_Item_Click(string _item, TileInCollection _tic)
     {
         // Names that map to Other keep the tile's current type, so Other cannot be chosen here.
         TicType newTicType = links.parser.GetTicTypeNativeName(_item);

@@ -8,7 +8,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     #region layout
 
     // ChangeBrandWindow_BrandItem_Click
-    void ChangeBrandWindow_BrandItem_Click(Brand _brand)
+    public void ChangeBrandWindow_BrandItem_Click(Brand _brand)
     {
         // Both flag checks are independent, so if both flags are set the brand is first applied to
         // the new collection and then the move also runs. onAddCollection is left set here because
@@ -41,7 +41,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     }
 
     // ChangeBrandWindow_CancelButton_Click
-    void ChangeBrandWindow_CancelButton_Click()
+    public void ChangeBrandWindow_CancelButton_Click()
     {
         // отключаем флаг создания новой коллекции
         links.collectionEditor.onAddCollection = false;
@@ -55,7 +55,7 @@ public partial class GUIManagerOnline : MonoBehaviour
     }
 
     // ChangeBrandWindow_AddBrand_Click
-    void ChangeBrandWindow_AddBrand_Click()
+    public void ChangeBrandWindow_AddBrand_Click()
     {
         // включаем флаг создания нового бренда
         links.collectionEditor.onAddBrand = true;
@@ -76,7 +76,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 
     // OpenReadme
-    void OpenReadme()
+    public void OpenReadme()
 	{
 		// On any platform other than the Windows player or editor both paths stay empty, so
 		// Process.Start throws and only the message below is printed.
@@ -126,7 +126,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 	}
 
     // OpenEditCollectionWindow
-    void OpenEditCollectionWindow()
+    public void OpenEditCollectionWindow()
     {
         // As in OpenReadme, other platforms leave this empty and the start below throws.
         string os_path_programm = string.Empty;

@@ -258,7 +258,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			// The kitchen/bath switch is shown only for metric measurement.
 			if(General.measurementSystem == MeasurementSystem.Metric) {
 				if(GUI.Button(moveRect_icon04, links.roomCreator.roomMode == RoomMode.Kitchen ? Translator.GetString("Ванная") : Translator.GetString("Кухонный фартук"), styles.roomModeButton)) {
-					RightPanel_ChangeRoomModeButton_Click(links.roomCreator.roomMode == RoomMode.Kitchen ? RoomMode.Bath : RoomMode.Kitchen);
+					RightPanel_ChangeRoomModeButton_Click(links.roomCreator.roomMode == RoomMode.Kitchen ? RoomMode.Bathroom : RoomMode.Kitchen);
 				}
 			}
 			
@@ -343,7 +343,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 				&& ((links.guiManager.guiMode == GUIMode.Online && links.parser.selectedCollection.collectionImageUris.Count > 0) || (links.guiManager.guiMode == GUIMode.PC && links.parser.selectedCollection.collectionImageExists));
 		
 		GUIState guistate = links.guiManager.DisableGUI(!renderButton_isEnabled, links.guiManager.fadeColor_02);
-		if(GUI.Button(render_button_rect, string.Empty, Translator.language == Languages.Russian ? styles.renderButton : styles.renderButton_en)){
+		if(GUI.Button(render_button_rect, string.Empty, Translator.language == Language.Ru ? styles.renderButton : styles.renderButton_en)){
 			if(!links.guiManager.onShowRenderWindow) {
 				StartCoroutine(links.guiManager.OpenCloseRenderWindow(true));
 			}

@@ -961,7 +961,7 @@ public class Saver : MonoBehaviour
 				LayoutOrientation layoutOrientation = savedMiniWall.layoutOrientation;
 				// The orientation fallback for mini walls is: the per-wall value; else the single
 				// project value in old saves; else the first wall's value; else vertical.
-				if (layoutOrientation == LayoutOrientation.Undefined)
+				if (layoutOrientation == LayoutOrientation.None)
 				{
 					if (saveObject.walls_layoutOrientation == null) // старые проекты
 					{

@@ -23,7 +23,7 @@ public class Size :MonoBehaviour
 	public Rect guiSizeRect;
 	public string sizeText = string.Empty;
 	public bool textReseted; // нужна для проверки, был ли текст сброшен, чтобы можно было так набрать новое значение
-	public bool nowEdit;
+	public static bool nowEdit;
 	public bool sizeEditedInCurrentFrameByMouse;
 	public string textfieldvalue_size = string.Empty; // For partialy redraw fixed size
 	public bool textfieldvalue_size_needReset;

@@ -139,7 +139,7 @@ public class Social : MonoBehaviour
 		string link = string.Empty;
 		string uri = string.Empty;
 
-		if (_target == ShareTarget.ORLU)
+		if (_target == ShareTarget.Vkontakte)
 		{
 			title = links.settingsManager.isWelrivexVersion ? "welrivex.example" : Translator.GetString("СанВиз");
 			description = links.settingsManager.isWelrivexVersion ? "welrivex.example - создание дизайн-проектов ванных комнат online. Удобный выбор из 1000 коллекций керамической плитки. Быстрая покупка и доставка по всей России." + "\n" + welrivexDomainLink : Translator.GetString("Сервис по созданию дизайн-проектов ванных комнат «СанВиз»") + "\n" + prinevelPlayerLink;
@@ -229,7 +229,7 @@ public class Social : MonoBehaviour
 		// Reopened because the upload coroutine closes the wait window when it finishes.
 		links.guiManager.OpenWaitWindow("Идёт публикация дизайн-проекта");
 		
-		if (_target == ShareTarget.ORLU)
+		if (_target == ShareTarget.Vkontakte)
 		{
 			title = Translator.GetString("Дизайн-проект ванной бесплатно!");
 			description = Translator.GetString("Мой дизайн-проект ванной комнаты в магазине ") + links.settingsManager.storeDomain.Replace("http://", string.Empty);

@@ -26,7 +26,7 @@ public class StatisticsManager : MonoBehaviour
     {
         // Outside run mode, or when saving is disabled in settings, neither the delay timer nor
         // the periodic save advances.
-        if (links.guiManager.guiMode != GuiMode.run || !links.settingsManager.allowSaveStatistics)
+        if (links.guiManager.guiMode != GUIMode.Terminal || !links.settingsManager.allowSaveStatistics)
             return;
 
         //  таймер задержек статистики

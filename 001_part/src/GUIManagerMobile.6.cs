@@ -1,0 +1,632 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class GUIManagerMobile : MonoBehaviour
+{
+	//------ Окна ------//
+
+	[HideInInspector]
+	public Rect applicationMenuWindow_rect;
+	[HideInInspector]
+	public Rect changeBrandWindow_rect;
+	[HideInInspector]
+	public Rect changeBrandWindowBrandsList_rect;
+	[HideInInspector]
+	public Rect changeCollectionWindow_rect;
+	[HideInInspector]
+	public Rect changeCollectionWindowCollectionsList_rect;
+
+	/// <summary>
+	/// The comboboxes of the budget rows in screen space, gathered anew every GUI pass.
+	/// </summary>
+	[HideInInspector]
+	public List<Rect> rectsComboboxes_budget_01 = new List<Rect>();
+
+	/// <summary>
+	/// Set while a brand or collection dialog is open over the change collection and change brand
+	/// windows, which are then disabled.
+	/// </summary>
+	[HideInInspector]
+	public bool anyChangeCollectionDialogOpened;
+
+	[HideInInspector]
+	public string searchCollectionString = string.Empty;
+
+	/// <summary>
+	/// In the terminal, the print dialog's e-mail button switches the send window to the address
+	/// form; closing the send window switches it back.
+	/// </summary>
+	[HideInInspector]
+	public bool terminalSendDesignProjectToMailWindow;
+
+	//------ Отправка на почту ------//
+
+	public int countMails_min = 1;
+	public int countMails_max = 5;
+
+	/// <summary>
+	/// Longest text a settings field keeps.
+	/// </summary>
+	public int maxStringLength_01 = 100;
+
+	//------ Магазин ------//
+
+	/// <summary>
+	/// How many tiles the shop offers to buy; the minus and plus buttons step through the priced
+	/// quantities.
+	/// </summary>
+	public int countAdditionTilesLimitForBuy = 10;
+
+	[HideInInspector]
+	public string mailToShop = string.Empty;
+
+	// The quantities the shop window has a price for, in order.
+	private static readonly int[] shopCounts = new int[] { 1, 5, 10, 50, 100, 200 };
+
+	// After the Pro button the Pro window shows how the Pro version is activated.
+	private bool onShowProVersionActivation;
+
+	#region Dispatcher
+
+	/// <summary>
+	/// Draws the Mobile and Terminal windows whose flags are set, in the GUI pass GUIManager runs.
+	/// Escape opens and closes the application menu.
+	/// </summary>
+	public void ProcessGUI()
+	{
+		GUIManager gm = links.guiManager;
+
+		Event current = Event.current;
+		if (current.type == EventType.KeyDown && current.keyCode == KeyCode.Escape)
+		{
+			gm.OpenCloseApplicationMenuWindow(!gm.onShowApplicationMenuWindow);
+			current.Use();
+		}
+
+		anyChangeCollectionDialogOpened = gm.onShowActionsForBrandWindow ||
+										  gm.onShowActionsForCollectionWindow ||
+										  gm.onShowDeleteBrandWindow ||
+										  gm.onShowDeleteCollectionWindow ||
+										  gm.onShowRenameBrandWindow ||
+										  gm.onShowRenameCollectionWindow;
+		rectsComboboxes_budget_01.Clear();
+		if (!gm.onShowSendDesignProjectWindow)
+		{
+			terminalSendDesignProjectToMailWindow = false;
+		}
+
+		// The on-screen keyboard is drawn before these windows; they wait while it is open.
+		GUIState guiState = gm.DisableGUI(gm.onShowVirtualKeyboard);
+
+		if (gm.onShowChangeCollectionWindow)
+		{
+			ShowChangeCollectionWindow();
+		}
+		if (gm.onShowChangeBrandWindow)
+		{
+			ShowChangeBrandWindow();
+		}
+		if (gm.onShowFileBrowser)
+		{
+			ShowFileBrowserWindow();
+		}
+		if (gm.onShowChangelogWindow)
+		{
+			ShowChangelogWindow();
+		}
+		if (gm.onShowApplicationSettingsWindow)
+		{
+			if (gm.guiMode == GUIMode.Terminal)
+			{
+				ShowApplicationSettingsWindow_Main_Terminal();
+			}
+			else
+			{
+				ShowApplicationSettingsWindow_Main_Mobile();
+			}
+		}
+		if (gm.onShowSendDesignProjectWindow)
+		{
+			if (gm.guiMode == GUIMode.Terminal && !terminalSendDesignProjectToMailWindow)
+			{
+				ShowDialogWindow_SendDesignProject_Terminal();
+			}
+			else
+			{
+				ShowDialogWindow_SendDesignProject_Mobile();
+			}
+		}
+		if (gm.onShowShopWindow)
+		{
+			ShowShopWindow();
+		}
+		if (gm.onShowShopStatus_01)
+		{
+			if (onShowProVersionActivation)
+			{
+				ShowShopWindow_PreProVersion();
+			}
+			else
+			{
+				ShowBuyProWindow();
+			}
+		}
+		if (gm.onShowApplicationMenuWindow)
+		{
+			ShowApplicationMenuWindow();
+		}
+
+		gm.EnableGUI(guiState);
+	}
+
+	/// <summary>
+	/// Whether ProcessGUI draws one of its windows this pass, so the screen drawn under them can
+	/// be kept from taking their clicks.
+	/// </summary>
+	public bool IsAnyWindowShown()
+	{
+		GUIManager gm = links.guiManager;
+		return gm.onShowChangeCollectionWindow || gm.onShowChangeBrandWindow || gm.onShowFileBrowser || gm.onShowChangelogWindow ||
+			gm.onShowApplicationSettingsWindow || gm.onShowSendDesignProjectWindow || gm.onShowShopWindow || gm.onShowShopStatus_01 ||
+			gm.onShowApplicationMenuWindow;
+	}
+
+	#endregion
+
+	#region Helpers
+
+	/// <summary>
+	/// The screen rect of a rect drawn inside nested groups.
+	/// </summary>
+	public Rect GetWorldRect(Rect[] _parentRects, Rect _rect)
+	{
+		return links.guiManagerOnline.GetWorldRect(_parentRects, _rect);
+	}
+
+	/// <summary>
+	/// Height a rich text takes at the given width, measured with the label style ShowLabel draws
+	/// it with (size scaled by ratio, as ShowLabel does).
+	/// </summary>
+	public float CalcHeight_richText(string _label_text, int _label_fontSize, TextAnchor _label_textAnchor, float _targetWidth, bool _wordWrap = true)
+	{
+		GUIStyle style = _wordWrap ? links.guiManagerGeneral.styles.label_wordWrap_ul : links.guiManagerGeneral.styles.label_ul;
+		style = new GUIStyle(style);
+		style.alignment = _label_textAnchor;
+		_label_fontSize = Mathf.RoundToInt(_label_fontSize * links.guiManager.ratio);
+		if (_label_fontSize != 0)
+		{
+			style.fontSize = _label_fontSize;
+			_label_text = "<size=" + _label_fontSize + ">" + _label_text + "</size>";
+		}
+		return style.CalcHeight(new GUIContent(_label_text), _targetWidth);
+	}
+
+	#endregion
+
+	#region Application menu
+
+	private void MenuPanel_SaveProjectButton_Click()
+	{
+		links.guiManager.OpenCloseApplicationMenuWindow(false);
+		links.guiManager.OpenCloseSaveProjectWindow(true);
+	}
+
+	private void MenuPanel_LoadProjectButton_Click()
+	{
+		links.guiManager.OpenCloseApplicationMenuWindow(false);
+		links.guiManager.OpenCloseLoadProjectWindow(true);
+	}
+
+	/// <summary>
+	/// Turns the learn tips on or off; the menu stays open and shows the new state.
+	/// </summary>
+	private void MenuPanel_LearntipsButton_Click()
+	{
+		if (links.settingsManager.allowLearntips)
+		{
+			links.general.DisableLearntips();
+		}
+		else
+		{
+			links.general.EnableLearntips();
+		}
+	}
+
+	/// <summary>
+	/// Opens the collection editor on the collection selected on the main screen.
+	/// </summary>
+	private void MenuPanel_EditCollectionsButton_Click()
+	{
+		links.guiManager.OpenCloseEditCollectionWindow(true);
+		links.collectionEditor.ChangeCollectionForEditCollectionWindow(links.parser.GetCollectionByNameAndBrand(links.parser.selectedCollection.collectionName,
+			links.parser.selectedCollection.brandName,
+			Parser.GetAllCollectionsForBrands(links.parser.brandsTemp_01)));
+		links.guiManager.OpenCloseApplicationMenuWindow(false);
+	}
+
+	private void MenuPanel_HelpButton_Click()
+	{
+		links.guiManager.OpenCloseApplicationMenuWindow(false);
+		links.guiManagerOnline.OpenReadme();
+	}
+
+	private void MenuPanel_ApplicationSettingsButton_Click()
+	{
+		links.guiManager.OpenCloseApplicationMenuWindow(false);
+		links.guiManager.OpenCloseApplicationSettingWindow(true);
+	}
+
+	/// <summary>
+	/// Leaving goes through the dialog that offers to save the project first.
+	/// </summary>
+	private void MenuPanel_QuitButton_Click()
+	{
+		links.guiManager.OpenCloseApplicationMenuWindow(false);
+		links.guiManager.onShowSaveForExitWindow = true;
+	}
+
+	#endregion
+
+	#region Application settings
+
+	private void ApplicationSettingsWindow_MoneyUnitsLeftArrowButton_Click()
+	{
+		// Steps back through the currencies, from the first to the last.
+		int id = (int)links.general.currentUnits_money - 1;
+		if (id < 0) id = Enum.GetNames(typeof(MoneyUnits)).Length - 1;
+		links.settingsManager.SetUnitMoney((MoneyUnits)id);
+	}
+
+	private void ApplicationSettingsWindow_MoneyUnitsRightArrowButton_Click()
+	{
+		int id = (int)links.general.currentUnits_money + 1;
+		if (id >= Enum.GetNames(typeof(MoneyUnits)).Length) id = 0;
+		links.settingsManager.SetUnitMoney((MoneyUnits)id);
+	}
+
+	/// <summary>
+	/// Metric, inch fractions, inch decimals, then metric again.
+	/// </summary>
+	private void ApplicationSettingsWindow_MeasurementSystemLeftArrowButton_Click()
+	{
+		if (General.measurementSystem == MeasurementSystem.Metric) links.general.ChangeMeasurementSystem(MeasurementSystem.ImperialFractal);
+		else if (General.measurementSystem == MeasurementSystem.ImperialFractal) links.general.ChangeMeasurementSystem(MeasurementSystem.ImperialDecimal);
+		else if (General.measurementSystem == MeasurementSystem.ImperialDecimal) links.general.ChangeMeasurementSystem(MeasurementSystem.Metric);
+	}
+
+	/// <summary>
+	/// The same cycle in reverse.
+	/// </summary>
+	private void ApplicationSettingsWindow_MeasurementSystemRightArrowButton_Click()
+	{
+		if (General.measurementSystem == MeasurementSystem.Metric) links.general.ChangeMeasurementSystem(MeasurementSystem.ImperialDecimal);
+		else if (General.measurementSystem == MeasurementSystem.ImperialDecimal) links.general.ChangeMeasurementSystem(MeasurementSystem.ImperialFractal);
+		else if (General.measurementSystem == MeasurementSystem.ImperialFractal) links.general.ChangeMeasurementSystem(MeasurementSystem.Metric);
+	}
+
+	private void ApplicationSettingsWindow_OpenApplicationStatistics_Click()
+	{
+		links.guiManager.OpenCloseApplicationsStatisticsWindow(true);
+	}
+
+	private void ApplicationSettingsWindow_DesignProjectSettingsButton_Click()
+	{
+		links.guiManager.onShowDesignProjectSettingsWindow = true;
+	}
+
+	private void ApplicationSettingsWindow_MailSendingSettingsButton_Click()
+	{
+		links.guiManager.onShowMailSendingSettingsWindow = true;
+	}
+
+	private void ApplicationSettingsWindow_TabletsSyncSettingsButton_Click()
+	{
+		links.guiManager.onShowTabletsSyncSettingsWindow = true;
+	}
+
+	private void ApplicationSettingsWindow_ExportCollectionsAsTableWithImagesButton_Click()
+	{
+		StartCoroutine(links.parser.ExportCollectionsAsTableWithImages());
+	}
+
+	private void ApplicationSettingsWindow_CreateBlackStickersButton_Click()
+	{
+		throw new NotImplementedException("issue stickers: the code has no sticker generator to call (black and white stickers)");
+	}
+
+	private void ApplicationSettingsWindow_CreateColorStickersButton_Click()
+	{
+		throw new NotImplementedException("issue stickers: the code has no sticker generator to call (colour stickers)");
+	}
+
+	/// <summary>
+	/// Drops the edits by reading the settings again, and closes.
+	/// </summary>
+	private void ApplicationSettingsWindow_CancelButton_Click()
+	{
+		links.settingsManager.CheckSettings();
+		links.guiManager.OpenCloseApplicationSettingWindow(false);
+	}
+
+	/// <summary>
+	/// Corrects the typed numbers, saves the settings and closes.
+	/// </summary>
+	private void ApplicationSettingsWindow_DoneButton_Click()
+	{
+		CorrectQualityDesignProject();
+
+		// Expense text that does not read as a number goes back to its default.
+		try { Convert.ToSingle(links.settingsManager.primerExpense); }
+		catch { links.settingsManager.primerExpense = links.settingsManager.primerExpenseDefault; }
+		try { Convert.ToSingle(links.settingsManager.groutExpense); }
+		catch { links.settingsManager.groutExpense = links.settingsManager.groutExpenseDefault; }
+		try { Convert.ToSingle(links.settingsManager.glueExpense); }
+		catch { links.settingsManager.glueExpense = links.settingsManager.glueExpenseDefault; }
+
+		links.settingsManager.SaveSettings();
+		links.guiManager.OpenCloseApplicationSettingWindow(false);
+	}
+
+	private void DesignProjectSettingsWindow_DoneButton_Click()
+	{
+		CorrectQualityDesignProject();
+		links.guiManager.onShowDesignProjectSettingsWindow = false;
+	}
+
+	private void MailSendingSettingsWindow_DoneButton_Click()
+	{
+		links.guiManager.onShowMailSendingSettingsWindow = false;
+	}
+
+	private void TabletsSyncSettingsWindow_DoneButton_Click()
+	{
+		links.guiManager.onShowTabletsSyncSettingsWindow = false;
+	}
+
+	/// <summary>
+	/// The design project quality is a whole percent from 0 to 100; text that is no number
+	/// becomes 100.
+	/// </summary>
+	private void CorrectQualityDesignProject()
+	{
+		try
+		{
+			float quality = Mathf.Clamp(Convert.ToSingle(links.settingsManager.qualityDesignProject), 0f, 100f);
+			links.settingsManager.qualityDesignProject = quality.ToString("f0");
+		}
+		catch
+		{
+			links.settingsManager.qualityDesignProject = "100";
+		}
+	}
+
+	#endregion
+
+	#region Budget
+
+	private void BudgetRow_ArrowLeftButton_Click(UsedTic _budgetTic)
+	{
+		links.budgeter.ChangeReserveCount(-1, _budgetTic);
+	}
+
+	private void BudgetRow_ArrowRightButton_Click(UsedTic _budgetTic)
+	{
+		links.budgeter.ChangeReserveCount(1, _budgetTic);
+	}
+
+	#endregion
+
+	#region Shop
+
+	private void ShopWindow_TargetCountMinusButton_Click()
+	{
+		int index = Array.IndexOf(shopCounts, countAdditionTilesLimitForBuy);
+		countAdditionTilesLimitForBuy = shopCounts[Mathf.Clamp(index - 1, 0, shopCounts.Length - 1)];
+	}
+
+	private void ShopWindow_TargetCountPlusButton_Click()
+	{
+		int index = Array.IndexOf(shopCounts, countAdditionTilesLimitForBuy);
+		countAdditionTilesLimitForBuy = shopCounts[Mathf.Clamp(index + 1, 0, shopCounts.Length - 1)];
+	}
+
+	/// <summary>
+	/// A purchase needs the buyer's e-mail. The code reaches no payment service, so the state of
+	/// the purchase cannot be learnt and the dialog saying so is shown.
+	/// </summary>
+	private void ShopWindow_BuyTilesButton_Click()
+	{
+		if (!IsMail(mailToShop))
+		{
+			links.guiManager.onShowShopMailWarning = true;
+			return;
+		}
+		links.guiManager.onShowShopStatusUnknownWarning = true;
+	}
+
+	/// <summary>
+	/// The Pro version is activated by the support for this device's ID: the window turns to the
+	/// instructions.
+	/// </summary>
+	private void BuyProWindow_BuyProButton_Click()
+	{
+		onShowProVersionActivation = true;
+	}
+
+	/// <summary>
+	/// Closes the shop, the Pro window and the Pro activation instructions.
+	/// </summary>
+	private void ShopWindow_CancelButton_Click()
+	{
+		links.guiManager.onShowShopWindow = false;
+		links.guiManager.onShowShopStatus_01 = false;
+		onShowProVersionActivation = false;
+	}
+
+	/// <summary>
+	/// An address with one "@" and a dot in the part after it, e.g. "a@b.c".
+	/// </summary>
+	private bool IsMail(string _mail)
+	{
+		string mail = _mail.Trim();
+		int at = mail.IndexOf('@');
+		return at > 0 && at == mail.LastIndexOf('@') && mail.IndexOf('.', at) > at + 1 && !mail.EndsWith(".") && mail.IndexOf(' ') < 0;
+	}
+
+	#endregion
+
+	#region Change collection and change brand windows
+
+	/// <summary>
+	/// Opens or closes a brand's collections; the other brands close. The list is then moved so
+	/// the brand keeps its place on screen. The scroll value is the brand's shift over the whole
+	/// list height, as ShowChangeCollectionWindow reads it.
+	/// </summary>
+	private IEnumerator ChangeCollectionWindow_BrandItem_Click(Brand _brand, List<Brand> _brands, float _rowHeight, float _rowsOffset, float _yMin)
+	{
+		yield return null;
+
+		_brand.opened_changeCollectionWindow = !_brand.opened_changeCollectionWindow;
+		foreach (Brand brand in _brands)
+		{
+			if (brand != _brand)
+			{
+				brand.opened_changeCollectionWindow = false;
+			}
+		}
+
+		int countRows_total = 0;
+		int countRows_before = 0;
+		bool before = true;
+		foreach (Brand brand in _brands)
+		{
+			if (brand == _brand)
+			{
+				before = false;
+			}
+			int rows = 1 + (brand.opened_changeCollectionWindow ? brand.collections.Count : 0);
+			countRows_total += rows;
+			if (before)
+			{
+				countRows_before += rows;
+			}
+		}
+
+		float totalHeight = _rowHeight * countRows_total + _rowsOffset * (countRows_total - 1);
+		float yMin_world = (_rowHeight + _rowsOffset) * countRows_before;
+		if (totalHeight > 0f)
+		{
+			links.guiManagerGeneral.changeCollection_list_scrollValue = (yMin_world - _yMin) / totalHeight;
+		}
+	}
+
+	/// <summary>
+	/// A collection's name makes it the current collection of the window.
+	/// </summary>
+	private void ChangeCollectionWindow_CollectionItem_Click(Collection _collection)
+	{
+		links.guiManager.collectionForChangeCollectionWindow = _collection;
+	}
+
+	/// <summary>
+	/// Takes the collection: into the collection editor when it is open, otherwise onto the main
+	/// screen's palette. The window closes.
+	/// </summary>
+	private void ChangeCollectionWindow_SelectCollectionButton_Click(Collection _collection)
+	{
+		links.guiManager.collectionForChangeCollectionWindow = _collection;
+		if (links.guiManager.onShowEditCollectionWindow)
+		{
+			links.collectionEditor.ChangeCollectionForEditCollectionWindow(_collection);
+		}
+		else
+		{
+			StartCoroutine(links.general.ChangeCollectionWrapper_Online(_collection, false, true, false));
+			links.general.SetTicCellsPalette_selectedCollection();
+			links.general.SetTicCellsPalette_searchedExtraCollections();
+		}
+		links.guiManager.onShowChangeCollectionWindow = false;
+	}
+
+	/// <summary>
+	/// Opens the collection editor on the collection.
+	/// </summary>
+	private void ChangeCollectionWindow_EditCollectionButton_Click(Collection _collection)
+	{
+		links.guiManager.onShowChangeCollectionWindow = false;
+		if (!links.guiManager.onShowEditCollectionWindow)
+		{
+			links.guiManager.OpenCloseEditCollectionWindow(true);
+			_collection = links.parser.GetCollectionByNameAndBrand(_collection.collectionName, _collection.brandName, Parser.GetAllCollectionsForBrands(links.parser.brandsTemp_01));
+		}
+		links.collectionEditor.ChangeCollectionForEditCollectionWindow(_collection);
+	}
+
+	/// <summary>
+	/// The search field is typed on the on-screen keyboard; the list filters while typing.
+	/// </summary>
+	private void ChangeCollectionWindow_SearchCollectionByNameButton_Click()
+	{
+		links.guiManagerGeneral.OpenTouchScreenKeyboard("searchCollectionByName", searchCollectionString, string.Empty, (int)STouchScreenKeyboardType.DEFAULT, false, false, false, false, string.Empty, Translator.GetString("название коллекции"));
+	}
+
+	/// <summary>
+	/// Adds a new collection in the collection editor: to the current brand, or to a brand chosen
+	/// next. Its tiles are added first, as with the editor's own button.
+	/// </summary>
+	private void ChangeCollectionWindow_AddCollectionButton_Click(bool _toCurrentBrand)
+	{
+		links.guiManager.onShowChangeCollectionWindow = false;
+		if (!links.guiManager.onShowEditCollectionWindow)
+		{
+			links.guiManager.OpenCloseEditCollectionWindow(true);
+		}
+		links.collectionEditor.onAddCollection = true;
+		links.collectionEditor.onAddTile = true;
+		links.collectionEditor.addCollectionToCurrentBrand = _toCurrentBrand;
+		links.guiManager.OpenCloseChangeAddTilesModeWindow(true);
+	}
+
+	private void ChangeBrandWindow_BrandItem_Click(Brand _brand)
+	{
+		links.guiManagerOnline.ChangeBrandWindow_BrandItem_Click(_brand);
+	}
+
+	private void ChangeBrandWindow_CancelButton_Click()
+	{
+		links.guiManagerOnline.ChangeBrandWindow_CancelButton_Click();
+	}
+
+	private void ChangeBrandWindow_AddBrand_Click()
+	{
+		links.guiManagerOnline.ChangeBrandWindow_AddBrand_Click();
+	}
+
+	#endregion
+
+	#region File browser
+
+	private void FileBrowser_ParentItem_Click(int _index, string[] _allDirectories)
+	{
+		links.guiManagerOnline.FileBrowser_ParentItem_Click(_index, _allDirectories);
+	}
+
+	private void FileBrowser_DirectoryItem_Click(int i)
+	{
+		links.guiManagerOnline.FileBrowser_DirectoryItem_Click(i);
+	}
+
+	private void FileBrowser_FileItem_Click(int i)
+	{
+		links.guiManagerOnline.FileBrowser_FileItem_Click(i);
+	}
+
+	private void FileBrowser_DoneButton_Click()
+	{
+		links.guiManagerOnline.FileBrowser_DoneButton_Click();
+	}
+
+	#endregion
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine (assembly UnityEngine), written from the project's callers:
+// stands in for namespaces the project's files import but don't use (a using directive needs the
+// namespace to exist). Each holds one placeholder type only.
+namespace IWshRuntimeLibrary
+{
+	internal sealed class NamespacePlaceholder
+	{
+	}
+}
+
+namespace InfoboxInternal
+{
+	internal sealed class NamespacePlaceholder
+	{
+	}
+}
+
+namespace mainVariables
+{
+	internal sealed class NamespacePlaceholder
+	{
+	}
+}
