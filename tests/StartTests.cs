@@ -53,6 +53,19 @@ public class StartTests
 	}
 
 	[Fact]
+	public void ChangelogOpensOnANewVersionAndCloses()
+	{
+		Scene scene = Run.Start(GUIMode.PC, 0);
+		PlayerPrefs.SetString("lastVersion", "01.01.2015");
+		PlayerLoop.Frames(60);
+		Assert.True(Run.Drawn("Список изменений"));
+
+		Run.Click("Закрыть");
+		Assert.False(Run.Drawn("Список изменений"));
+		Assert.Equal(scene.general.currentVersion, PlayerPrefs.GetString("lastVersion"));
+	}
+
+	[Fact]
 	public void FullscreenWarningTogglesFullscreen()
 	{
 		Scene scene = Run.Start(GUIMode.PC);

@@ -280,9 +280,17 @@ public class GUIManager : MonoBehaviour
 	{
 		currentEventType = Event.current.type;
 
+		// The Mobile and Terminal windows lie over the main screen: they take the input events
+		// before it and are drawn after it.
+		bool mobileWindows = guiMode == GUIMode.Mobile || guiMode == GUIMode.Terminal;
+		if (mobileWindows && currentEventType != EventType.Repaint)
+		{
+			guiManagerMobile.ProcessGUI();
+		}
+
 		links.guiManagerOnline.ProcessGUI();
 
-		if (guiMode == GUIMode.Mobile || guiMode == GUIMode.Terminal)
+		if (mobileWindows && currentEventType == EventType.Repaint)
 		{
 			guiManagerMobile.ProcessGUI();
 		}

@@ -643,6 +643,14 @@ public class GUIManagerGeneral : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Whether the device's keyboard or the program's on-screen keyboard is open.
+	/// </summary>
+	public bool IsTouchScreenKeyboardOpened()
+	{
+		return (touchScreenKeyboard != null) ? touchScreenKeyboard.active : links.guiManager.onShowVirtualKeyboard;
+	}
+
+	/// <summary>
 	/// Opens the on-screen keyboard for the field named _key with its current text: the device's
 	/// own keyboard on a tablet, the program's keyboard elsewhere (its field shows the units; the
 	/// number pad gives the number keys).
@@ -854,6 +862,8 @@ public class GUIManagerGeneral : MonoBehaviour
 					new string[] { Translator.GetString("Отменить"), Translator.GetString("Продолжить") }, false);
 				if (button == 0)
 				{
+					// The button that opened this dialog cleared resetLayoutFull; a cancel restores it.
+					links.layouter.resetLayoutFull = true;
 					gm.OpenCloseWarningTurnOrientationWindow(false);
 				}
 				else if (button == 1)

@@ -68,6 +68,9 @@ public partial class GUIManagerMobile : MonoBehaviour
 	// After the Pro button the Pro window shows how the Pro version is activated.
 	private bool onShowProVersionActivation;
 
+	// Whether a keyboard was open at the last Repaint.
+	private bool keyboardOpened;
+
 	#region Dispatcher
 
 	/// <summary>
@@ -78,11 +81,17 @@ public partial class GUIManagerMobile : MonoBehaviour
 	{
 		GUIManager gm = links.guiManager;
 
+		// An Escape that closes the keyboard (the phone's back key) is the keyboard's: the state is
+		// the one of the last frame, as the key closes the keyboard before the GUI passes.
 		Event current = Event.current;
-		if (current.type == EventType.KeyDown && current.keyCode == KeyCode.Escape)
+		if (current.type == EventType.KeyDown && current.keyCode == KeyCode.Escape && !keyboardOpened)
 		{
 			gm.OpenCloseApplicationMenuWindow(!gm.onShowApplicationMenuWindow);
 			current.Use();
+		}
+		if (current.type == EventType.Repaint)
+		{
+			keyboardOpened = links.guiManagerGeneral.IsTouchScreenKeyboardOpened();
 		}
 
 		anyChangeCollectionDialogOpened = gm.onShowActionsForBrandWindow ||

@@ -213,6 +213,14 @@ public class General : MonoBehaviour
 			links.guiManager.ChangeCurrentLearntip(Learntip.FirstMoveTile);
 		}
 
+		// The changelog opens once on the first start of a new version (not on the very first run).
+		string lastVersion = PlayerPrefs.GetString("lastVersion", string.Empty);
+		if (lastVersion != string.Empty && lastVersion != currentVersion)
+		{
+			links.guiManager.OpenCloseChangelogWindow(true);
+		}
+		PlayerPrefs.SetString("lastVersion", currentVersion);
+
 		links.parser.finishParsing = true;
 		links.guiManager.CloseWaitWindow();
 		lastAnyKeyDownTime = Time.realtimeSinceStartup;

@@ -75,6 +75,7 @@ public class Parser : MonoBehaviour
 	const string zipsFolderName = "Пакеты";
 	const string rendersFolderName = "Интерьеры";
 	const string miscFolderName = "Разное";
+	const string editorFolderName = "Редактор коллекций";
 	const string tilesFileName = "tiles.txt";
 	const string logoFileName = "logo.png";
 
@@ -590,6 +591,16 @@ public class Parser : MonoBehaviour
 				{
 					Directory.Delete(collectionFolder, true);
 				}
+			}
+		}
+
+		// The editor's working files and the unpacked packages are in the base now.
+		foreach (string workFolder in new string[] { editorFolderName, zipsFolderName })
+		{
+			string workFolderUri = contentFolderUri + miscFolderName + General.directorySeparator + workFolder;
+			if (Directory.Exists(workFolderUri))
+			{
+				Directory.Delete(workFolderUri, true);
 			}
 		}
 
@@ -1208,7 +1219,7 @@ public class Parser : MonoBehaviour
 		string fileName = GetSafeFileName(_tic.ticID != string.Empty ? _tic.ticID : _tic.ticName);
 		if (_edited)
 		{
-			return contentFolderUri + miscFolderName + General.directorySeparator + "Редактор коллекций" + General.directorySeparator
+			return contentFolderUri + miscFolderName + General.directorySeparator + editorFolderName + General.directorySeparator
 				+ GetSafeFileName(_tic.ticBrandName) + General.directorySeparator + GetSafeFileName(_tic.ticCollectionName) + General.directorySeparator
 				+ fileName + ".png";
 		}

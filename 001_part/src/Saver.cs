@@ -374,11 +374,11 @@ public class Saver : MonoBehaviour
 		saveObject.walls_layoutOrientation = new string[wallsTotalCount];
 		List<SaveObject.SaveHollow> saveHollows = new List<SaveObject.SaveHollow> ();
 
-		// Per-wall settings are written only for walls_all. Load applies them in
-		// walls_wallsPlusMini order.
-		for (int i = 0; i < walls_all.Count; i++)
+		// Per-wall settings are written in the order of the tile roots: walls_all, then the mini
+		// walls. Load applies them in the same order.
+		for (int i = 0; i < wallsTotalCount; i++)
 		{
-			Wall wall = walls_all [i];
+			Wall wall = i < walls_all.Count ? walls_all [i] : miniWalls [i - walls_all.Count];
 			saveObject.walls_specialHeight [i] = wall.specialHeight;
 			saveObject.walls_wallThickness [i] = wall.wallThickness;
 			saveObject.walls_tilesInterval [i] = wall.tilesInterval;
@@ -1005,6 +1005,7 @@ public class Saver : MonoBehaviour
 		var walls_walls = links.roomCreator.GetWalls (GetWallsMode.Walls);
 		var walls_wallsPlusMini = links.roomCreator.GetWalls (GetWallsMode.WallsPlusMini);
 		var walls_all = links.roomCreator.GetWalls (GetWallsMode.All);
+		var walls_allPlusMini = links.roomCreator.GetWalls (GetWallsMode.AllPlusMini);
 		var walls_forLoadTilesRoots = new List<Wall> ();
 		// The tilesRoots arrays are laid out as walls_all first, then mini walls, and their length
 		// is the sum of both (see Save). If the length does not match, the saved arrays cover only
@@ -1023,9 +1024,9 @@ public class Saver : MonoBehaviour
 		{
 			if (saveObject.walls_specialHeight.Length > 0) // не при открытии старых проектов
 			{
-				for (int i = 0; i < walls_wallsPlusMini.Count; i++)
+				for (int i = 0; i < walls_allPlusMini.Count; i++)
 				{
-					var wall = walls_wallsPlusMini [i];
+					var wall = walls_allPlusMini [i];
 					if (saveObject.walls_specialHeight.Length > i)
 					{
 						wall.SetSpecialHeight (saveObject.walls_specialHeight [i]);
@@ -1075,7 +1076,7 @@ public class Saver : MonoBehaviour
 
 		// Projects older than this version stored a single interval width, a colour index into
 		// tilesIntervalColors and one orientation for all walls. Newer ones store these per wall,
-		// in walls_wallsPlusMini order.
+		// in walls_allPlusMini order (as Save writes them).
 		if (links.parser.CompareVersions(saveObject.prinevelVersion, "09.08.2015") == -1)
 		{
 			for (int i = 0; i < walls_wallsPlusMini.Count; i++)
@@ -1089,9 +1090,9 @@ public class Saver : MonoBehaviour
 		}
 		else
 		{
-			for (int i = 0; i < walls_wallsPlusMini.Count; i++)
+			for (int i = 0; i < walls_allPlusMini.Count; i++)
 			{
-				var wall = walls_wallsPlusMini [i];
+				var wall = walls_allPlusMini [i];
 				wall.SetTilesIntervalWidth (saveObject.walls_tilesInterval [i]);
 				wall.tilesIntervalColor = saveObject.walls_tilesIntervalColor [i];
 				wall.SetWallColor (wall.tilesIntervalColor);

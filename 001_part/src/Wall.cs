@@ -182,11 +182,11 @@ public class Wall : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Kitchen height of this wall in metres; at least 1 cm.
+	/// Kitchen height of this wall in metres, at least 1 cm; 0 keeps the room's height.
 	/// </summary>
 	public void SetSpecialHeight(float _height)
 	{
-		specialHeight = Mathf.Max(_height, 0.01f);
+		specialHeight = _height > 0 ? Mathf.Max(_height, 0.01f) : 0;
 	}
 
 	public void SetWallThickness(WallThickness _wallThickness)

@@ -1,7 +1,8 @@
 // Stand-in for the Unity player (the app's exe): it builds the scene, runs the engine's frames and
 // plays the commands read from standard input as the user's input.
 //   mono Player.exe [--mode PC|Online|Terminal|Mobile] [--data DIR] [--size WxH]
-// Commands: frame N | click X Y | click "text" | rightclick X Y | type "text" | key NAME | wheel D | dump | quit
+// Commands: frame N | click X Y | click "text" | rightclick X Y | drag X1 Y1 X2 Y2 | type "text" | key NAME |
+// wheel D | dump | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -95,8 +96,21 @@ public static class Player
 			else PlayerInput.RightClick(point.x, point.y);
 			Play();
 			break;
+		case "drag":
+			Vector2 from = new Vector2(Number(parts[0]), Number(parts[1]));
+			Vector2 to = new Vector2(Number(parts[2]), Number(parts[3]));
+			PlayerInput.MouseDown(from.x, from.y, 0);
+			for (int i = 1; i <= 5; i++)
+			{
+				Vector2 step = Vector2.Lerp(from, to, i / 5f);
+				PlayerInput.MoveMouse(step.x, step.y);
+			}
+			PlayerInput.MouseUp(to.x, to.y, 0);
+			Play();
+			break;
 		case "type":
-			PlayerInput.Type(Unquote(rest));
+			// \n types Return and \b Backspace.
+			PlayerInput.Type(Unquote(rest).Replace("\\n", "\n").Replace("\\b", "\b"));
 			Play();
 			break;
 		case "key":

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine (assembly UnityEngine), written from the project's callers:
-// stands in for namespaces the project's files import but don't use (a using directive needs the
-// namespace to exist). Each holds one placeholder type only.
+// Stands in for namespaces the project's files import but don't use (a using directive needs the
+// namespace to exist); kept in the assembly of the Unity engine stand-in. Each holds one placeholder
+// type only.
 namespace IWshRuntimeLibrary
 {
 	internal sealed class NamespacePlaceholder

@@ -128,12 +128,17 @@ namespace UnityEngine
 			Time.realtimeSinceStartup += step;
 
 			// Start, once, before the first Update (behaviours added meanwhile too)
-			for (int i = 0; i < behaviours.Count; i++)
+			bool anyStarted = true;
+			while (anyStarted)
 			{
-				MonoBehaviour b = behaviours[i];
-				if (b.started || !b.awoken || !Live(b)) continue;
-				b.started = true;
-				b.CallMessage("Start");
+				anyStarted = false;
+				foreach (MonoBehaviour b in behaviours.ToArray())
+				{
+					if (b.started || !b.awoken || !Live(b)) continue;
+					b.started = true;
+					anyStarted = true;
+					b.CallMessage("Start");
+				}
 			}
 
 			foreach (MonoBehaviour b in behaviours.ToArray())
