@@ -15,12 +15,15 @@ public static class Run
 	public static Scene scene;
 	public static StringWriter errors;
 
-	public static Scene Start(GUIMode _mode, int _frames = 60)
+	/// <summary>
+	/// A new start of the program; with _dataDir it starts again on that user data folder (a fresh one otherwise).
+	/// </summary>
+	public static Scene Start(GUIMode _mode, int _frames = 60, string _dataDir = null)
 	{
 		PlayerLoop.Reset();
 		errors = new StringWriter();
 		Console.SetError(errors);
-		string dataDir = Path.Combine(Path.GetTempPath(), "001_part_tests", Guid.NewGuid().ToString("N"), "user", "data");
+		string dataDir = _dataDir ?? Path.Combine(Path.GetTempPath(), "001_part_tests", Guid.NewGuid().ToString("N"), "user", "data");
 		scene = Player.Start(_mode, dataDir, 1280, 800);
 		PlayerLoop.Frames(_frames);
 		return scene;
@@ -68,6 +71,44 @@ public static class Run
 	public static bool Drawn(string _text)
 	{
 		return GUIRecorder.lastRepaint.Any(r => r.text.Contains(_text));
+	}
+
+	static System.Diagnostics.Process servers;
+	static System.Net.IWebProxy engineProxy;
+	public static string serversRoot;
+	public static int serversHttpPort;
+	public static int serversSmtpPort;
+
+	/// <summary>
+	/// The servers' stand-in (stubs/Servers, README): started once for the test run on free loopback
+	/// ports, its data in serversRoot, ended with the run. From this call on the engine's requests go
+	/// through it, as with the README's http_proxy, until StopUsingServers().
+	/// </summary>
+	public static void UseServers()
+	{
+		if (servers == null)
+		{
+			serversRoot = Path.Combine(Path.GetTempPath(), "001_part_tests", Guid.NewGuid().ToString("N"), "servers");
+			System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("mono",
+				"\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Servers.exe") + "\" --port 0 --smtp-port 0 --root \"" + serversRoot + "\" --parent " + System.Diagnostics.Process.GetCurrentProcess().Id);
+			info.UseShellExecute = false;
+			info.RedirectStandardOutput = true;
+			servers = System.Diagnostics.Process.Start(info);
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { servers.Kill(); } catch (Exception) { } };
+			// "http 127.0.0.1:P", "smtp 127.0.0.1:Q", then its log, read on so that it never waits on a full pipe
+			serversHttpPort = int.Parse(servers.StandardOutput.ReadLine().Split(':')[1]);
+			serversSmtpPort = int.Parse(servers.StandardOutput.ReadLine().Split(':')[1]);
+			System.Threading.Thread log = new System.Threading.Thread(() => { while (servers.StandardOutput.ReadLine() != null) { } });
+			log.IsBackground = true;
+			log.Start();
+			engineProxy = System.Net.WebRequest.DefaultWebProxy;
+		}
+		System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + serversHttpPort);
+	}
+
+	public static void StopUsingServers()
+	{
+		if (servers != null) System.Net.WebRequest.DefaultWebProxy = engineProxy;
 	}
 
 	public static void NoErrors()

@@ -461,15 +461,14 @@ public class Budgeter : MonoBehaviour
                         tileIndex--;
 
                         // The scrap shrinks along one axis only. For a 30x30 scrap and a 10x30
-                        // cut, 20x30 is left. If both sides match within tolerance, the size stays
-                        // as it is, and the source tile is then blocked below so the scrap is not
-                        // used again.
+                        // cut, 20x30 is left. If both sides match within tolerance, the scrap is
+                        // used up: its height drops to nothing and it is removed below.
                         if (Tools.More_01(scrap.scrapSize.x, tile.tileSize.x) &&
                             Tools.MoreEqual_01(scrap.scrapSize.y, tile.tileSize.y))
                         {
                             scrap.scrapSize.x -= tile.tileSize.x;
                         }
-                        else if (Tools.More_01(scrap.scrapSize.y, tile.tileSize.y) &&
+                        else if (Tools.MoreEqual_01(scrap.scrapSize.y, tile.tileSize.y) &&
                                  Tools.MoreEqual_01(scrap.scrapSize.x, tile.tileSize.x))
                         {
                             scrap.scrapSize.y -= tile.tileSize.y;

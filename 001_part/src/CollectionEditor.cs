@@ -195,7 +195,7 @@ public class CollectionEditor : MonoBehaviour
 
 		if (_addCollection)
 		{
-			AddCollection(brand, false);
+			AddCollection(brand);
 		}
 		if (_select)
 		{
@@ -210,19 +210,15 @@ public class CollectionEditor : MonoBehaviour
 
 	/// <summary>
 	/// Adds an empty collection to a brand of the edited copy, named "Новая коллекция" (numbered
-	/// when taken); shows it in the editor when _select.
+	/// when taken).
 	/// </summary>
-	Collection AddCollection(Brand _brand, bool _select)
+	Collection AddCollection(Brand _brand)
 	{
 		Collection collection = new Collection();
 		collection.brandName = _brand.brandName;
 		collection.collectionName = links.parser.GetUniqueCollectionName(Translator.GetString("Новая коллекция"), _brand);
 		collection.collectionIndex = Parser.GetAllCollectionsForBrands(links.parser.brandsTemp_01).Count.ToString();
 		_brand.collections.Add(collection);
-		if (_select)
-		{
-			ChangeCollectionForEditCollectionWindow(collection);
-		}
 		return collection;
 	}
 

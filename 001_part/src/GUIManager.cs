@@ -824,7 +824,8 @@ public class GUIManager : MonoBehaviour
 
 	public void OpenCloseFileBrowser(bool _value, FileBrowserMode _mode)
 	{
-		links.fileBrowser.fileBrowserMode = _mode;
+		// Closing keeps the mode, since the Done handlers read it after they close the browser.
+		if (_value) links.fileBrowser.fileBrowserMode = _mode;
 		onShowFileBrowser = _value;
 	}
 
@@ -957,9 +958,18 @@ public class GUIManager : MonoBehaviour
 		onShowSendDesignProjectPostInfo = _value;
 	}
 
+	/// <summary>
+	/// The send dialog opens with one address field, holding the default address of the settings
+	/// (the dialog then adds a field for another one).
+	/// </summary>
 	public void OpenCloseSendDesignProjectWindow(bool _value)
 	{
 		onShowSendDesignProjectWindow = _value;
+		if (_value)
+		{
+			links.social.mailsToSendDesignProject = new List<string>() { links.settingsManager.defaultMailDesignProject };
+			links.social.countMails = 1;
+		}
 	}
 
 	public void OpenCloseShopStatus_02(bool _value)

@@ -1121,6 +1121,14 @@ public class GUIManagerGeneral : MonoBehaviour
 				}
 				break;
 
+			case DialogWindowReason.SendDesignProjectPostInfo:
+				// The mail is sent, or the mail server's answer says why not.
+				if (ShowDialog(Translator.GetString("Дизайн-проект"), links.social.mailSendDone ? Translator.GetString("Дизайн-проект отправлен на e-mail") : Translator.GetString("Дизайн-проект не отправлен") + "\n" + links.social.mailSendStatus, new string[] { Translator.GetString("Закрыть") }, false) == 0)
+				{
+					gm.OpenCloseSendDesignProjectPostInfo(false);
+				}
+				break;
+
 			case DialogWindowReason.SaveDesignProjectPostInfo:
 				if (ShowDialog(Translator.GetString("Дизайн-проект"), Translator.GetString("Дизайн-проект сохранён в папку") + "\n" + links.parser.printsFolderUri, new string[] { Translator.GetString("Закрыть") }, false) == 0)
 				{

@@ -135,7 +135,7 @@ public partial class GUIManagerMobile : MonoBehaviour
         Rect directoriesArrowDownRect = new Rect(directoriesArrowUpRect.xMin, areaRect.yMin - num8 - links.guiManagerGeneral.standartOffset_02, directoriesArrowUpRect.width, num8);
         Rect rect4 = new Rect(directoriesArrowUpRect.xMax + num7, rect3.yMax + 20f * links.guiManager.ratio, num - directoriesArrowUpRect.xMax - num7 * 2f, num8);
         Rect filesArrowDownRect = new Rect(rect4.xMin, areaRect.yMin - num8 - links.guiManagerGeneral.standartOffset_02, rect4.width, num8);
-        Rect rect5 = new Rect(directoriesArrowDownRect.xMin, directoriesArrowDownRect.yMax + links.guiManagerGeneral.standartOffset_02, directoriesArrowDownRect.width, directoriesArrowDownRect.height);
+        Rect rect5 = new Rect(directoriesArrowDownRect.xMin, directoriesArrowDownRect.yMax + links.guiManagerGeneral.standartOffset_02, Mathf.Min(directoriesArrowDownRect.width, areaRect.xMin - num7 - directoriesArrowDownRect.xMin), directoriesArrowDownRect.height);
         float num11 = rect4.yMax + links.guiManagerGeneral.standartOffset_02;
         float num12 = filesArrowDownRect.yMin - num11 - links.guiManagerGeneral.standartOffset_02;
         float width_folders = directoriesArrowUpRect.width;

@@ -71,6 +71,13 @@ public partial class GUIManagerMobile : MonoBehaviour
 	// Whether a keyboard was open at the last Repaint.
 	private bool keyboardOpened;
 
+	//------ Смета ------//
+
+	[HideInInspector]
+	public float budget_list_scrollValue;
+	[HideInInspector]
+	public float budget_list_scrollHeight;
+
 	#region Dispatcher
 
 	/// <summary>
@@ -81,10 +88,13 @@ public partial class GUIManagerMobile : MonoBehaviour
 	{
 		GUIManager gm = links.guiManager;
 
+		// The activation windows GUIManagerOnline draws hold the program until it is activated.
+		bool activationShown = gm.onShowActivationWindow || gm.onShowActivationStatusWindow;
+
 		// An Escape that closes the keyboard (the phone's back key) is the keyboard's: the state is
 		// the one of the last frame, as the key closes the keyboard before the GUI passes.
 		Event current = Event.current;
-		if (current.type == EventType.KeyDown && current.keyCode == KeyCode.Escape && !keyboardOpened)
+		if (current.type == EventType.KeyDown && current.keyCode == KeyCode.Escape && !keyboardOpened && !activationShown)
 		{
 			gm.OpenCloseApplicationMenuWindow(!gm.onShowApplicationMenuWindow);
 			current.Use();
@@ -107,7 +117,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 		}
 
 		// The on-screen keyboard is drawn before these windows; they wait while it is open.
-		GUIState guiState = gm.DisableGUI(gm.onShowVirtualKeyboard);
+		GUIState guiState = gm.DisableGUI(gm.onShowVirtualKeyboard || activationShown);
 
 		if (gm.onShowChangeCollectionWindow)
 		{
@@ -124,6 +134,10 @@ public partial class GUIManagerMobile : MonoBehaviour
 		if (gm.onShowChangelogWindow)
 		{
 			ShowChangelogWindow();
+		}
+		if (gm.onShowBudgetWindow)
+		{
+			ShowBudgetPage_01();
 		}
 		if (gm.onShowApplicationSettingsWindow)
 		{
@@ -147,6 +161,10 @@ public partial class GUIManagerMobile : MonoBehaviour
 				ShowDialogWindow_SendDesignProject_Mobile();
 			}
 		}
+		if (gm.onShowSendDesignProjectPostInfo)
+		{
+			links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.SendDesignProjectPostInfo);
+		}
 		if (gm.onShowShopWindow)
 		{
 			ShowShopWindow();
@@ -168,18 +186,6 @@ public partial class GUIManagerMobile : MonoBehaviour
 		}
 
 		gm.EnableGUI(guiState);
-	}
-
-	/// <summary>
-	/// Whether ProcessGUI draws one of its windows this pass, so the screen drawn under them can
-	/// be kept from taking their clicks.
-	/// </summary>
-	public bool IsAnyWindowShown()
-	{
-		GUIManager gm = links.guiManager;
-		return gm.onShowChangeCollectionWindow || gm.onShowChangeBrandWindow || gm.onShowFileBrowser || gm.onShowChangelogWindow ||
-			gm.onShowApplicationSettingsWindow || gm.onShowSendDesignProjectWindow || gm.onShowShopWindow || gm.onShowShopStatus_01 ||
-			gm.onShowApplicationMenuWindow;
 	}
 
 	#endregion
@@ -415,6 +421,73 @@ public partial class GUIManagerMobile : MonoBehaviour
 
 	#region Budget
 
+	/// <summary>
+	/// The budget page: a row for each used tile (its price, the reserve arrows, the amount and the
+	/// cost), the total cost and Close. The list scrolls by the arrows when the rows do not fit.
+	/// </summary>
+	private void ShowBudgetPage_01()
+	{
+		float ratio = links.guiManager.ratio;
+		float windowWidth = links.guiManagerGeneral.windows_maxWidth;
+		float windowHeight = links.guiManagerGeneral.windows_maxHeight;
+		Rect window_rect = new Rect(Screen.width / 2f - windowWidth / 2f, Screen.height / 2f - windowHeight / 2f, windowWidth, windowHeight);
+		float offset = 50f * ratio;
+		Rect title_rect = new Rect(0, 0, windowWidth, 90f * ratio);
+		Rect closeButton_rect = new Rect(windowWidth - links.guiManagerGeneral.standartButton_width_01 - offset, windowHeight - links.guiManagerGeneral.standartButton_height_01 - offset, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+		Rect total_rect = new Rect(offset, closeButton_rect.yMin, closeButton_rect.xMin - offset * 2f, closeButton_rect.height);
+		float scrollButtonHeight = 85f * ratio;
+		Rect scrollUp_rect = new Rect(offset, title_rect.yMax + links.guiManagerGeneral.standartOffset_02, windowWidth - offset * 2f, scrollButtonHeight);
+		Rect scrollDown_rect = new Rect(offset, closeButton_rect.yMin - scrollButtonHeight - links.guiManagerGeneral.standartOffset_02, scrollUp_rect.width, scrollButtonHeight);
+		Rect list_rect = new Rect(offset, scrollUp_rect.yMax + links.guiManagerGeneral.standartOffset_01, scrollUp_rect.width, scrollDown_rect.yMin - scrollUp_rect.yMax - links.guiManagerGeneral.standartOffset_01 * 2f);
+		Rect arrow_rect = new Rect(scrollUp_rect.width / 2f - 400f * ratio / 2f, scrollUp_rect.height / 2f - 48f * ratio / 2f, 400f * ratio, 48f * ratio);
+
+		// A row ends with the line under its amount; the vertical layout puts the cost under the price.
+		float rowHeight = ((links.guiManager.orientation == Orientation.Horizontal) ? 360f : 440f) * ratio;
+		List<UsedTic> budgetTics = links.budgeter.budgetTics;
+		budget_list_scrollHeight = Mathf.Max(0f, rowHeight * budgetTics.Count - list_rect.height);
+		float scrollOffset = budget_list_scrollHeight * Mathf.Clamp01(budget_list_scrollValue);
+
+		links.guiManagerGeneral.DrawFadeBackground();
+		links.guiManagerGeneral.DrawShadowForWindow(window_rect);
+
+		GUI.BeginGroup(window_rect, string.Empty, styles.window);
+
+		GUI.DrawTexture(title_rect, guitextures.window_title_background);
+		links.guiManagerGeneral.ShowLabel(title_rect, Translator.GetString("Смета"), "434343", 50, TextAnchor.MiddleCenter);
+
+		if (budget_list_scrollHeight > 0f)
+		{
+			if (links.guiManagerGeneral.ShowButton(scrollDown_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, arrow_rect))
+			{
+				links.guiManagerGeneral.ScrollList(ref budget_list_scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, -1f, budget_list_scrollHeight);
+			}
+			if (links.guiManagerGeneral.ShowButton(scrollUp_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, arrow_rect))
+			{
+				links.guiManagerGeneral.ScrollList(ref budget_list_scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, 1f, budget_list_scrollHeight);
+			}
+		}
+
+		GUI.BeginGroup(list_rect);
+		for (int i = 0; i < budgetTics.Count; i++)
+		{
+			Rect row_rect = new Rect(0, rowHeight * i - scrollOffset, list_rect.width, rowHeight);
+			if (row_rect.yMax > 0f && row_rect.yMin < list_rect.height)
+			{
+				ShowBudgetRow(row_rect, budgetTics[i], i);
+			}
+		}
+		GUI.EndGroup();
+
+		links.guiManagerGeneral.ShowLabel(total_rect, Translator.GetString("Стоимость") + ": " + links.budgeter.GetTotalTilesCost().ToString("f2") + " " + UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language).Trim(), "434343", 50, TextAnchor.MiddleLeft);
+
+		if (links.guiManagerGeneral.ShowButton(closeButton_rect, Translator.GetString("Закрыть"), styles.standartButton_04, "ffffff", 50, TextAnchor.MiddleCenter))
+		{
+			links.guiManager.OpenCloseBudgetWindow(false);
+		}
+
+		GUI.EndGroup();
+	}
+
 	private void BudgetRow_ArrowLeftButton_Click(UsedTic _budgetTic)
 	{
 		links.budgeter.ChangeReserveCount(-1, _budgetTic);
@@ -552,7 +625,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 		}
 		else
 		{
-			StartCoroutine(links.general.ChangeCollectionWrapper_Online(_collection, false, true, false));
+			StartCoroutine(links.general.ChangeCollectionWrapper_Online(_collection, false, true, true));
 			links.general.SetTicCellsPalette_selectedCollection();
 			links.general.SetTicCellsPalette_searchedExtraCollections();
 		}

@@ -38,7 +38,16 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 		if (GUI.Button(_rect, current, styles.combobox_01))
 		{
-			_opened = !_opened;
+			// In the Mobile and Terminal modes the collection is changed in their change collection window.
+			if (_reason == ComboboxReason.Collections_palette && (links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Terminal))
+			{
+				links.guiManager.collectionForChangeCollectionWindow = links.parser.selectedCollection;
+				links.guiManager.onShowChangeCollectionWindow = true;
+			}
+			else
+			{
+				_opened = !_opened;
+			}
 		}
 		Rect arrow_rect = new Rect(_rect.xMax - _rect.height, _rect.yMin, _rect.height, _rect.height);
 		Texture2D arrow = _opened ? guitextures.combobox_arrow_on : guitextures.combobox_arrow_off;
@@ -101,22 +110,25 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 	#region ShowSaveProjectWindow
 	/// <summary>
-	/// The project save window: the name of the save (prepared by Saver when the window opened),
-	/// Save and Close.
+	/// The project save window: the name of the save (prepared by Saver when the window opened;
+	/// left empty, the save gets Saver's default name), the saves folder (chosen with the folder
+	/// picker, outside Online mode), Save and Close.
 	/// </summary>
 	private void ShowSaveProjectWindow()
 	{
-		GUIState guistate = links.guiManager.DisableGUI(links.guiManager.onShowWaitWindow);
+		bool disable_gui = links.guiManager.onShowWaitWindow || links.guiManager.onShowFileBrowser;
+		GUIState guistate = links.guiManager.DisableGUI(disable_gui);
 		if (!links.guiManager.onShowWaitWindow) links.guiManager.FadeGUI();
 
 		float w = 600f;
-		float h = 260f;
+		float h = 300f;
 		Rect window_rect = new Rect(Screen.width / 2f - w / 2f, Screen.height / 2f - h / 2f, w, h);
 
 		Rect title_rect = new Rect(50, 20, w - 100, briefs_height);
 		Rect closeButton_rect = new Rect(w - closeButton_width - 15, 15, closeButton_width, closeButton_height);
 		Rect nameLabel_rect = new Rect(title_rect.xMin, title_rect.yMax + 30, w - 100, 25);
 		Rect nameField_rect = new Rect(nameLabel_rect.xMin, nameLabel_rect.yMax + 5, nameLabel_rect.width, 33);
+		Rect folderButton_rect = new Rect(nameField_rect.xMin, nameField_rect.yMax + 10, nameField_rect.width, 33);
 		Rect saveButton_rect = new Rect(w - mainButton_width - 5, h - mainButton_height - 5, mainButton_width, mainButton_height);
 
 		GUI.BeginGroup(window_rect, string.Empty, styles.window);
@@ -134,13 +146,24 @@ public partial class GUIManagerOnline : MonoBehaviour
 			links.saver.saveName = links.saver.saveName.Substring(0, maxStringLength_01);
 		}
 
-		GUIState saveState = links.guiManager.DisableGUI(links.saver.saveName.Trim() == string.Empty, links.guiManager.fadeColor_02);
+		if (links.guiManager.guiMode != GUIMode.Online)
+		{
+			if (GUI.Button(folderButton_rect, Translator.GetString("В папку") + " " + links.saver.savesFolderUri, styles.standartBlueButton_01))
+			{
+				links.guiManager.OpenCloseFileBrowser(true, FileBrowserMode.SaveDirectory);
+			}
+		}
+
 		if (GUI.Button(saveButton_rect, Translator.GetString("Сохранить"), styles.standartOrangeButton_02))
 		{
+			// An empty name gets the default name Saver prepares for a new save.
+			if (links.saver.saveName.Trim() == string.Empty)
+			{
+				links.saver.CheckSaves_offline(0);
+			}
 			links.guiManager.OpenCloseSaveProjectWindow(false);
 			StartCoroutine(links.saver.Save(true));
 		}
-		links.guiManager.EnableGUI(saveState);
 
 		GUI.EndGroup();
 		links.guiManager.EnableGUI(guistate);
@@ -150,11 +173,13 @@ public partial class GUIManagerOnline : MonoBehaviour
 	#region ShowLoadProjectWindow
 	/// <summary>
 	/// The project load window: the saves Saver listed when the window opened, filtered by name and
-	/// sorted by name or date; a row selects a save, Load loads it, Delete deletes it, Close closes.
+	/// sorted by name or date, from the saves folder (chosen with the folder picker, outside Online
+	/// mode); a row selects a save, Load loads it, Delete deletes it, Close closes.
 	/// </summary>
 	private void ShowLoadProjectWindow()
 	{
-		GUIState guistate = links.guiManager.DisableGUI(links.guiManager.onShowWaitWindow);
+		bool disable_gui = links.guiManager.onShowWaitWindow || links.guiManager.onShowFileBrowser;
+		GUIState guistate = links.guiManager.DisableGUI(disable_gui);
 		if (!links.guiManager.onShowWaitWindow) links.guiManager.FadeGUI();
 
 		float w = 700f;
@@ -169,7 +194,8 @@ public partial class GUIManagerOnline : MonoBehaviour
 		Rect sortByDate_rect = new Rect(sortByName_rect.xMax + 5, filterLabel_rect.yMin, 120, 33);
 		Rect loadButton_rect = new Rect(w - mainButton_width - 5, h - mainButton_height - 5, mainButton_width, mainButton_height);
 		Rect deleteButton_rect = new Rect(loadButton_rect.xMin - mainButton_width - 5, loadButton_rect.yMin, mainButton_width, mainButton_height);
-		Rect list_rect = new Rect(title_rect.xMin, filterLabel_rect.yMax + 15, w - 100, loadButton_rect.yMin - filterLabel_rect.yMax - 30);
+		Rect folderButton_rect = new Rect(title_rect.xMin, filterLabel_rect.yMax + 10, w - 100, 33);
+		Rect list_rect = new Rect(title_rect.xMin, folderButton_rect.yMax + 15, w - 100, loadButton_rect.yMin - folderButton_rect.yMax - 30);
 
 		GUI.BeginGroup(window_rect, string.Empty, styles.window);
 
@@ -194,6 +220,13 @@ public partial class GUIManagerOnline : MonoBehaviour
 		if (GUI.Button(sortByDate_rect, Translator.GetString("По дате"), links.saver.savesSortMode == 1 ? styles.standartOrangeButton_01 : styles.standartBlueButton_01))
 		{
 			links.saver.SetSavesSortMode(1);
+		}
+		if (links.guiManager.guiMode != GUIMode.Online)
+		{
+			if (GUI.Button(folderButton_rect, Translator.GetString("Из папки") + " " + links.saver.savesFolderUri, styles.standartBlueButton_01))
+			{
+				links.guiManager.OpenCloseFileBrowser(true, FileBrowserMode.LoadDirectory);
+			}
 		}
 
 		// List

@@ -366,7 +366,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 				StartCoroutine(links.social.ShareAboutPrinevel(ShareTarget.Facebook));
 			}
 			if(GUI.Button(twitter_rect, string.Empty, styles.twitter)) {
-				StartCoroutine(links.social.ShareAboutPrinevel(ShareTarget.Mail));
+				StartCoroutine(links.social.ShareAboutPrinevel(ShareTarget.Twitter));
 			}
 
 			links.guiManager.tooltips.Add(new Tooltip("vkontakte", "Вконтакте", vkontakte_rect, GUI.enabled, false));
@@ -887,11 +887,15 @@ public partial class GUIManagerOnline : MonoBehaviour {
 
 			GUI.Box(saveDesignProject_icon_rect, guitextures.navigationIcons[4], GUIStyle.none);
 
-		} else if(links.guiManager.guiMode == GUIMode.PC
-		          && GUI.Button(printButton_rect,
+		} else if(GUI.Button(printButton_rect,
 		                        Translator.GetString("Распечатать\nдизайн-проект"),
 		                        styles.buyButton)) {
-			links.guiManager.OpenCloseAskPrintWindow(true);
+			// The Mobile and Terminal modes print and send it from their own dialog.
+			if(links.guiManager.guiMode == GUIMode.PC) {
+				links.guiManager.OpenCloseAskPrintWindow(true);
+			} else {
+				links.guiManager.OpenCloseSendDesignProjectWindow(true);
+			}
 		}
 			
 		//END NAVIGATION

@@ -783,7 +783,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			links.guiManagerGeneral.ShowDialogWindow_01 (DialogWindowReason.ChangeAddTilesMode);
 		}
 
-		if (links.guiManager.onShowFileBrowser) {
+		if (links.guiManager.onShowFileBrowser && (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Online)) {
 			ShowFileBrowserWindow ();
 		}
 		if (links.guiManager.onShowCropImageWindow) {
@@ -797,7 +797,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		// Brand and collection dialogs stay visible but inactive while a shop status or shop
 		// window is shown.
 		GUIState savedGUIState = links.guiManager.DisableGUI (links.guiManager.onShowShopStatus_01 || links.guiManager.onShowShopStatus_02 || links.guiManager.onShowShopStatus_03 || links.guiManager.onShowShopWindow, links.guiManager.fadeColor_02);
-		if (links.guiManager.onShowChangeBrandWindow) {
+		if (links.guiManager.onShowChangeBrandWindow && (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Online)) {
 			ShowChangeBrandWindow ();
 		}
 		if (links.guiManager.onShowRenameCreatedBrand) {

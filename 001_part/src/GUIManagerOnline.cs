@@ -514,7 +514,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 			{
 				ShowActivationWindow();
 			}
-			else if (onShowChangelogWindow)
+			else if (onShowChangelogWindow && (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Online))
 			{
 				ShowChangelogWindow();
 			}
@@ -699,7 +699,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		{
 			ShowSetIntervalsWindow();
 		}
-		if (links.guiManager.onShowBudgetWindow)
+		if (links.guiManager.onShowBudgetWindow && (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Online))
 		{
 			ShowBudgetWindow();
 		}
@@ -828,7 +828,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		{
 			links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.BaseEditor);
 		}
-		if (links.guiManager.onShowFileBrowser)
+		if (links.guiManager.onShowFileBrowser && (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Online))
 		{
 			// Only the directory modes are handled here. In other modes the file browser is not
 			// drawn by this method.
@@ -853,7 +853,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		{
 			links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.CreateNewLayout);
 		}
-		if (links.guiManager.onShowApplicationSettingsWindow)
+		if (links.guiManager.onShowApplicationSettingsWindow && (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Online))
 		{
 			ShowApplicationSettingsWindow();
 		}

@@ -101,7 +101,12 @@ public class General : MonoBehaviour
 	void LateUpdate()
 	{
 		links.budgeter.ProcessLateUpdate();
-		links.statisticsManager.ProcessLateUpdate();
+		// The statistics are read with the tile base during the start (their collections come from
+		// it), so they are counted and saved from the main screen on.
+		if (currentState != PrinevelState.Back)
+		{
+			links.statisticsManager.ProcessLateUpdate();
+		}
 	}
 
 	#endregion

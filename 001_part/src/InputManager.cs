@@ -347,7 +347,8 @@ public class InputManager : MonoBehaviour
 				Vector2 firstInGUI = new Vector2(windowRect.xMin + cameraRect.xMin + firstOnScreen.x * cameraRect.width, windowRect.yMin + cameraRect.yMin + (1f - firstOnScreen.y) * cameraRect.height);
 				if (Vector2.Distance(firstInGUI, mousePositionInGUI) < closeRoomDistance_pixels)
 				{
-					links.roomCreator.CloseWall(false);
+					// A closing wall that crosses the outline opens the self-intersection warning.
+					links.roomCreator.CloseWall(true);
 					links.general.UpdateSizes();
 					return;
 				}
@@ -421,16 +422,40 @@ public class InputManager : MonoBehaviour
 		float height = roomItem.roomItemSize[1];
 		float position = Mathf.Clamp(nearestPosition - width / 2f, 0f, Mathf.Max(0f, nearestWall.GetWallLength_base() - width));
 
+		// A wall takes one window or one door; a refused one opens the room sizes window's warning.
+		GUIManager gui = links.guiManager;
 		links.general.SetNeedResetLayout(true, true);
 		if (_window)
 		{
-			links.roomCreator.InsertWindow(nearestWall, position, roomItem.roomItemSize[3], new Vector2(width, height));
-			links.guiManager.CancelAddWindow();
+			if (nearestWall.windows.Count > 0)
+			{
+				gui.onShowExistsOneWindowWarningWindow_window = true;
+			}
+			else if (nearestWall.doors.Count > 0)
+			{
+				gui.onShowExistsOneDoorWarningWindow_window = true;
+			}
+			else if (links.roomCreator.InsertWindow(nearestWall, position, roomItem.roomItemSize[3], new Vector2(width, height)) == null)
+			{
+				gui.onShowBadSizeWindowWarningWindow_window = true;
+			}
+			gui.CancelAddWindow();
 		}
 		else
 		{
-			links.roomCreator.InsertDoor(nearestWall, position, new Vector2(width, height), false);
-			links.guiManager.CancelAddDoor();
+			if (nearestWall.doors.Count > 0)
+			{
+				gui.onShowExistsOneDoorWarningWindow_door = true;
+			}
+			else if (nearestWall.windows.Count > 0)
+			{
+				gui.onShowExistsOneWindowWarningWindow_door = true;
+			}
+			else if (links.roomCreator.InsertDoor(nearestWall, position, new Vector2(width, height), false) == null)
+			{
+				gui.onShowBadSizeDoorWarningWindow_door = true;
+			}
+			gui.CancelAddDoor();
 		}
 		links.roomCreator.UpdateRoom();
 		links.general.OnUpdateRoom();

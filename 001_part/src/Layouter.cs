@@ -115,6 +115,12 @@ public class Layouter : MonoBehaviour
 
 		List<Wall> walls = links.roomCreator.GetWalls(GetWallsMode.AllPlusMini);
 
+		// The joints and wall windows work on selectedWall: a new room gets its first wall.
+		if (selectedWall == null && walls.Count > 0)
+		{
+			selectedWall = walls[0];
+		}
+
 		if (_layoutReason == LayoutReason.ResetLayoutToNull)
 		{
 			ClearLayoutForWalls(true, walls);
@@ -702,6 +708,11 @@ public class Layouter : MonoBehaviour
 	/// </summary>
 	public void ClearLayoutForWalls(bool _fillByDummyTiles, List<Wall> _walls)
 	{
+		if (selectedWall == null && _walls.Count > 0)
+		{
+			selectedWall = _walls[0];
+		}
+
 		foreach (Wall wall in _walls)
 		{
 			if (wall == null)
@@ -3325,18 +3336,22 @@ public class Layouter : MonoBehaviour
 			}
 		}
 
-		for (int i = anchor + 1; i < _groups.Count; i++)
+		// The gaps are measured before any group moves: gaps[i] lies between groups i-1 and i.
+		float[] newGaps = new float[_groups.Count];
+		for (int i = 1; i < _groups.Count; i++)
 		{
 			float gap = GetGroupMin(_groups[i], _vertical) - GetGroupMax(_groups[i - 1], _vertical);
-			float newGap = Mathf.Abs(gap - _oldInterval) < 0.0005f ? _newInterval : gap + (_newInterval - _oldInterval);
-			ShiftGroup(_groups[i], GetGroupMax(_groups[i - 1], _vertical) + newGap - GetGroupMin(_groups[i], _vertical), _vertical);
+			newGaps[i] = Mathf.Abs(gap - _oldInterval) < 0.0005f ? _newInterval : gap + (_newInterval - _oldInterval);
+		}
+
+		for (int i = anchor + 1; i < _groups.Count; i++)
+		{
+			ShiftGroup(_groups[i], GetGroupMax(_groups[i - 1], _vertical) + newGaps[i] - GetGroupMin(_groups[i], _vertical), _vertical);
 		}
 
 		for (int i = anchor - 1; i >= 0; i--)
 		{
-			float gap = GetGroupMin(_groups[i + 1], _vertical) - GetGroupMax(_groups[i], _vertical);
-			float newGap = Mathf.Abs(gap - _oldInterval) < 0.0005f ? _newInterval : gap + (_newInterval - _oldInterval);
-			ShiftGroup(_groups[i], GetGroupMin(_groups[i + 1], _vertical) - newGap - GetGroupMax(_groups[i], _vertical), _vertical);
+			ShiftGroup(_groups[i], GetGroupMin(_groups[i + 1], _vertical) - newGaps[i + 1] - GetGroupMax(_groups[i], _vertical), _vertical);
 		}
 	}
 

@@ -190,7 +190,7 @@ public class Parser : MonoBehaviour
 	/// The folder of the base: the shared content folder when it holds a base, else the content
 	/// folder. Ends with a separator.
 	/// </summary>
-	public string GetBaseFolderUri()
+	string GetBaseFolderUri()
 	{
 		if (sharedContentFolderUri != string.Empty && Directory.Exists(sharedContentFolderUri + baseFolderName))
 		{
@@ -199,7 +199,7 @@ public class Parser : MonoBehaviour
 		return contentFolderUri + baseFolderName + General.directorySeparator;
 	}
 
-	public string GetCollectionFolderUri(string _brandName, string _collectionName)
+	string GetCollectionFolderUri(string _brandName, string _collectionName)
 	{
 		return GetBaseFolderUri() + GetSafeFileName(_brandName) + General.directorySeparator + GetSafeFileName(_collectionName) + General.directorySeparator;
 	}
@@ -315,7 +315,7 @@ public class Parser : MonoBehaviour
 	/// One tile from one line of a collection's tiles file, or null when the line has fewer than
 	/// the 9 fields a tile needs or a number that does not read.
 	/// </summary>
-	public TileInCollection ParseTileLine(string _line, Collection _collection, string _collectionFolderUri)
+	TileInCollection ParseTileLine(string _line, Collection _collection, string _collectionFolderUri)
 	{
 		string[] subparts = _line.Replace(@"\;", @"\g").Trim().Split(new string[] { ";" }, StringSplitOptions.None);
 		if (subparts.Length < 9)
@@ -381,7 +381,7 @@ public class Parser : MonoBehaviour
 	/// <summary>
 	/// The line of the tiles file for one tile (the reverse of ParseTileLine).
 	/// </summary>
-	public string GetTileLine(TileInCollection _tic)
+	string GetTileLine(TileInCollection _tic)
 	{
 		string[] parts = new string[]
 		{
@@ -519,7 +519,7 @@ public class Parser : MonoBehaviour
 	/// A name usable as a file or folder name on every system: the characters Windows forbids
 	/// become "_".
 	/// </summary>
-	public static string GetSafeFileName(string _name)
+	static string GetSafeFileName(string _name)
 	{
 		StringBuilder result = new StringBuilder();
 		foreach (char c in _name.Trim())
@@ -728,7 +728,7 @@ public class Parser : MonoBehaviour
 	/// The copy of the base for the collection editor: new brands, collections and tiles (one
 	/// object a tile, the vertical one), sharing the textures.
 	/// </summary>
-	public List<Brand> CopyBrandsForEdit(List<Brand> _brands)
+	List<Brand> CopyBrandsForEdit(List<Brand> _brands)
 	{
 		List<Brand> result = new List<Brand>();
 		foreach (Brand brand in _brands)
@@ -1791,6 +1791,10 @@ public class Parser : MonoBehaviour
 
 	public IEnumerator DeleteZipBrand(ZipBrand _zipBrand, bool _web, bool _waitWindow)
 	{
+		if (_web && _zipBrand.zipCollections.Count == 0)
+		{
+			yield return StartCoroutine(GetCollectionsListForBrand_fromPrinevelRu(_zipBrand));
+		}
 		if (_waitWindow)
 		{
 			links.guiManager.OpenWaitWindow(Translator.GetString("Идёт удаление коллекций") + " «" + _zipBrand.brandName + "»");

@@ -58,15 +58,20 @@ public class RoomCreator : MonoBehaviour
 	public Material itemMaterial;
 
 	int createdObjectsCounter;
+	bool pressedLastFrame;
 
 	/// <summary>
 	/// Kitchen walls window (TuneWalls): while a wall is being chosen for a section, a press on a
 	/// wall's picture chooses it and opens the section sizes; otherwise a press on a section
 	/// picks it up (hollowForMove), it follows the pointer along its wall while the button is
-	/// held and stays where the button is released.
+	/// held and stays where the button is released. The window marks what lies under the pointer
+	/// in its OnGUI, after Update, so a press is looked at in the frame after it.
 	/// </summary>
 	void Update()
 	{
+		bool pressed = pressedLastFrame;
+		pressedLastFrame = links.inputManager.leftDown;
+
 		if (roomMode != RoomMode.Kitchen || kitchenCreateStep != KitchenCreateStep.TuneWalls || links.general.currentState != PrinevelState.EditRoomSizes)
 		{
 			return;
@@ -77,7 +82,7 @@ public class RoomCreator : MonoBehaviour
 
 		if (onSelectWallForHollow)
 		{
-			if (input.leftDown && !gui.onShowHollowSizesWindow)
+			if (pressed && !gui.onShowHollowSizesWindow)
 			{
 				foreach (Wall wall in walls)
 				{
@@ -95,7 +100,7 @@ public class RoomCreator : MonoBehaviour
 
 		if (hollowForMove.wall == null)
 		{
-			if (input.leftDown && !gui.onShowHollowSizesWindow)
+			if (pressed && !gui.onShowHollowSizesWindow)
 			{
 				foreach (Wall wall in walls)
 				{

@@ -84,6 +84,7 @@ public class StatisticsManager : MonoBehaviour
             {
                 AddCurrentDayToStatistics();
             }
+            UpdateCollectionsInStatistics();
         }
     }
 
@@ -140,9 +141,6 @@ public class StatisticsManager : MonoBehaviour
         //  за текущий день
         currentStatisticsDay.bestCollection_designProjects = "отсутствует";
         currentStatisticsDay.bestCollection_countViews = "отсутствует";
-
-        //  очистка массива коллекций перед записью статистики
-        statistics.collections = new List<StatisticsCollection>();
 
         //  запись документа
         Tools.SaveXml(statistics, links.parser.statisticsFileUri);

@@ -11,8 +11,9 @@ public partial class Scene
 		// GUIManager (guiMode is set by the scene builder).
 		guiManager.guiManagerMobile = guiManagerMobile;
 		// The ratio-scaled windows of the Mobile and Terminal modes are drawn for a 1600 pixel high
-		// screen; PC and Online draw at their design size.
-		guiManager.ratio = (mode == GUIMode.Mobile || mode == GUIMode.Terminal) ? Screen.height / 1600f : 1f;
+		// screen; those of PC and Online (the full-screen collection editor among them) for a
+		// 1920 x 1080 screen, so they are scaled to fit the screen's width and height.
+		guiManager.ratio = (mode == GUIMode.Mobile || mode == GUIMode.Terminal) ? Screen.height / 1600f : Mathf.Min(Screen.width / 1920f, Screen.height / 1080f);
 		guiManager.orientation = Screen.width >= Screen.height ? Orientation.Horizontal : Orientation.Vertical;
 		guiManager.fadeTexture = Blank(4, 4);
 		guiManager.fadeColor_01 = new Color(0f, 0f, 0f, 0.5f);
