@@ -9,16 +9,26 @@ using Xunit;
 /// the settings, the send-design-project dialogs, the shop, the change collection window, the file
 /// browser, the changelog and the budget page.
 /// </summary>
-public class MobileTests
+public class MobileTests : System.IDisposable
 {
-	[Theory]
-	[InlineData("Сохранить", "Сохранить проект")]
-	[InlineData("Загрузить", "Загрузить проект")]
-	[InlineData("Редактор коллекций", "Упорядочить плитки")]
-	[InlineData("Настройки", "Настройки СанВиза")]
-	public void MenuOpensOnEscapeAndItsRowsOpenTheirWindows(string _row, string _windowText)
+	public void Dispose()
 	{
-		Scene scene = Run.Start(GUIMode.Mobile, 90);
+		Run.StopUsingServers();
+	}
+
+	[Theory]
+	[InlineData(GUIMode.Mobile, "Сохранить", "Сохранить проект")]
+	[InlineData(GUIMode.Mobile, "Загрузить", "Загрузить проект")]
+	[InlineData(GUIMode.Terminal, "Редактор коллекций", "Упорядочить плитки")]
+	[InlineData(GUIMode.Terminal, "Настройки", "Настройки СанВиза")]
+	public void MenuOpensOnEscapeAndItsRowsOpenTheirWindows(GUIMode _mode, string _row, string _windowText)
+	{
+		Scene scene = Run.Start(_mode, 90);
+		if (_mode == GUIMode.Terminal)
+		{
+			Run.PassLicenceGate();
+		}
+		Learntip tip = scene.guiManager.currentLearntip;
 
 		Run.Command("key Escape");
 		Assert.True(scene.guiManager.onShowApplicationMenuWindow);
@@ -26,7 +36,20 @@ public class MobileTests
 
 		Assert.False(scene.guiManager.onShowApplicationMenuWindow);
 		Assert.True(Run.Drawn(_windowText));
+		// The learn tip drawn under the menu took none of its clicks.
+		Assert.Equal(tip, scene.guiManager.currentLearntip);
 		Run.NoErrors();
+	}
+
+	[Fact]
+	public void TerminalMenuWaitsForTheActivation()
+	{
+		Scene scene = Run.Start(GUIMode.Terminal, 90);
+		Assert.True(Run.Drawn("не активирован"));
+
+		Run.Command("key Escape");
+
+		Assert.False(scene.guiManager.onShowApplicationMenuWindow);
 	}
 
 	[Fact]
@@ -35,9 +58,9 @@ public class MobileTests
 		Scene scene = Run.Start(GUIMode.Mobile, 90);
 		Run.Command("key Escape");
 
-		ClickLast("Подсказки\n<color=#e77e23>вкл.</color>");
+		ClickLast("Подсказки\nвкл.");
 		Assert.False(scene.settingsManager.allowLearntips);
-		Assert.True(Run.Drawn("Подсказки\n<color=#e77e23>выкл.</color>"));
+		Assert.True(Run.Drawn("Подсказки\nвыкл."));
 
 		Run.Command("key Escape");
 		Assert.False(scene.guiManager.onShowApplicationMenuWindow);
@@ -66,14 +89,16 @@ public class MobileTests
 	{
 		Scene scene = Run.Start(GUIMode.Mobile, 90);
 		OpenSettings();
-		ClickToggleOf("Графика. Тени:");
+		ClickButtonOfRow("Графика. Тени:");
 		ClickLast("Сохранить\nи закрыть");
 
 		Assert.False(scene.guiManager.onShowApplicationSettingsWindow);
 		Assert.Contains("Графика. Тени - выключено", File.ReadAllText(scene.parser.settingsFileUri));
 
 		OpenSettings();
-		ClickToggleOf("Графика. Тени:");
+		// The PC and Online settings window is not drawn under the Mobile one.
+		Assert.False(Run.Drawn("Применить и закрыть"));
+		ClickButtonOfRow("Графика. Тени:");
 		Assert.True(scene.settingsManager.shadows_allow);
 		ClickLast("Отменить");
 		Assert.False(scene.settingsManager.shadows_allow);
@@ -81,20 +106,18 @@ public class MobileTests
 	}
 
 	[Fact]
-	public void MobileSettingsSectionsOpenAndTakeTypedValues()
+	public void MobileSettingsSectionsTakeTypedValues()
 	{
 		Scene scene = Run.Start(GUIMode.Mobile, 90);
 		OpenSettings();
 		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 1f;
 		PlayerLoop.Frames(1);
-		ClickButtonOfRow("Настройка почтового сервера:");
-		Assert.True(Run.Drawn("Настройки почты"));
 
-		ClickButtonOfRow("Порт:");
-		Run.Command("type \"2525\\n\"");
-		Assert.Equal("2525", scene.settingsManager.customMailServer_port);
+		ClickButtonOfRow("Настройка синхронизации:");
+		ClickButtonOfRow("Адрес коллекций:");
+		Run.Command("type \"http://tablets.example/\\n\"");
 		ClickLast("Закрыть");
-		Assert.False(scene.guiManager.onShowMailSendingSettingsWindow);
+		Assert.Equal("http://tablets.example/", scene.settingsManager.tabletsSync_adressInstalledCollections);
 
 		ClickButtonOfRow("Настройка дизайн-проекта:");
 		ClickButtonOfRow("Качество дизайн-проекта,\nпроценты от 1 до 60:");
@@ -102,44 +125,68 @@ public class MobileTests
 		ClickLast("Закрыть");
 		// Done keeps the quality a whole percent up to 100, as the PC settings do.
 		Assert.Equal("100", scene.settingsManager.qualityDesignProject);
+		Assert.False(scene.guiManager.onShowDesignProjectSettingsWindow);
+		Run.NoErrors();
 	}
 
 	[Fact]
-	public void TerminalSettingsShowTheRecordedStatistics()
+	public void TerminalSettingsCollectTheStatisticsAndShowThem()
 	{
 		Scene scene = Run.Start(GUIMode.Terminal, 90);
 		Run.PassLicenceGate();
-		scene.statisticsManager.statistics.countDesignProjects = 7;
 		OpenSettings();
 		Assert.True(Run.Drawn("Проверять обновления:"));
-
 		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 0.6f;
 		PlayerLoop.Frames(1);
+		ClickButtonOfRow("Собирать статистику:");
+		ClickLast("Сохранить\nи закрыть");
+		Assert.True(scene.settingsManager.allowSaveStatistics);
+
+		// The statistics are written every ten seconds while they are collected.
+		PlayerLoop.Frames(330);
+		OpenSettings();
 		ClickButtonOfRow("Статистика СанВиза:");
 
-		Assert.True(Run.Drawn("Количество дизайн-проектов:"));
-		Assert.Equal("7", Next(Run.Find("Количество дизайн-проектов:"), "Label").text);
+		Assert.True(File.Exists(scene.parser.statisticsFileUri));
+		GUIRecord workTime = Next(Run.Find("Время работы:"), "Label");
+		Assert.True(float.Parse(workTime.text, CultureInfo.InvariantCulture) > 0f, workTime.text);
 		ClickLast("Закрыть");
 		Assert.False(scene.guiManager.onShowApplicationStatisticsWindow);
 		Run.NoErrors();
 	}
 
-	[Fact]
-	public void SendDialogTakesAddressesAndSendsThePages()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void SendDialogMailsThePagesToTheTypedAddress(bool _withAddress)
 	{
+		Run.UseServers();
 		Scene scene = Run.Start(GUIMode.Mobile, 90);
+		SetMailServer(Run.serversSmtpPort);
+		string address = _withAddress ? "user" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.example" : string.Empty;
 		OpenSendDialog();
 		ClickField(0);
-		Run.Command("type \"user@mail.example\\n\"");
+		Run.Command("type \"" + address + "\\n\"");
 		// The plus button adds a second address field.
-		Run.Command(ClickAt(Run.Find("Отправка проекта").rect.xMin + 491f + 34f, FieldRect(0).center.y));
+		GUIRecord plus = Next(Next(Next(Run.Find("Отправка проекта на вашу почту"), "Button"), "Button"), "Button");
+		Run.Command(ClickAt(plus.rect.center.x, plus.rect.center.y));
 		Assert.Equal(2, scene.social.countMails);
 
 		ClickLast("Отправить");
 		Run.FramesUntil(() => scene.guiManager.onShowSendDesignProjectPostInfo);
+		PlayerLoop.Frames(1);
 
-		Assert.Equal("user@mail.example", scene.social.mailsToSendDesignProject[0]);
-		Assert.True(Run.Drawn("Дизайн-проект не отправлен") || Run.Drawn("Дизайн-проект отправлен на e-mail"));
+		if (_withAddress)
+		{
+			Assert.True(Run.Drawn("Дизайн-проект отправлен на e-mail"));
+			string letter = Directory.GetFiles(Path.Combine(Run.serversRoot, "mail"), "*.eml").Select(File.ReadAllText).Single(m => m.Contains(address));
+			Assert.Contains("Page 1.jpg", letter);
+		}
+		else
+		{
+			// No address is the mistake the mail server answers.
+			Assert.True(Run.Drawn("Дизайн-проект не отправлен"), GUIRecorder.Dump());
+		}
 	}
 
 	[Fact]
@@ -147,13 +194,23 @@ public class MobileTests
 	{
 		Scene scene = Run.Start(GUIMode.Terminal, 90);
 		Run.PassLicenceGate();
-		scene.settingsManager.allowSendDesignProjectToMail = true;
+		OpenSendDialog();
+		Assert.False(Run.Drawn("Отправить\nна e-mail"));
+		ClickLast("Отменить");
+		OpenSettings();
+		ClickButtonOfRow("Разрешить отправку на email:");
+		ClickLast("Сохранить\nи закрыть");
+
 		OpenSendDialog();
 		Assert.True(Run.Drawn("Печать и сохранение дизайн-проекта"));
-
 		ClickLast("Отправить\nна e-mail");
-
 		Assert.True(Run.Drawn("Отправка проекта на вашу почту"));
+
+		// The terminal's address is typed on the program's keyboard.
+		ClickField(0);
+		ClickLast("1");
+		ClickLast("Готово");
+		Assert.Equal("1", scene.social.mailsToSendDesignProject[0]);
 		ClickLast("Отменить");
 		Assert.False(scene.guiManager.onShowSendDesignProjectWindow);
 	}
@@ -165,8 +222,10 @@ public class MobileTests
 		OpenShopFromTheEditor();
 		Assert.True(Run.Drawn("Доступно плиток для добавления: 0"));
 
-		ClickField(-1);
+		GUIRecord field = Next(Run.Find("Введите ваш e-mail"), "Button");
+		Run.Command(ClickAt(field.rect.center.x, field.rect.center.y));
 		Run.Command("type \"buyer@mail.example\\n\"");
+		Assert.Equal("buyer@mail.example", scene.guiManagerMobile.mailToShop);
 		ClickLast("Купить плитки");
 
 		Assert.True(Run.Drawn("Не удалось узнать состояние покупки"));
@@ -209,7 +268,7 @@ public class MobileTests
 	public void ChangeCollectionWindowSelectsACollectionOfABrand()
 	{
 		Scene scene = Run.Start(GUIMode.Mobile, 90);
-		Run.Click("Классика");
+		ClickLast("Классика");
 		Assert.True(Run.Drawn("Выберите коллекцию из списка"));
 
 		ClickLast("Образцовая керамика");
@@ -219,6 +278,23 @@ public class MobileTests
 
 		Assert.False(scene.guiManager.onShowChangeCollectionWindow);
 		Assert.Equal("Модерн", scene.parser.selectedCollection.collectionName);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void ChangeBrandWindowTakesTheBrandOfANewCollection()
+	{
+		Scene scene = Run.Start(GUIMode.Mobile, 90);
+		ClickLast("Классика");
+		ClickLast("Добавить коллекцию");
+		ClickLast("Из файлов");
+		Assert.True(Run.Drawn("Выберите фабрику, в которую хотите\nдобавить коллекцию"));
+
+		ClickLast("Образцовая керамика");
+
+		Assert.False(scene.guiManager.onShowChangeBrandWindow);
+		Assert.True(scene.guiManager.onShowRenameCreatedCollection);
+		Assert.Equal("Образцовая керамика", scene.collectionEditor.brandForEditCollectionWindow.brandName);
 		Run.NoErrors();
 	}
 
@@ -266,7 +342,7 @@ public class MobileTests
 		Run.Command(ClickAt(amount.rect.xMax + 5f, amount.rect.yMin - 5f));
 		PlayerLoop.Frames(3);
 
-		Assert.True(first.countTiles_withReserve > count);
+		Assert.True(scene.budgeter.budgetTics[0].countTiles_withReserve > count);
 		ClickLast("Закрыть");
 		Assert.False(scene.guiManager.onShowBudgetWindow);
 		Run.NoErrors();
@@ -286,7 +362,7 @@ public class MobileTests
 	static void ClickLast(string _text)
 	{
 		GUIRecord record = GUIRecorder.lastRepaint.LastOrDefault(r => r.text == _text);
-		Assert.True(record != null, "nothing drawn with the text " + _text);
+		Assert.True(record != null, "nothing drawn with the text " + _text + "\n" + GUIRecorder.Dump());
 		Run.Command(ClickAt(record.rect.center.x, record.rect.center.y));
 		PlayerLoop.Frames(1);
 	}
@@ -300,22 +376,41 @@ public class MobileTests
 		return GUIRecorder.lastRepaint.Skip(index + 1).First(r => r.kind == _kind && (_text == null || r.text == _text));
 	}
 
-	static void ClickToggleOf(string _rowLabel)
-	{
-		GUIRecord toggle = Next(GUIRecorder.lastRepaint.Last(r => r.text == _rowLabel), "Button");
-		Run.Command(ClickAt(toggle.rect.center.x, toggle.rect.center.y));
-		PlayerLoop.Frames(1);
-	}
-
+	/// <summary>
+	/// Clicks the control of a settings row (its toggle or its button), drawn after its label.
+	/// </summary>
 	static void ClickButtonOfRow(string _rowLabel)
 	{
-		ClickToggleOf(_rowLabel);
+		GUIRecord label = GUIRecorder.lastRepaint.LastOrDefault(r => r.text == _rowLabel);
+		Assert.True(label != null, "no row " + _rowLabel + "\n" + GUIRecorder.Dump());
+		GUIRecord toggle = Next(label, "Button");
+		Run.Command(ClickAt(toggle.rect.center.x, toggle.rect.center.y));
+		PlayerLoop.Frames(1);
 	}
 
 	static void OpenSettings()
 	{
 		Run.Command("key Escape");
 		ClickLast("Настройки");
+	}
+
+	/// <summary>
+	/// Points the mail settings at the servers' stand-in on the loopback through the Mobile mail
+	/// settings window.
+	/// </summary>
+	static void SetMailServer(int _port)
+	{
+		OpenSettings();
+		Run.scene.guiManagerGeneral.applicationSettings_main_scrollValue = 1f;
+		PlayerLoop.Frames(1);
+		ClickButtonOfRow("Настройка почтового сервера:");
+		ClickButtonOfRow("Стандартный сервер:");
+		ClickButtonOfRow("Адрес:");
+		Run.Command("type \"127.0.0.1\\n\"");
+		ClickButtonOfRow("Порт:");
+		Run.Command("type \"" + _port + "\\n\"");
+		ClickLast("Закрыть");
+		ClickLast("Сохранить\nи закрыть");
 	}
 
 	static void OpenSendDialog()
@@ -326,14 +421,16 @@ public class MobileTests
 	}
 
 	/// <summary>
-	/// The address field _index of the send dialog (the text-field buttons drawn in its window);
-	/// -1 is the last text field drawn.
+	/// The address field _index of the send dialog: the field buttons come after its title.
 	/// </summary>
 	static Rect FieldRect(int _index)
 	{
-		GUIRecord title = GUIRecorder.lastRepaint.Last(r => r.kind == "Group");
-		var fields = GUIRecorder.lastRepaint.Skip(GUIRecorder.lastRepaint.IndexOf(title)).Where(r => r.kind == "Button" && r.rect.height > r.rect.width / 10f && r.rect.width > 300f).ToList();
-		return (_index < 0 ? fields.Last() : fields[_index]).rect;
+		GUIRecord field = Next(Run.Find("Отправка проекта на вашу почту"), "Button");
+		for (int i = 0; i < _index; i++)
+		{
+			field = Next(Next(Next(field, "Button"), "Button"), "Button");
+		}
+		return field.rect;
 	}
 
 	static void ClickField(int _index)

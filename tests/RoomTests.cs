@@ -44,6 +44,23 @@ public class RoomTests
 		Run.NoErrors();
 	}
 
+	[Fact]
+	public void ClosingTheSizesWindowOnAnOpenOutlineLaysOutTheFallbackRoom()
+	{
+		Scene scene = StartPc();
+		Run.Click("Планировка");
+		Run.Click("НАРИСОВАТЬ");
+
+		DrawPoints(400, 150, 1000, 150);
+		Run.Click("Сохранить и закрыть");
+		PlayerLoop.Frames(3);
+
+		Assert.Equal(PrinevelState.MainOnline, scene.general.currentState);
+		Assert.Equal(new[] { 2f, 2f, 2f, 2f }, Lengths(scene));
+		Assert.All(scene.roomCreator.GetWalls(GetWallsMode.All), w => Assert.NotEmpty(w.tiles));
+		Run.NoErrors();
+	}
+
 	[Theory]
 	// The fourth point's wall would cross the first wall: the point is refused.
 	[InlineData(3, 400, 150, 1000, 650, 1000, 150, 400, 650)]
@@ -209,9 +226,8 @@ public class RoomTests
 		ClickCenter(Control("TextField", "1700"));
 		Run.Command("type \"\\b\\b\\b\\b1500\"");
 		Run.Command("click 600 500");
-		// Nothing in the window opens the colour choice; it is opened here as the sizes window shows it.
-		scene.guiManager.OpenCloseItemColorWindow(true);
-		PlayerLoop.Frames(2);
+		// A click on the item's preview, drawn right after the window's last button, opens the colour choice.
+		ClickCenter(GUIRecorder.lastRepaint[GUIRecorder.lastRepaint.IndexOf(LastEnabled("Сохранить и закрыть")) + 1]);
 		GUIRecord swatch = Run.Find("Выберите цвет для предмета");
 		Run.Command("click " + F(swatch.rect.xMin - 120 + 67 + 73 * 7 + 29) + " " + F(swatch.rect.yMax + 34 + 29));
 		ClickCenter(LastEnabled("Сохранить и закрыть"));

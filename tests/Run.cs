@@ -63,6 +63,16 @@ public static class Run
 		Command("click \"" + _text + "\"");
 	}
 
+	/// <summary>
+	/// A click on the control drawn last (the topmost, e.g. a dialog's button) whose text is exactly _text.
+	/// </summary>
+	public static void ClickLast(string _text)
+	{
+		GUIRecord record = GUIRecorder.lastRepaint.LastOrDefault(r => r.text == _text);
+		Assert.True(record != null, "nothing drawn with the text " + _text);
+		Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", record.rect.center.x, record.rect.center.y));
+	}
+
 	public static GUIRecord Find(string _text)
 	{
 		return GUIRecorder.Find(_text);

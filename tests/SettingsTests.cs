@@ -244,6 +244,9 @@ public class SettingsTests
 		PickCollection("Модерн");
 		PickCollection("Классика");
 		Assert.Equal("Классика", scene.parser.selectedCollection.collectionName);
+		// A design project of the room laid with the start collection.
+		Run.Click("Распечатать");
+		Run.Click("на диск");
 		PlayerLoop.Frames(310);
 
 		Statistics saved = (Statistics)Tools.LoadXml(typeof(Statistics), StatisticsFile(scene));
@@ -251,6 +254,9 @@ public class SettingsTests
 		Assert.Equal(saved.workTime, saved.activityTime);
 		Assert.Equal(1, Views(saved, "Классика"));
 		Assert.Equal(0, Views(saved, "Модерн"));
+		Assert.Equal(1, saved.countDesignProjects);
+		Assert.Equal(1, saved.days[0].countDesignProjects);
+		Assert.Equal(1, saved.collections.Single(c => c.collectionName == "Классика").countDesignProjects);
 
 		Run.Start(GUIMode.Terminal, 60, scene.dataDir);
 		PlayerLoop.Frames(310);
@@ -258,6 +264,30 @@ public class SettingsTests
 		Assert.True(next.workTime >= saved.workTime + 10f);
 		Assert.Single(next.days);
 		Assert.Equal(1, Views(next, "Классика"));
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void ANewStartCountsTheCollectionsAddedToTheBaseSince()
+	{
+		Scene scene = StartWithSettings(GUIMode.Terminal, "Собирать статистику - включено\r\n");
+		PlayerLoop.Frames(310);
+		Assert.Equal(2, ((Statistics)Tools.LoadXml(typeof(Statistics), StatisticsFile(scene))).collections.Count);
+
+		// A collection installed between the sessions.
+		string brand = Path.Combine(scene.dataDir, "Коллекции", "Образцовая керамика");
+		Directory.CreateDirectory(Path.Combine(brand, "Новая"));
+		foreach (string file in Directory.GetFiles(Path.Combine(brand, "Модерн")))
+		{
+			File.Copy(file, Path.Combine(brand, "Новая", Path.GetFileName(file)));
+		}
+
+		Run.Start(GUIMode.Terminal, 60, scene.dataDir);
+		Run.PassLicenceGate();
+		PickCollection("Модерн");
+		PickCollection("Новая");
+		PlayerLoop.Frames(310);
+		Assert.Equal(1, Views((Statistics)Tools.LoadXml(typeof(Statistics), StatisticsFile(scene)), "Новая"));
 		Run.NoErrors();
 	}
 }

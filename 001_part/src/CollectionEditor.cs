@@ -41,6 +41,88 @@ public class CollectionEditor : MonoBehaviour
 	// Zips browser: 0 the internet list, 1 the local packages.
 	public int zipsBrowserMode;
 
+	bool zipsBrowserWasOpened;
+	Texture2D croppedImage;
+	// The crop frame's edge being dragged: the index in cropImage_limits, -1 for none.
+	int draggedCropLimit = -1;
+
+	void Update()
+	{
+		// On opening, the zips browser reads the list of its mode.
+		bool zipsBrowserOpened = links.guiManager.onShowZipsBrowser;
+		if (zipsBrowserOpened && !zipsBrowserWasOpened)
+		{
+			ChangeZipsBrowserMode(zipsBrowserMode);
+		}
+		zipsBrowserWasOpened = zipsBrowserOpened;
+
+		UpdateCropFrame();
+	}
+
+	/// <summary>
+	/// The crop window's frame: a new image starts uncropped; a press near an edge of the frame
+	/// drags that edge (the arrows mark them) inside the image, which the crop window shows at
+	/// guiManager.cropPhoto_image_rect_world.
+	/// </summary>
+	void UpdateCropFrame()
+	{
+		if (!links.guiManager.onShowCropImageWindow)
+		{
+			draggedCropLimit = -1;
+			return;
+		}
+		if (imageForCrop != croppedImage)
+		{
+			croppedImage = imageForCrop;
+			cropImage_limits = new float[] { 0f, 0f, 1f, 1f };
+		}
+
+		Rect image = links.guiManager.cropPhoto_image_rect_world;
+		if (image.width <= 0 || image.height <= 0)
+		{
+			return;
+		}
+		Vector2 mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+		float x = Mathf.Clamp01((mouse.x - image.xMin) / image.width);
+		float y = Mathf.Clamp01((mouse.y - image.yMin) / image.height);
+
+		if (Input.GetMouseButtonDown(0))
+		{
+			// The nearest edge within the grab distance (the arrows' length) of a press on the
+			// image; presses elsewhere (the window's buttons) move nothing.
+			float grab = 63 * links.guiManager.ratio;
+			float[] distances = new float[]
+			{
+				Mathf.Abs(mouse.x - (image.xMin + image.width * cropImage_limits[0])),
+				Mathf.Abs(mouse.y - (image.yMin + image.height * cropImage_limits[1])),
+				Mathf.Abs(mouse.x - (image.xMin + image.width * cropImage_limits[2])),
+				Mathf.Abs(mouse.y - (image.yMin + image.height * cropImage_limits[3]))
+			};
+			draggedCropLimit = -1;
+			for (int i = 0; i < distances.Length; i++)
+			{
+				if (image.Contains(mouse) && distances[i] < grab && (draggedCropLimit == -1 || distances[i] < distances[draggedCropLimit]))
+				{
+					draggedCropLimit = i;
+				}
+			}
+		}
+		else if (!Input.GetMouseButton(0))
+		{
+			draggedCropLimit = -1;
+		}
+
+		// An edge keeps a tenth of the image from the opposite one.
+		const float minimum = 0.1f;
+		switch (draggedCropLimit)
+		{
+			case 0: cropImage_limits[0] = Mathf.Min(x, cropImage_limits[2] - minimum); break;
+			case 1: cropImage_limits[1] = Mathf.Min(y, cropImage_limits[3] - minimum); break;
+			case 2: cropImage_limits[2] = Mathf.Max(x, cropImage_limits[0] + minimum); break;
+			case 3: cropImage_limits[3] = Mathf.Max(y, cropImage_limits[1] + minimum); break;
+		}
+	}
+
 	/// <summary>
 	/// Shows a brand in the editor, with its first collection.
 	/// </summary>

@@ -1,8 +1,10 @@
 /// <summary>
-/// Kinds of data a GUI row shows, passed as int arguments: text = 1, button = 2.
+/// Kinds of the settings rows (ShowApplicationSettingsRow's row type), passed as int arguments: a
+/// text row is a toggle with its label (0); a button row shows the value on a button that opens the
+/// keyboard (1).
 /// </summary>
 public static class DataType
 {
-	public const int text = 1;
-	public const int button = 2;
+	public const int text = 0;
+	public const int button = 1;
 }

@@ -452,9 +452,20 @@ public class GUIManagerGeneral : MonoBehaviour
 
 		string pickedItem = null;
 		bool pickedAdd = false;
+		string editedItem = null;
 		for (int i = 0; i < items.Count; i++)
 		{
 			Rect itemRect = new Rect(0f, yMin, listRect.width, itemHeight);
+			// Each brand or collection being edited has an edit button for its actions (rename,
+			// move, delete).
+			if (withAddItem)
+			{
+				itemRect.width -= itemHeight;
+				if (ShowButton(new Rect(itemRect.xMax, yMin, itemHeight, itemHeight), guitextures.editCollection_editIcon, styles.standartButton_02) && !onScroll)
+				{
+					editedItem = items[i];
+				}
+			}
 			if (ShowButton(itemRect, null, items[i], styles.standartButton_02, "434343", 36, TextAnchor.MiddleLeft, default(Rect), new Rect(standartOffset_02, 0f, itemRect.width - standartOffset_02 * 2f, itemRect.height)) && !onScroll)
 			{
 				pickedItem = items[i];
@@ -475,6 +486,12 @@ public class GUIManagerGeneral : MonoBehaviour
 		{
 			_opened = false;
 			OnComboboxItemClick(_reason, pickedItem, pickedAdd, _tic);
+			return;
+		}
+		if (editedItem != null)
+		{
+			_opened = false;
+			OnComboboxItemEdit(_reason, editedItem);
 			return;
 		}
 
@@ -555,6 +572,25 @@ public class GUIManagerGeneral : MonoBehaviour
 		else if (_reason == ComboboxReason.Units_editCollection)
 		{
 			online.Combobox_UnitsEditCollection_Item_Click(_item, _tic);
+		}
+	}
+
+	/// <summary>
+	/// Opens the actions of a brand or a collection being edited: the brand becomes the one the
+	/// edit window shows, the collection the one its actions are about.
+	/// </summary>
+	private void OnComboboxItemEdit(ComboboxReason _reason, string _item)
+	{
+		if (_reason == ComboboxReason.Brands_editCollection)
+		{
+			links.guiManagerOnline.Combobox_BrandsEditCollection_Item_Click(_item);
+			links.guiManager.onShowActionsForBrandWindow = true;
+		}
+		else
+		{
+			Brand brand = links.collectionEditor.brandForEditCollectionWindow;
+			links.collectionEditor.collectionForActions_editCollection = brand != null ? links.parser.GetCollectionByNameAndBrand(_item, brand.brandName, brand.collections) : null;
+			links.guiManager.onShowActionsForCollectionWindow = true;
 		}
 	}
 
@@ -1101,14 +1137,16 @@ public class GUIManagerGeneral : MonoBehaviour
 			//------ Заказ, дизайн-проект, обратная связь ------//
 
 			case DialogWindowReason.OrderPostInfo:
-				if (ShowDialog(Translator.GetString("Заказ"), Translator.GetString("Ваш заказ отправлен. Номер заказа") + ": " + links.parser.orderIndex, new string[] { Translator.GetString("Закрыть") }, false) == 0)
+				string orderText = links.requester.orderAccepted ? Translator.GetString("Ваш заказ отправлен. Номер заказа") + ": " + links.parser.orderIndex : Translator.GetString("Заказ не отправлен") + ": " + links.requester.orderServerAnswer;
+				if (ShowDialog(Translator.GetString("Заказ"), orderText, new string[] { Translator.GetString("Закрыть") }, false) == 0)
 				{
 					gm.OpenCloseOrderPostInfoWindow(false);
 				}
 				break;
 
 			case DialogWindowReason.UploadDesignProjectStatus:
-				if (ShowDialog(Translator.GetString("Дизайн-проект"), Translator.GetString("Дизайн-проект загружается на сервер"), new string[] { Translator.GetString("Закрыть") }, false) == 0)
+				// Opened when the upload was refused: the store's reason is shown.
+				if (ShowDialog(Translator.GetString("Дизайн-проект"), Translator.GetString("Дизайн-проект не загружен на сервер") + ": " + links.requester.uploadDesignProjectServerAnswer, new string[] { Translator.GetString("Закрыть") }, false) == 0)
 				{
 					gm.OpenCloseUploadDesignProjectStatusWindow(false);
 				}

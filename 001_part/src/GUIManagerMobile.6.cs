@@ -348,12 +348,12 @@ public partial class GUIManagerMobile : MonoBehaviour
 
 	private void ApplicationSettingsWindow_CreateBlackStickersButton_Click()
 	{
-		throw new NotImplementedException("issue stickers: the code has no sticker generator to call (black and white stickers)");
+		throw new NotImplementedException("issue 11: no code of the project makes stickers, and no setting says what a black and white sticker holds");
 	}
 
 	private void ApplicationSettingsWindow_CreateColorStickersButton_Click()
 	{
-		throw new NotImplementedException("issue stickers: the code has no sticker generator to call (colour stickers)");
+		throw new NotImplementedException("issue 11: no code of the project makes stickers, and no setting says what a colour sticker holds");
 	}
 
 	/// <summary>
@@ -529,12 +529,13 @@ public partial class GUIManagerMobile : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The Pro version is activated by the support for this device's ID: the window turns to the
-	/// instructions.
+	/// The Pro version is bought from the payment service; the code reaches none, so the state of
+	/// the purchase cannot be learnt and the dialog saying so is shown (a paid purchase would turn
+	/// the window to the activation instructions).
 	/// </summary>
 	private void BuyProWindow_BuyProButton_Click()
 	{
-		onShowProVersionActivation = true;
+		links.guiManager.onShowShopStatusUnknownWarning = true;
 	}
 
 	/// <summary>

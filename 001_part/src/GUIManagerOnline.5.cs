@@ -347,6 +347,10 @@ public partial class GUIManagerOnline : MonoBehaviour {
 				// Closing passes roomItems[0] as the item argument.
 				links.guiManager.OpenCloseItemSizesWindow (false, links.roomCreator.roomItems [0]);
 			}
+			// A click on the preview of an item that can be recoloured opens its colour window.
+			if (GUI.Button (itemPreview_rect, string.Empty, GUIStyle.none) && links.roomCreator.changedRoomItem.model.GetComponent<Item> ().renderersForChangeColor.Count > 0) {
+				links.guiManager.OpenCloseItemColorWindow (true);
+			}
 		GUI.EndGroup ();
 		links.guiManager.EnableGUI (guiBefore);
 		if (links.guiManager.onShowItemColorWindow) {

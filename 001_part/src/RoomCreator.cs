@@ -225,6 +225,13 @@ public class RoomCreator : MonoBehaviour
 			float doorPosition = Mathf.Max(0, (doorWall.GetWallLength_base() - doorSize.x) / 2);
 			InsertDoor(doorWall, doorPosition, doorSize, false);
 		}
+
+		// A room built for the user (also the fallback of the room windows) is laid out anew; one
+		// rebuilt from a save keeps the layout the save brings back.
+		if (roomCreated && !links.saver.onLoad)
+		{
+			links.general.SetNeedResetLayout(true, true);
+		}
 	}
 
 	/// <summary>

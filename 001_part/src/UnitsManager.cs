@@ -103,12 +103,12 @@ public static class UnitsManager
 	}
 
 	/// <summary>
-	/// The label of the tile's sale unit: area (m2 or sq ft by the system), box or piece.
+	/// The label of the tile's sale unit (m2, box or piece); the budget keeps prices and areas in m2.
 	/// </summary>
 	public static string GetUnitsSquareForTile(TileInCollection _tic)
 	{
 		if (_tic == null) return string.Empty;
-		if (string.Equals(_tic.ticUnits, GetUnitStringByEnum(Units.sqm))) return ChangeUnitsBetween(Units.sqm, Units.sqft);
+		if (string.Equals(_tic.ticUnits, GetUnitStringByEnum(Units.sqm))) return GetUnitStringByEnum(Units.sqm);
 		if (string.Equals(_tic.ticUnits, GetUnitStringByEnum(Units.box))) return GetUnitStringByEnum(Units.box);
 		if (string.Equals(_tic.ticUnits, GetUnitStringByEnum(Units.pcs))) return GetUnitStringByEnum(Units.pcs);
 		return _tic.ticUnits;

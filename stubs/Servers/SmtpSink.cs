@@ -66,6 +66,11 @@ public class SmtpSink
 						to += (to == string.Empty ? string.Empty : ", ") + line.Substring(line.IndexOf(':') + 1).Trim();
 						Say(stream, "250 OK");
 					}
+					else if (command == "DATA" && to == string.Empty)
+					{
+						// As a mail server does: a mail goes to at least one recipient.
+						Say(stream, "503 Need RCPT (recipient)");
+					}
 					else if (command == "DATA")
 					{
 						Say(stream, "354 End data with <CR><LF>.<CR><LF>");
