@@ -158,6 +158,13 @@ namespace UnityEngine
 			return GUIPasses.pressActive && Inside(_local, GUIPasses.pressPosition);
 		}
 
+		/// <summary>Whether the button at this rect is the one that took the press, as Unity's hot control.</summary>
+		static bool PressedOn(Rect _local)
+		{
+			Rect screen;
+			return PressedInside(_local) && GUIPasses.pressedControl.HasValue && VisibleScreenRect(_local, out screen) && screen == GUIPasses.pressedControl.Value;
+		}
+
 		static bool IsType(EventType _type)
 		{
 			return Event.current != null && Event.current.type == _type;
@@ -270,11 +277,13 @@ namespace UnityEngine
 					if (MouseInside(_position))
 					{
 						GUIUtility.hotControl = id;
+						Rect screen;
+						if (VisibleScreenRect(_position, out screen)) GUIPasses.pressedControl = screen;
 						e.Use();
 					}
 					return false;
 				case EventType.MouseUp:
-					if (MouseInside(_position) && PressedInside(_position))
+					if (MouseInside(_position) && PressedOn(_position))
 					{
 						GUIUtility.hotControl = 0;
 						e.Use();
@@ -283,7 +292,7 @@ namespace UnityEngine
 					}
 					return false;
 				case EventType.Repaint:
-					return _repeat && PressedInside(_position) && MouseInside(_position);
+					return _repeat && PressedOn(_position) && MouseInside(_position);
 			}
 			return false;
 		}

@@ -13,6 +13,8 @@ namespace UnityEngine
 		internal static bool pressActive;
 		/// <summary>Where that press began (top-left GUI screen coordinates).</summary>
 		internal static Vector2 pressPosition;
+		/// <summary>The screen rect of the button that took that press (Unity's hot control), if one did.</summary>
+		internal static Rect? pressedControl;
 		static int pressButton;
 
 		static readonly Dictionary<MonoBehaviour, int> depths = new Dictionary<MonoBehaviour, int>();
@@ -38,6 +40,7 @@ namespace UnityEngine
 				{
 					pressActive = true;
 					pressPosition = e.screenMousePosition;
+					pressedControl = null;
 					pressButton = e.button;
 				}
 				Pass(e, eventOrder, list);
