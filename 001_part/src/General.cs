@@ -87,7 +87,7 @@ public class General : MonoBehaviour
 
 		links.exporter.ProcessStart();
 
-		StartCoroutine(LaunchPrinevel());
+		StartCoroutine(LaunchApplication());
 	}
 
 	void Update()
@@ -117,7 +117,7 @@ public class General : MonoBehaviour
 	/// Settings, licence, tile base, room, then the main screen. The wait window stays open until
 	/// the main screen is reached.
 	/// </summary>
-	IEnumerator LaunchPrinevel()
+	IEnumerator LaunchApplication()
 	{
 		GUIMode guiMode = links.guiManager.guiMode;
 

@@ -288,8 +288,7 @@ public class InputManager : MonoBehaviour
 			links.layouter.selectedTile = hitTile_global;
 			links.layouter.selectedWall = hitWall_global;
 			gui.tileContextMenu = hitTile_global;
-			// The menu opens one pixel right of the pointer, so the release that opened it is not on a row.
-			gui.contextMenuGuiPoint = new Vector2(mousePositionInGUI.x + 1f, mousePositionInGUI.y);
+			gui.contextMenuGuiPoint = mousePositionInGUI;
 			gui.OpenCloseContextMenu(true);
 		}
 	}
