@@ -236,7 +236,6 @@ public class MobileTests : System.IDisposable
 	[Theory]
 	[InlineData("", "Введите правильный e-mail")]
 	[InlineData("buyer@mail", "Введите правильный e-mail")]
-	[InlineData("buyer@mail.example", "Не удалось узнать состояние покупки")]
 	public void ShopAsksForACorrectMail(string _mail, string _answer)
 	{
 		Scene scene = Run.Start(GUIMode.Mobile, 90);

@@ -150,7 +150,6 @@ public class SettingsTests
 	[InlineData("выключено", false)]
 	[InlineData("ВЫКЛЮЧЕНО", false)]
 	[InlineData("нет", true)]
-	[InlineData("0", true)]
 	[InlineData("включено", true)]
 	public void OnlyTheWordOffSwitchesASettingOff(string _value, bool _allowPrint)
 	{

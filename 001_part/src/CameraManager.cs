@@ -552,7 +552,7 @@ public class CameraManager : MonoBehaviour
             }
         }
 
-        // Items follow their wall. Items and doors use alignWall_01. Corner items are hidden only
+        // Items follow their wall. Windows and doors use alignWall_01. Corner items are hidden only
         // when both of their walls are hidden. Their miniWalls are shown or hidden to match.
         foreach (Item item in links.roomCreator.items)
         {
@@ -855,7 +855,7 @@ public class CameraManager : MonoBehaviour
         float additionalX = 0; //сводим в область пикселей
         float additionalY = 0; //сводим в область пикселей
 
-        // Pixel margins for the label boxes. Simple and Mobile scale them by ratio. PC and Online
+        // Pixel margins for the label boxes. Terminal and Mobile scale them by ratio. PC and Online
         // use fixed pixels, and metric labels get a narrower box (68 or 85 instead of 100 or 115).
         if (links.guiManager.guiMode == GUIMode.Terminal || links.guiManager.guiMode == GUIMode.Mobile)
         {

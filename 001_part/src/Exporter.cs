@@ -453,7 +453,7 @@ public class Exporter : MonoBehaviour
 		}
 		printers_printersWindow = printers_l.ToArray ();
 
-		// In Prinevel mode the printer is chosen again on every call, so the system default always
+		// In Terminal mode the printer is chosen again on every call, so the system default always
 		// wins there. Other modes keep a printer the user picked.
 		if (links.guiManager.guiMode == GUIMode.Terminal)
 		{

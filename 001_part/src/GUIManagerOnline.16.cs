@@ -224,7 +224,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		float parentRectWidth = Screen.width;
 		float parentRectHeight = Screen.height;
 		if (links.guiManager.virtualKeyboardType == VirtualKeyboardType.Standart) {
-			// The panel spans the full screen width, docked at the bottom. Letters get 500 times
+			// The panel spans the full screen width, docked at the bottom. Standart letters get 500 times
 			// ratio and numbers 400 times ratio; any other type gets the full screen height.
 			parentRectHeight = 500f * links.guiManager.ratio;
 		} else if (links.guiManager.virtualKeyboardType == VirtualKeyboardType.Numbers) {

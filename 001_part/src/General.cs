@@ -766,7 +766,7 @@ public class General : MonoBehaviour
 	#region Quit
 
 	/// <summary>
-	/// With _saveData the statistics of the session (run mode) and the player prefs are written
+	/// With _saveData the statistics of the session (Terminal mode) and the player prefs are written
 	/// before the application quits.
 	/// </summary>
 	public IEnumerator QuitPrinevel(bool _saveData)

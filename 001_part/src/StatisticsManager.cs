@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using System.Globalization;
 
 /// <summary>
-/// Keeps usage statistics for the run mode: total and active time, design projects and collection
+/// Keeps usage statistics for the Terminal mode: total and active time, design projects and collection
 /// views, both overall and for the current day, flushed to an XML file every statisticsSaveInterval
 /// seconds.
 /// </summary>
@@ -24,7 +24,7 @@ public class StatisticsManager : MonoBehaviour
 
     public void ProcessLateUpdate()
     {
-        // Outside run mode, or when saving is disabled in settings, neither the delay timer nor
+        // Outside Terminal mode, or when saving is disabled in settings, neither the delay timer nor
         // the periodic save advances.
         if (links.guiManager.guiMode != GUIMode.Terminal || !links.settingsManager.allowSaveStatistics)
             return;
