@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 /// <summary>
@@ -13,8 +12,6 @@ using Xunit;
 /// </summary>
 public class AldaRioTests
 {
-	static readonly string pdfFolder = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", "PDF");
-
 	static string MakeImage(string _name, Color _color)
 	{
 		string path = Path.Combine(Path.GetTempPath(), "aldario_" + Guid.NewGuid().ToString("N") + "_" + _name + ".png");
@@ -28,26 +25,17 @@ public class AldaRioTests
 
 	static int CountPagesPrintedBy(params string[] _args)
 	{
-		Directory.CreateDirectory(pdfFolder);
-		int before = Directory.GetFiles(pdfFolder, "*.pdf").Length;
 		string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AldaRio.exe");
 		ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", _args.Select(a => "\"" + a + "\"")));
 		info.UseShellExecute = false; info.RedirectStandardError = true;
-		using (Process process = Process.Start(info))
+		return Run.CountPdfsPrintedBy(() =>
 		{
-			Assert.True(process.WaitForExit(60000));
-			Assert.True(process.ExitCode == 0, process.StandardError.ReadToEnd());
-		}
-		// CUPS-PDF writes its files after the jobs are queued; wait until the count settles.
-		int count = before, stable = 0;
-		for (int i = 0; i < 120 && stable < 6; i++)
-		{
-			Thread.Sleep(500);
-			int now = Directory.GetFiles(pdfFolder, "*.pdf").Length;
-			stable = now == count && now > before ? stable + 1 : 0;
-			count = now;
-		}
-		return count - before;
+			using (Process process = Process.Start(info))
+			{
+				Assert.True(process.WaitForExit(60000));
+				Assert.True(process.ExitCode == 0, process.StandardError.ReadToEnd());
+			}
+		});
 	}
 
 	[Fact]

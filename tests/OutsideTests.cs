@@ -18,7 +18,6 @@ using Xunit;
 /// </summary>
 public class OutsideTests : IDisposable
 {
-	static readonly string pdfFolder = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", "PDF");
 
 	public void Dispose()
 	{
@@ -86,7 +85,7 @@ public class OutsideTests : IDisposable
 		Assert.Equal("PDF", scene.exporter.currentPrinter);
 		Assert.True(Run.Drawn("На принтере PDF"));
 
-		int printed = CountPdfsPrintedBy(() =>
+		int printed = Run.CountPdfsPrintedBy(() =>
 		{
 			ClickControl("Label", "Да");
 			Run.FramesUntil(() => !scene.exporter.onPrint);
@@ -108,7 +107,7 @@ public class OutsideTests : IDisposable
 		scene.settingsManager.alternativePrint = true;
 
 		Run.Click("Распечатать");
-		int printed = CountPdfsPrintedBy(() =>
+		int printed = Run.CountPdfsPrintedBy(() =>
 		{
 			ClickControl("Label", "Да");
 			Run.FramesUntil(() => !scene.exporter.onPrint);
@@ -472,25 +471,5 @@ public class OutsideTests : IDisposable
 		}
 		Assert.True(false, "no mail with " + _text);
 		return null;
-	}
-
-	/// <summary>
-	/// The PDF files the CUPS-PDF queue writes in ~/PDF while and after the action runs (waits until
-	/// their count settles).
-	/// </summary>
-	static int CountPdfsPrintedBy(Action _action)
-	{
-		Directory.CreateDirectory(pdfFolder);
-		int before = Directory.GetFiles(pdfFolder, "*.pdf").Length;
-		_action();
-		int count = before, stable = 0;
-		for (int i = 0; i < 120 && stable < 6; i++)
-		{
-			Thread.Sleep(500);
-			int now = Directory.GetFiles(pdfFolder, "*.pdf").Length;
-			stable = now == count && now > before ? stable + 1 : 0;
-			count = now;
-		}
-		return count - before;
 	}
 }

@@ -125,4 +125,26 @@ public static class Run
 	{
 		Assert.DoesNotContain("Exception", errors.ToString());
 	}
+
+	static readonly string pdfFolder = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", "PDF");
+
+	/// <summary>
+	/// The PDF files the CUPS-PDF queue writes in ~/PDF while and after the action runs (waits until
+	/// their count settles).
+	/// </summary>
+	public static int CountPdfsPrintedBy(Action _action)
+	{
+		Directory.CreateDirectory(pdfFolder);
+		int before = Directory.GetFiles(pdfFolder, "*.pdf").Length;
+		_action();
+		int count = before, stable = 0;
+		for (int i = 0; i < 120 && stable < 6; i++)
+		{
+			System.Threading.Thread.Sleep(500);
+			int now = Directory.GetFiles(pdfFolder, "*.pdf").Length;
+			stable = now == count && now > before ? stable + 1 : 0;
+			count = now;
+		}
+		return count - before;
+	}
 }

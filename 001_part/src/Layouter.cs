@@ -2660,28 +2660,19 @@ public class Layouter : MonoBehaviour
 	/// </summary>
 	List<Tile> GetRowOfTile(Tile _tile)
 	{
-		List<Tile> result = new List<Tile>();
-		Tile cell = GetCellOfTile(_tile);
-
-		if (cell == null)
-		{
-			return result;
-		}
-
-		float y = cell.transform.localPosition.y;
-
-		foreach (Tile tile in cell.tileWall.tiles)
-		{
-			if (IsCellTile(tile) && Mathf.Abs(tile.transform.localPosition.y - y) < positionTolerance)
-			{
-				result.Add(tile);
-			}
-		}
-
-		return result;
+		return GetLineOfTile(_tile, 1);
 	}
 
 	List<Tile> GetColumnOfTile(Tile _tile)
+	{
+		return GetLineOfTile(_tile, 0);
+	}
+
+	/// <summary>
+	/// The cell tiles of the wall whose centre has the same local coordinate _axis (0: x, 1: y) as the
+	/// cell of _tile.
+	/// </summary>
+	List<Tile> GetLineOfTile(Tile _tile, int _axis)
 	{
 		List<Tile> result = new List<Tile>();
 		Tile cell = GetCellOfTile(_tile);
@@ -2691,11 +2682,11 @@ public class Layouter : MonoBehaviour
 			return result;
 		}
 
-		float x = cell.transform.localPosition.x;
+		float value = cell.transform.localPosition[_axis];
 
 		foreach (Tile tile in cell.tileWall.tiles)
 		{
-			if (IsCellTile(tile) && Mathf.Abs(tile.transform.localPosition.x - x) < positionTolerance)
+			if (IsCellTile(tile) && Mathf.Abs(tile.transform.localPosition[_axis] - value) < positionTolerance)
 			{
 				result.Add(tile);
 			}

@@ -14,28 +14,13 @@ using System.Threading;
 public class HttpServer
 {
 	public int port;
-	TcpListener listener;
 	StoreScript store;
 	object busy = new object();
 
 	public HttpServer(int _port, StoreScript _store)
 	{
 		store = _store;
-		listener = new TcpListener(IPAddress.Loopback, _port);
-		listener.Start();
-		port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		Thread thread = new Thread(Accept);
-		thread.IsBackground = true;
-		thread.Start();
-	}
-
-	void Accept()
-	{
-		while (true)
-		{
-			TcpClient client = listener.AcceptTcpClient();
-			ThreadPool.QueueUserWorkItem(Serve, client);
-		}
+		port = Servers.Listen(_port, Serve);
 	}
 
 	void Serve(object _client)

@@ -15,6 +15,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
@@ -23,6 +25,26 @@ public static class Servers
 	public static string root = string.Empty;
 	// The shipped content (Коллекции/<brand>/<collection>/tiles.txt ...), copied beside the exe.
 	public static string contentFolder = string.Empty;
+
+	/// <summary>
+	/// Listens on a loopback port (0: a free one) and serves each connection on the thread pool;
+	/// returns the port taken.
+	/// </summary>
+	public static int Listen(int _port, WaitCallback _serve)
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, _port);
+		listener.Start();
+		Thread thread = new Thread(() =>
+		{
+			while (true)
+			{
+				ThreadPool.QueueUserWorkItem(_serve, listener.AcceptTcpClient());
+			}
+		});
+		thread.IsBackground = true;
+		thread.Start();
+		return ((IPEndPoint)listener.LocalEndpoint).Port;
+	}
 
 	public static int Main(string[] _args)
 	{

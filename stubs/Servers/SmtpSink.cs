@@ -12,28 +12,13 @@ using System.Threading;
 public class SmtpSink
 {
 	public int port;
-	TcpListener listener;
 	string folder;
 	static int count;
 
 	public SmtpSink(int _port, string _folder)
 	{
 		folder = _folder;
-		listener = new TcpListener(IPAddress.Loopback, _port);
-		listener.Start();
-		port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		Thread thread = new Thread(Accept);
-		thread.IsBackground = true;
-		thread.Start();
-	}
-
-	void Accept()
-	{
-		while (true)
-		{
-			TcpClient client = listener.AcceptTcpClient();
-			ThreadPool.QueueUserWorkItem(Serve, client);
-		}
+		port = Servers.Listen(_port, Serve);
 	}
 
 	void Serve(object _client)
