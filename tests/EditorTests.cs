@@ -76,6 +76,25 @@ public class EditorTests : IDisposable
 	}
 
 	[Fact]
+	public void ShopOpensOverTheEditorAfterTheLimitAndClosesBackToIt()
+	{
+		Scene scene = Run.Start(GUIMode.PC);
+		Run.PassLicenceGate();
+		scene.general.additionTilesLimit_current = 0;
+		Run.Click("Редактор коллекций");
+		ClickAt(InRow("Классика белая", "Label", "Дублировать").rect);
+		Run.Click("Сохранить\nи закрыть");
+		Run.ClickLast("Купить плитки");
+
+		Assert.True(Run.Drawn("Вам доступно для добавления 0 плиток"));
+		Run.ClickLast("Закрыть");
+
+		Assert.False(scene.guiManager.onShowShopWindow);
+		Assert.True(Run.Find("Сохранить\nи закрыть").enabled);
+		Run.NoErrors();
+	}
+
+	[Fact]
 	public void TilesAreAddedFromAFileWithCropAPhotoAndAWebPage()
 	{
 		Run.UseServers();

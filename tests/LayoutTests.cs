@@ -59,6 +59,28 @@ public class LayoutTests
 	}
 
 	[Fact]
+	public void ADecorOfAnotherSizeOnOneTileIsRefusedWithTheWarning()
+	{
+		Scene scene = StartPc();
+		Wall wall = Walls(scene)[2];
+		Tile tile = MiddleTile(wall);
+		ClickControl("Классика");
+		ClickControl("Модерн");
+		Run.FramesUntil(() => !scene.guiManager.onShowWaitWindow && scene.parser.selectedCollection.collectionName == "Модерн");
+		PlayerLoop.Frames(5);
+
+		// "Модерн декор" (0.3 x 0.6 m) on a 0.2 x 0.3 m tile.
+		DragFromPalette(scene, "Модерн декор", tile);
+		Assert.True(scene.guiManager.onShowBadSizeTileReplaceWarningWindow);
+		Shown("Плитку нельзя заменить плиткой другого размера");
+		Assert.Equal(new[] { "Классика белая" }, Names(wall));
+		Assert.Equal(90, wall.tiles.Count);
+		Run.ClickLast("Закрыть");
+		Assert.False(scene.guiManager.onShowBadSizeTileReplaceWarningWindow);
+		Run.NoErrors();
+	}
+
+	[Fact]
 	public void MoveRowShiftsTheRowByTheTypedMillimetresAndTheWallEditorShiftsAndTurnsTheGrid()
 	{
 		Scene scene = StartPc();

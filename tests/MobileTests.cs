@@ -287,14 +287,29 @@ public class MobileTests : System.IDisposable
 		ClickLast("Классика");
 		ClickLast("Добавить коллекцию");
 		ClickLast("Из файлов");
-		Assert.True(Run.Drawn("Выберите фабрику, в которую хотите\nдобавить коллекцию"));
+		AssertDrawnOver("Выберите фабрику, в которую хотите\nдобавить коллекцию", "Выберите папку, из которой");
 
 		ClickLast("Образцовая керамика");
+		AssertDrawnOver("Новая коллекция", "Выберите папку, из которой");
 
 		Assert.False(scene.guiManager.onShowChangeBrandWindow);
 		Assert.True(scene.guiManager.onShowRenameCreatedCollection);
 		Assert.Equal("Образцовая керамика", scene.collectionEditor.brandForEditCollectionWindow.brandName);
 		Run.NoErrors();
+	}
+
+	[Fact]
+	public void TerminalKeyboardIsDrawnOverTheSettingsWindow()
+	{
+		Scene scene = Run.Start(GUIMode.Terminal, 90);
+		Run.PassLicenceGate();
+		OpenSettings();
+		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 0.4f;
+		PlayerLoop.Frames(1);
+		ClickButtonOfRow("Пароль для меню и печати:");
+
+		Assert.True(scene.guiManager.onShowVirtualKeyboard);
+		AssertDrawnOver("Готово", "Пароль для меню и печати:");
 	}
 
 	[Fact]
@@ -311,6 +326,62 @@ public class MobileTests : System.IDisposable
 
 		Assert.False(scene.guiManager.onShowFileBrowser);
 		Assert.Contains("Разное", Run.Find("В папку").text);
+	}
+
+	[Fact]
+	public void FolderBrowserOnAFolderWithImagesGoesBackByItsCrumbsToTheRoot()
+	{
+		Scene scene = Run.Start(GUIMode.Mobile, 90);
+		File.WriteAllBytes(Path.Combine(scene.dataDir, "Разное", "1.png"), Scene.Blank(8, 8).EncodeToPNG());
+		File.WriteAllBytes(Path.Combine(scene.dataDir, "Разное", "2.png"), Scene.Blank(8, 8).EncodeToPNG());
+		OpenSavesFolderBrowser();
+		// A folder picker on a folder with images: folders alone, then the crumbs up to the root.
+		ClickLast("Разное");
+
+		ClickLast("<color=#2a80b9>" + Path.GetFileName(scene.dataDir) + "</color>");
+		Assert.Equal(scene.dataDir, scene.fileBrowser.currentDirectory_fileBrowser_mobile.TrimEnd('/'));
+		ClickLast("<color=#2a80b9>/</color>");
+		Assert.Equal("/", scene.fileBrowser.currentDirectory_fileBrowser_mobile);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void FolderBrowserOpensTheChosenDrive()
+	{
+		Scene scene = Run.Start(GUIMode.Mobile, 90);
+		OpenSavesFolderBrowser();
+		ClickLast("Выбрать диск");
+
+		ClickLast("/");
+
+		Assert.False(scene.fileBrowser.onChangeDrive);
+		Assert.Equal("/", scene.fileBrowser.currentDirectory_fileBrowser_mobile);
+		Assert.True(Run.Drawn("<color=#919191>/</color>"));
+	}
+
+	[Fact]
+	public void EachAddingOfTilesFromFilesStartsWithNothingSelected()
+	{
+		Scene scene = Run.Start(GUIMode.Mobile, 90);
+		Run.Command("key Escape");
+		ClickLast("Редактор коллекций");
+		Collection collection = scene.collectionEditor.collectionForEditCollectionWindow;
+		int count = collection.tics.Count;
+
+		// The second opening shows both images; the one clicked there is its only tile.
+		foreach (string file in new[] { "1.png", "2.png" })
+		{
+			File.WriteAllBytes(Path.Combine(scene.dataDir, file), Scene.Blank(8, 8).EncodeToPNG());
+			Run.Click("Добавить плитку");
+			ClickLast("Из файлов");
+			GUIRecord name = Run.Find(file);
+			Run.Command(ClickAt(name.rect.center.x, name.rect.yMin - name.rect.height));
+			PlayerLoop.Frames(1);
+			ClickLast("Сохранить и закрыть");
+		}
+
+		Assert.Equal(count + 2, collection.tics.Count);
+		Run.NoErrors();
 	}
 
 	[Fact]
@@ -385,6 +456,23 @@ public class MobileTests : System.IDisposable
 		GUIRecord toggle = Next(label, "Button");
 		Run.Command(ClickAt(toggle.rect.center.x, toggle.rect.center.y));
 		PlayerLoop.Frames(1);
+	}
+
+	static void OpenSavesFolderBrowser()
+	{
+		Run.Command("key Escape");
+		ClickLast("Сохранить");
+		Run.Click("В папку");
+		PlayerLoop.Frames(1);
+	}
+
+	/// <summary>
+	/// A window opened from another is drawn after it, over it.
+	/// </summary>
+	static void AssertDrawnOver(string _over, string _under)
+	{
+		int under = GUIRecorder.lastRepaint.FindLastIndex(r => r.text.StartsWith(_under));
+		Assert.True(under >= 0 && under < GUIRecorder.lastRepaint.FindIndex(r => r.text.StartsWith(_over)), GUIRecorder.Dump());
 	}
 
 	static void OpenSettings()

@@ -198,6 +198,10 @@ public class OutsideTests : IDisposable
 
 		Run.Click("Сохранить 3D проект");
 		Run.FramesUntil(() => !scene.saver.onCheck);
+		// A new user gives a name first: the store keeps the saved projects per user.
+		TypeInto(FieldBelow("Имя пользователя", 0), mail);
+		ClickControl("Button", "Готово");
+		Run.FramesUntil(() => !scene.saver.onCheck);
 		TypeInto(FieldBelow("Название проекта", 0), new string('\b', scene.saver.saveName.Length) + "Ванная");
 		ClickControl("Button", "Сохранить");
 		Run.FramesUntil(() => File.Exists(scene.saver.savesFolderUri + "Ванная.zip") && !scene.guiManager.onShowWaitWindow);
@@ -231,6 +235,35 @@ public class OutsideTests : IDisposable
 		Run.FramesUntil(() => scene.saver.displayedSaves.Count == 0 && !scene.guiManager.onShowWaitWindow);
 		Assert.Empty(scene.saver.displayedSaves);
 		Assert.False(Directory.Exists(saved));
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void NewUserGivesANameAndTheLoadWindowListsTheUsersSavesOfTheStore()
+	{
+		Scene scene = StartOnline();
+		string user = "user" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.example";
+		// A project the user saved to the store before (the store's record of it).
+		string saved = Path.Combine(Run.serversRoot, "saved", user, "Кухня");
+		Directory.CreateDirectory(saved);
+		File.WriteAllText(Path.Combine(saved, "info.txt"), "Кухня;01.02.2020 10:00:00;" + user);
+		scene.settingsManager.allowSaveAndLoadProjectForOnline = true;
+		PlayerLoop.Frames(2);
+
+		Run.Click("Загрузить 3D проект");
+		Run.FramesUntil(() => !scene.saver.onCheck);
+		Assert.True(Run.Drawn("Сохранений нет"));
+		// An empty name keeps the window open.
+		ClickControl("Button", "Готово");
+		Assert.True(Run.Drawn("Имя пользователя"));
+		TypeInto(FieldBelow("Имя пользователя", 0), user);
+		ClickControl("Button", "Готово");
+		Run.FramesUntil(() => !scene.saver.onCheck);
+		PlayerLoop.Frames(1);
+
+		Assert.False(Run.Drawn("Имя пользователя"));
+		Assert.Equal(user, scene.saver.userName);
+		Assert.True(Run.Drawn("Кухня   01.02.2020 10:00:00   " + user));
 		Run.NoErrors();
 	}
 

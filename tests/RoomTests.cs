@@ -219,6 +219,8 @@ public class RoomTests
 		Run.Click("Сантехника");
 		RoomCreator room = scene.roomCreator;
 		Wall back = room.GetWalls(GetWallsMode.Walls)[1];
+		Item door = room.items.Single(i => i.roomItem_01.roomItemType == ItemType.Door);
+		Color doorColor = door.renderersForChangeColor[0].material.color;
 
 		// The bath's size: 1500 mm long instead of 1700.
 		Rect bathLabel = Control("Box", "Ванна").rect;
@@ -242,13 +244,44 @@ public class RoomTests
 		Assert.Equal(back, bath.alignWall_01);
 		Assert.Equal(1.5f, bath.itemSize.x, 3);
 		Assert.Equal(room.roomItemsColors[7], bath.renderersForChangeColor[0].material.color);
+		// The colour is the bath's own: the door placed before keeps its colour.
+		Assert.Equal(doorColor, door.renderersForChangeColor[0].material.color);
 		Assert.Equal(4, bath.miniWalls.Count);
 		Assert.Equal(4, room.GetWalls(GetWallsMode.Mini).Count);
+		PlayerLoop.Frames(5);
+		Assert.Contains(room.floor.tiles, t => t.isTileHidden);
 
+		// Clearing lays the room again: the floor under the bath is whole.
 		Run.Click("Удалить всё");
+		PlayerLoop.Frames(5);
 		Assert.DoesNotContain(room.items, i => i.roomItem_01.roomItemType == ItemType.Bath);
 		Assert.Empty(room.GetWalls(GetWallsMode.Mini));
 		Assert.Single(room.items, i => i.roomItem_01.roomItemType == ItemType.Door);
+		Assert.DoesNotContain(room.floor.tiles, t => t.isTileHidden);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void RemovingAllWindowsAndDoorsLaysTheWallsWhole()
+	{
+		Scene scene = StartPc();
+		Run.Click("Размеры");
+		Run.Click("Добавить окно");
+		Run.Click("Продолжить");
+		Wall back = scene.roomCreator.GetWalls(GetWallsMode.Walls)[1];
+		ClickPlan(scene, back.GetFacePoint(1f, 0));
+		PlayerLoop.Frames(5);
+		Assert.Contains(back.tiles, t => t.isTileHidden);
+
+		Run.Click("Удалить все окна");
+		PlayerLoop.Frames(5);
+		Assert.DoesNotContain(back.tiles, t => t.isTileHidden);
+		Run.Click("Удалить все двери");
+		PlayerLoop.Frames(5);
+
+		Assert.All(scene.roomCreator.GetWalls(GetWallsMode.Walls), w => Assert.DoesNotContain(w.tiles, t => t.isTileHidden));
+		// 10 x 9 tiles on each of the four walls.
+		Assert.Equal(360, scene.budgeter.budgetTics.Single(l => l.tic.ticName == "Классика белая").countTiles_withoutReserve);
 		Run.NoErrors();
 	}
 

@@ -37,4 +37,21 @@ public class ServersTests : IDisposable
 		Assert.True(Run.Drawn("которому её использование не разрешено"));
 		Run.NoErrors();
 	}
+
+	/// <summary>
+	/// "Модерн пол", which the start layout lays on the 2 x 2 m floor, is sold by the box, 2100 for
+	/// 1.44 m2: the store sends its price per m2, so the 5.76 m2 cost four boxes, 8400.
+	/// </summary>
+	[Fact]
+	public void TileSoldByTheBoxIsBudgetedByTheStoresPricePerSquareMetre()
+	{
+		Run.UseServers();
+		Scene scene = Run.Start(GUIMode.Online);
+		Run.FramesUntil(() => scene.budgeter.budgetTics.Any(l => l.tic.ticName == "Модерн пол" && l.costTiles_withReserve > 0f) && !scene.guiManager.onShowWaitWindow);
+
+		UsedTic line = scene.budgeter.budgetTics.First(l => l.tic.ticName == "Модерн пол");
+		Assert.Equal("м2", line.tic.ticUnits);
+		Assert.Equal(8400f, line.costTiles_withReserve, 1);
+		Run.NoErrors();
+	}
 }

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Settings in settings.txt (first launch, the PC settings window, the file's rules), the units the
-/// room sizes are shown in, and the Terminal's usage statistics.
+/// room sizes are shown in, the Terminal's usage statistics, its password and its on-screen keyboard.
 /// </summary>
 public class SettingsTests
 {
@@ -287,6 +287,96 @@ public class SettingsTests
 		PickCollection("Новая");
 		PlayerLoop.Frames(310);
 		Assert.Equal(1, Views((Statistics)Tools.LoadXml(typeof(Statistics), StatisticsFile(scene)), "Новая"));
+		Run.NoErrors();
+	}
+
+	/// <summary>
+	/// Presses the keys of the Terminal's on-screen keyboard, then Done.
+	/// </summary>
+	static void TypeOnKeys(string _text)
+	{
+		foreach (char key in _text)
+		{
+			Run.ClickLast(key.ToString());
+		}
+		Run.ClickLast("Готово");
+		PlayerLoop.Frames(1);
+	}
+
+	/// <summary>
+	/// Clicks the control of a Terminal settings row, drawn after its label.
+	/// </summary>
+	static void ClickRow(string _rowLabel)
+	{
+		GUIRecord label = GUIRecorder.lastRepaint.Last(r => r.text == _rowLabel);
+		GUIRecord button = GUIRecorder.lastRepaint.Skip(GUIRecorder.lastRepaint.IndexOf(label) + 1).First(r => r.kind == "Button");
+		ClickAt(button.rect.center.x, button.rect.center.y);
+	}
+
+	[Fact]
+	public void TerminalMenuOpensOnlyWithThePassword()
+	{
+		Scene scene = Run.Start(GUIMode.Terminal, 90);
+		Run.PassLicenceGate();
+		Run.Command("key Escape");
+		Run.ClickLast("Настройки");
+		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 0.4f;
+		PlayerLoop.Frames(1);
+		ClickRow("Пароль для меню и печати:");
+		TypeOnKeys("12");
+		ClickRow("Запрашивать пароль для открытия меню:");
+		Run.ClickLast("Сохранить\nи закрыть");
+
+		Run.Command("key Escape");
+		Assert.True(Run.Drawn("пароль"));
+		TypeOnKeys("13");
+		Assert.True(Run.Drawn("Неверный пароль"));
+		Run.ClickLast("Закрыть");
+		PlayerLoop.Frames(1);
+		Assert.False(Run.Drawn("Неверный пароль"));
+		Assert.False(scene.guiManager.onShowApplicationMenuWindow);
+
+		Run.Command("key Escape");
+		TypeOnKeys("12");
+		Assert.True(scene.guiManager.onShowApplicationMenuWindow);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void TerminalPrintsOnlyWithThePassword()
+	{
+		Scene scene = StartWithSettings(GUIMode.Terminal, "Пароль приложения - 12\r\nПечать под паролем - включено\r\nСобирать статистику - включено\r\n");
+		Run.PassLicenceGate();
+
+		Run.Click("Распечатать\nдизайн-проект");
+		Run.ClickLast("Распечатать");
+		TypeOnKeys("1");
+		Assert.True(Run.Drawn("Неверный пароль"));
+		Run.ClickLast("Закрыть");
+
+		Run.Click("Распечатать\nдизайн-проект");
+		Run.ClickLast("Распечатать");
+		TypeOnKeys("12");
+		Run.FramesUntil(() => !scene.exporter.onPrint);
+		// The statistics count the one design project printed.
+		Assert.Equal(1, scene.statisticsManager.statistics.countDesignProjects);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void TerminalMailKeyboardHasLatinLettersInRussian()
+	{
+		Scene scene = StartWithSettings(GUIMode.Terminal, "Отправка дизайн-проекта на почту - включено\r\n");
+		Run.PassLicenceGate();
+		Run.Click("Распечатать\nдизайн-проект");
+		Run.ClickLast("Отправить\nна e-mail");
+
+		GUIRecord title = Run.Find("Отправка проекта на вашу почту");
+		GUIRecord field = GUIRecorder.lastRepaint.Skip(GUIRecorder.lastRepaint.IndexOf(title) + 1).First(r => r.kind == "Button");
+		ClickAt(field.rect.center.x, field.rect.center.y);
+		Assert.DoesNotContain(GUIRecorder.lastRepaint, r => r.text == "й");
+		TypeOnKeys("q@w");
+		Assert.Equal("q@w", scene.social.mailsToSendDesignProject[0]);
 		Run.NoErrors();
 	}
 }

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The tile base read from the user's data folder: the palette and its drop-downs, pinned tiles and
-/// the render window of a collection's interiors.
+/// The tile base read from the user's data folder: the palette and its drop-downs, pinned tiles,
+/// the render window of a collection's interiors and the stickers made of the base.
 /// </summary>
 public class TilesTests
 {
@@ -68,6 +68,38 @@ public class TilesTests
 
 		Assert.Equal(new[] { "Классика белая", "Классика бежевая", "Классика новая", "Классика пол" }, PaletteNames().Take(4));
 		Assert.DoesNotContain(scene.parser.selectedCollection.tics, t => t.ticName == "Классика битая");
+		Run.NoErrors();
+	}
+
+	[Theory]
+	[InlineData("ЧБ", false)]
+	[InlineData("цветные", true)]
+	public void StickersRowWritesAStickerForEachTile(string _kind, bool _isColor)
+	{
+		Scene scene = Run.Start(GUIMode.Terminal, 90);
+		Run.PassLicenceGate();
+		Run.Command("key Escape");
+		Run.ClickLast("Настройки");
+		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 1f;
+		PlayerLoop.Frames(1);
+		// The row's "Создать" button is the first button drawn after its label.
+		int row = GUIRecorder.lastRepaint.FindIndex(r => r.text == "Создание стикеров (" + _kind + "):");
+		GUIRecord button = GUIRecorder.lastRepaint.Skip(row).First(r => r.kind == "Button");
+		ClickAt(button.rect.center.x, button.rect.center.y);
+		Assert.True(scene.guiManager.onShowWaitWindow);
+		PlayerLoop.Frames(30);
+
+		string folder = Directory.GetDirectories(Path.Combine(scene.parser.contentFolderUri, "Разное", "Стикеры")).Single();
+		Assert.Equal(Parser.GetAllCollectionsForBrands(scene.parser.brands).Sum(c => c.tics.Count(t => t.ticOrientation != LayoutOrientation.Horizontal)), Directory.GetFiles(folder, "*.png").Length);
+		Assert.False(scene.guiManager.onShowWaitWindow);
+		using (System.Drawing.Bitmap sticker = new System.Drawing.Bitmap(Path.Combine(folder, "Образцовая керамика - Классика - KL-002.png")))
+		{
+			System.Drawing.Color[] pixels = Enumerable.Range(0, sticker.Width * sticker.Height).Select(i => sticker.GetPixel(i % sticker.Width, i / sticker.Width)).ToArray();
+			// Dark text on both; the colour one shows the beige tile's image, the black one only greys.
+			Assert.Contains(pixels, c => c.R < 64);
+			Assert.Equal(_isColor, sticker.GetPixel(100, 150).ToArgb() == System.Drawing.Color.FromArgb(235, 225, 200).ToArgb());
+			Assert.Equal(!_isColor, pixels.All(c => c.R == c.G && c.G == c.B));
+		}
 		Run.NoErrors();
 	}
 

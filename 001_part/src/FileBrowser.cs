@@ -61,13 +61,15 @@ public class FileBrowser : MonoBehaviour
 
 	void Update()
 	{
-		// On opening, the browser reads its folder again: the folder picker starts in the folder
-		// its mode sets (the saves or the prints folder) when that folder exists.
+		// On opening, the browser reads its folder again and starts with nothing selected: the
+		// folder picker starts in the folder its mode sets (the saves or the prints folder) when
+		// that folder exists.
 		bool browserOpened = links.guiManager.onShowFileBrowser;
 		if (browserOpened && !browserWasOpened)
 		{
 			onChangeDrive = false;
 			onChangeComputer = false;
+			selectedFiles_fileBrowser_mobile.Clear();
 			if (fileBrowserMode == FileBrowserMode.TilesImages)
 			{
 				if (Directory.Exists(currentDirectory_fileBrowser_mobile))
@@ -238,7 +240,8 @@ public class FileBrowser : MonoBehaviour
 			folders.Add(subdirectory.FullName);
 		}
 		folders.Sort(StringComparer.CurrentCultureIgnoreCase);
-		string[] files = GetImageFiles(directory.FullName);
+		// Images are listed only where they are chosen; the folder modes show folders alone.
+		string[] files = fileBrowserMode == FileBrowserMode.TilesImages ? GetImageFiles(directory.FullName) : new string[0];
 
 		currentDirectory_fileBrowser_mobile = directory.FullName;
 		folders_fileBrowser_mobile = folders.ToArray();

@@ -281,7 +281,8 @@ public class GUIManager : MonoBehaviour
 		currentEventType = Event.current.type;
 
 		// The Mobile and Terminal windows lie over the main screen: they take the input events
-		// before it and are drawn after it.
+		// before it, and GUIManagerOnline draws them over its windows and under the dialogs they
+		// open (ShowMobileWindows).
 		bool mobileWindows = guiMode == GUIMode.Mobile || guiMode == GUIMode.Terminal;
 		if (mobileWindows && currentEventType != EventType.Repaint)
 		{
@@ -290,9 +291,10 @@ public class GUIManager : MonoBehaviour
 
 		links.guiManagerOnline.ProcessGUI();
 
-		if (mobileWindows && currentEventType == EventType.Repaint)
+		// The editor's "Купить плитки" opens the shop in every mode; here it lies over the editor.
+		if (!mobileWindows && onShowShopWindow)
 		{
-			guiManagerMobile.ProcessGUI();
+			guiManagerMobile.ShowShopWindow();
 		}
 	}
 	#endregion

@@ -96,6 +96,11 @@ public class GUIManagerGeneral : MonoBehaviour
 	private string touchScreenKeyboard_key = string.Empty;
 	private string touchScreenKeyboard_startText = string.Empty;
 	private TouchScreenKeyboard touchScreenKeyboard;
+	// An e-mail or an address is typed in Latin letters whatever the language.
+	private bool virtualKeyboard_latin;
+	// What the password window lets through on the right password, and whether a wrong one was typed.
+	private System.Action applicationPassword_onRight;
+	private bool applicationPassword_wrong;
 
 	// The text field of the dialog window, filled once each time a dialog with a field opens.
 	private string dialog_textField = string.Empty;
@@ -600,8 +605,8 @@ public class GUIManagerGeneral : MonoBehaviour
 
 	/// <summary>
 	/// Draws the keys of the on-screen keyboard under its text field: digits for the number
-	/// keyboard, otherwise digits, the letters of the current language and a space. Each key adds
-	/// its text; the last key removes the last character.
+	/// keyboard, otherwise digits, the letters of the current language (Latin for an e-mail or an
+	/// address) and a space. Each key adds its text; the last key removes the last character.
 	/// </summary>
 	public void ShowVirtualKeys(Rect _parentRect, float _yMin)
 	{
@@ -620,7 +625,7 @@ public class GUIManagerGeneral : MonoBehaviour
 		else
 		{
 			rows.Add("1234567890");
-			if (Translator.language == Language.Ru)
+			if (Translator.language == Language.Ru && !virtualKeyboard_latin)
 			{
 				rows.Add("йцукенгшщзхъ");
 				rows.Add("фывапролджэ");
@@ -710,6 +715,7 @@ public class GUIManagerGeneral : MonoBehaviour
 		links.guiManager.virtualKeyboard_text = touchScreenKeyboard_startText;
 		links.guiManager.virtualKeyboard_units = (_units == null) ? string.Empty : _units;
 		links.guiManager.virtualKeyboardType = (_keyboardType == (int)STouchScreenKeyboardType.NUMBER_PAD) ? VirtualKeyboardType.Numbers : VirtualKeyboardType.Standart;
+		virtualKeyboard_latin = (_keyboardType == (int)STouchScreenKeyboardType.EMAIL || _keyboardType == (int)STouchScreenKeyboardType.URL);
 		links.guiManager.OpenCloseVirtualKeyboard(true);
 	}
 
@@ -763,6 +769,50 @@ public class GUIManagerGeneral : MonoBehaviour
 			OpenTouchScreenKeyboard(_key, _text, _units, (int)(_isNumber ? STouchScreenKeyboardType.NUMBER_PAD : STouchScreenKeyboardType.DEFAULT), false, false, false, false, string.Empty, _title);
 		}
 		return CheckTouchScreenKeyboard(_key, ref _text, false);
+	}
+
+	/// <summary>
+	/// Runs _onRight at once, or, when _locked and the application password is set, opens the
+	/// password window (the on-screen keyboard under its own key) and runs it on the right password.
+	/// </summary>
+	public void AskApplicationPassword(bool _locked, System.Action _onRight)
+	{
+		if (!_locked || links.settingsManager.applicationPassword == string.Empty)
+		{
+			_onRight();
+			return;
+		}
+		applicationPassword_onRight = _onRight;
+		applicationPassword_wrong = false;
+		links.guiManager.onShowApplicationPasswordWindow = true;
+		OpenTouchScreenKeyboard("applicationPasswordWindow", string.Empty, Translator.GetString("пароль"), (int)STouchScreenKeyboardType.NUMBER_PAD, false, true, false, false, string.Empty, Translator.GetString("пароль"));
+	}
+
+	/// <summary>
+	/// The password window: when its keyboard closes with Done the right password runs what was
+	/// asked and a wrong one shows the dialog that says so; a cancel closes the window.
+	/// </summary>
+	public void ShowApplicationPasswordWindow()
+	{
+		if (applicationPassword_wrong)
+		{
+			ShowDialogWindow_01(DialogWindowReason.ApplicationPassword);
+			return;
+		}
+		string password = string.Empty;
+		if (CheckTouchScreenKeyboard("applicationPasswordWindow", ref password, true))
+		{
+			applicationPassword_wrong = (password != links.settingsManager.applicationPassword);
+			if (!applicationPassword_wrong)
+			{
+				links.guiManager.onShowApplicationPasswordWindow = false;
+				applicationPassword_onRight();
+			}
+		}
+		else if (touchScreenKeyboard_key != "applicationPasswordWindow")
+		{
+			links.guiManager.onShowApplicationPasswordWindow = false;
+		}
 	}
 
 	#endregion
@@ -848,6 +898,14 @@ public class GUIManagerGeneral : MonoBehaviour
 				if (ShowDialog(Translator.GetString("Внимание"), Translator.GetString("Ресурс недоступен"), new string[] { Translator.GetString("Закрыть") }, false) == 0)
 				{
 					gm.onShowResourceUnavailableWindow = false;
+				}
+				break;
+
+			case DialogWindowReason.ApplicationPassword:
+				if (ShowDialog(Translator.GetString("Пароль"), Translator.GetString("Неверный пароль"), new string[] { Translator.GetString("Закрыть") }, false) == 0)
+				{
+					applicationPassword_wrong = false;
+					gm.onShowApplicationPasswordWindow = false;
 				}
 				break;
 
@@ -1296,14 +1354,14 @@ public class GUIManagerGeneral : MonoBehaviour
 
 		if (activator.activationStatus == ActivationStatus.Activated)
 		{
-			if (ShowDialog(Translator.GetString("Активация"), Translator.GetString("СанВиз активирован"), new string[] { Translator.GetString("Закрыть") }, false) == 0)
+			if (ShowDialog(Translator.GetString("Активация"), Translator.GetString("Программа активирована"), new string[] { Translator.GetString("Закрыть") }, false) == 0)
 			{
 				gm.OpenCloseActivationStatusWindow(false);
 			}
 			return;
 		}
 
-		string text = Translator.GetString("СанВиз не активирован");
+		string text = Translator.GetString("Программа не активирована");
 		switch (activator.activationError)
 		{
 			case ActivationError.ActivationNotFound: text += "\n" + Translator.GetString("Активация для этого компьютера не найдена"); break;

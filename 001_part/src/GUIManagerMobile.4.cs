@@ -196,7 +196,9 @@ public partial class GUIManagerMobile : MonoBehaviour
 
         List<Rect> list2 = new List<Rect>();
         List<Rect> list3 = new List<Rect>();
-        for (int i = 0; i < links.fileBrowser.files_fileBrowser_mobile.Length; i++)
+        // Thumbnails are laid out only where images are chosen: the folder modes leave no width
+        // for them.
+        for (int i = 0; flag && i < links.fileBrowser.files_fileBrowser_mobile.Length; i++)
         {
             // Each thumbnail is placed relative to the one before it, so rects must be added in
             // file order.
@@ -294,10 +296,12 @@ public partial class GUIManagerMobile : MonoBehaviour
 
         #region Path area
 
-        string[] array = links.fileBrowser.currentDirectory_fileBrowser_mobile.Split(new[]
+        // The root ("/" or a drive) is the first crumb, the folders below it follow.
+        string root = Path.GetPathRoot(links.fileBrowser.currentDirectory_fileBrowser_mobile);
+        string[] array = new[] { root }.Concat(links.fileBrowser.currentDirectory_fileBrowser_mobile.Substring(root.Length).Split(new[]
         {
             Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar
-        }, StringSplitOptions.RemoveEmptyEntries);
+        }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
 
         List<Rect> list4 = new List<Rect>();
         float width = styles.label_ul_48.CalcSize(new GUIContent(" > ")).x + 3f;
@@ -659,7 +663,9 @@ public partial class GUIManagerMobile : MonoBehaviour
                     if (links.guiManagerGeneral.ShowButton(list[i], links.fileBrowser.drives_fileBrowser[i].path, styles.standartButton_01,
                         "ffffff", 36, TextAnchor.MiddleCenter))
                     {
-                        links.fileBrowser.ChangeCurrentDrive(links.fileBrowser.drives_fileBrowser[i].path);
+                        // This window reads the image browser's folder: the drive opens there.
+                        links.fileBrowser.onChangeDrive = false;
+                        links.fileBrowser.ChangeCurrentDirectory_Mobile(links.fileBrowser.drives_fileBrowser[i].path);
                         break;
                     }
                 }

@@ -170,8 +170,8 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 			}
 			if (!links.settingsManager.printOnlyToFile && links.guiManagerGeneral.ShowButton(rect4, global::Translator.GetString("Распечатать"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
-				StartCoroutine(links.exporter.LaunchExport(PrintTarget.Paper, links.settingsManager.pagesForPrint));
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
+				links.guiManagerGeneral.AskApplicationPassword(links.settingsManager.printLocked, () => StartCoroutine(links.exporter.LaunchExport(PrintTarget.Paper, links.settingsManager.pagesForPrint)));
 			}
 			if (links.settingsManager.allowSendDesignProjectToMail && links.guiManagerGeneral.ShowButton(rect5, global::Translator.GetString("Отправить\nна e-mail"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{

@@ -96,7 +96,8 @@ public partial class GUIManagerMobile : MonoBehaviour
 		Event current = Event.current;
 		if (current.type == EventType.KeyDown && current.keyCode == KeyCode.Escape && !keyboardOpened && !activationShown)
 		{
-			gm.OpenCloseApplicationMenuWindow(!gm.onShowApplicationMenuWindow);
+			bool open = !gm.onShowApplicationMenuWindow;
+			links.guiManagerGeneral.AskApplicationPassword(links.settingsManager.menuLocked && open, () => gm.OpenCloseApplicationMenuWindow(open));
 			current.Use();
 		}
 		if (current.type == EventType.Repaint)
@@ -116,9 +117,18 @@ public partial class GUIManagerMobile : MonoBehaviour
 			terminalSendDesignProjectToMailWindow = false;
 		}
 
-		// The on-screen keyboard is drawn before these windows; they wait while it is open.
+		// The on-screen keyboard and the activation windows are drawn over these windows; they
+		// wait while one is open.
 		GUIState guiState = gm.DisableGUI(gm.onShowVirtualKeyboard || activationShown);
 
+		// The brand and collection windows and the editor's dialogs opened with the file browser
+		// lie over it.
+		if (gm.onShowFileBrowser)
+		{
+			GUIState fileBrowserState = gm.DisableGUI(gm.onShowChangeCollectionWindow || gm.onShowChangeBrandWindow || anyChangeCollectionDialogOpened || gm.onShowRenameCreatedBrand || gm.onShowRenameCreatedCollection);
+			ShowFileBrowserWindow();
+			gm.EnableGUI(fileBrowserState);
+		}
 		if (gm.onShowChangeCollectionWindow)
 		{
 			ShowChangeCollectionWindow();
@@ -126,10 +136,6 @@ public partial class GUIManagerMobile : MonoBehaviour
 		if (gm.onShowChangeBrandWindow)
 		{
 			ShowChangeBrandWindow();
-		}
-		if (gm.onShowFileBrowser)
-		{
-			ShowFileBrowserWindow();
 		}
 		if (gm.onShowChangelogWindow)
 		{
@@ -183,6 +189,10 @@ public partial class GUIManagerMobile : MonoBehaviour
 		if (gm.onShowApplicationMenuWindow)
 		{
 			ShowApplicationMenuWindow();
+		}
+		if (gm.onShowApplicationPasswordWindow)
+		{
+			links.guiManagerGeneral.ShowApplicationPasswordWindow();
 		}
 
 		gm.EnableGUI(guiState);
@@ -348,12 +358,12 @@ public partial class GUIManagerMobile : MonoBehaviour
 
 	private void ApplicationSettingsWindow_CreateBlackStickersButton_Click()
 	{
-		throw new NotImplementedException("issue 11: no code of the project makes stickers, and no setting says what a black and white sticker holds");
+		StartCoroutine(links.parser.CreateStickers(false));
 	}
 
 	private void ApplicationSettingsWindow_CreateColorStickersButton_Click()
 	{
-		throw new NotImplementedException("issue 11: no code of the project makes stickers, and no setting says what a colour sticker holds");
+		StartCoroutine(links.parser.CreateStickers(true));
 	}
 
 	/// <summary>

@@ -8,7 +8,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
     /// also get the quantity stepper, the price, the e-mail field and the buy button. Shop dialogs
     /// are drawn last so they stay on top.
     /// </summary>
-    private void ShowShopWindow () {
+    public void ShowShopWindow () {
         // SETTING PARAMETERS
         string localWindowTitle = string.Empty;
         string localHeaderText = string.Empty;

@@ -491,12 +491,12 @@ public partial class GUIManagerOnline : MonoBehaviour
     {
         // Создаем путь из элементов директорий, находящихся перед данной директорией
         string newCurrentDirectory = string.Empty;
-        // Rebuilds the path from segments 0 through _index inclusive, each followed by the
-        // separator. For example, {"a","b","c"} with index 1 gives "a/b/" where the separator is
-        // '/'. An index past the array throws here, outside the try.
+        // Rebuilds the path from segments 0 through _index inclusive, each followed by one
+        // separator; a root segment ("/" or "C:\") keeps its own. For example, {"/","a","b"} with
+        // index 1 gives "/a/". An index past the array throws here, outside the try.
         for (int i = 0; i <= _index; i++)
         {
-            newCurrentDirectory += _allDirectories[i] + Path.DirectorySeparatorChar;
+            newCurrentDirectory += _allDirectories[i].TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
         }
 
         try

@@ -116,7 +116,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 	/// </summary>
 	private void ShowSaveProjectWindow()
 	{
-		bool disable_gui = links.guiManager.onShowWaitWindow || links.guiManager.onShowFileBrowser;
+		bool disable_gui = links.guiManager.onShowWaitWindow || links.guiManager.onShowFileBrowser || links.guiManager.onShowUsernameWindow;
 		GUIState guistate = links.guiManager.DisableGUI(disable_gui);
 		if (!links.guiManager.onShowWaitWindow) links.guiManager.FadeGUI();
 
@@ -167,6 +167,11 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 		GUI.EndGroup();
 		links.guiManager.EnableGUI(guistate);
+
+		if (links.guiManager.onShowUsernameWindow)
+		{
+			ShowUsernameWindow();
+		}
 	}
 	#endregion
 
@@ -178,7 +183,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 	/// </summary>
 	private void ShowLoadProjectWindow()
 	{
-		bool disable_gui = links.guiManager.onShowWaitWindow || links.guiManager.onShowFileBrowser;
+		bool disable_gui = links.guiManager.onShowWaitWindow || links.guiManager.onShowFileBrowser || links.guiManager.onShowUsernameWindow;
 		GUIState guistate = links.guiManager.DisableGUI(disable_gui);
 		if (!links.guiManager.onShowWaitWindow) links.guiManager.FadeGUI();
 
@@ -289,6 +294,45 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 		GUI.EndGroup();
 		links.guiManager.EnableGUI(guistate);
+
+		if (links.guiManager.onShowUsernameWindow)
+		{
+			ShowUsernameWindow();
+		}
+	}
+	#endregion
+
+	#region ShowUsernameWindow
+	private string usernameWindow_userName = string.Empty;
+
+	/// <summary>
+	/// The user name window, over the save and load windows of Online mode (the store keeps the
+	/// saved projects per user): the name and Done, which sets the user name, closes the window and
+	/// asks the store for that user's saves. An empty name keeps the window open.
+	/// </summary>
+	private void ShowUsernameWindow()
+	{
+		float w = 500f;
+		float h = 200f;
+		Rect window_rect = new Rect(Screen.width / 2f - w / 2f, Screen.height / 2f - h / 2f, w, h);
+
+		Rect title_rect = new Rect(50, 20, w - 100, briefs_height);
+		Rect nameField_rect = new Rect(title_rect.xMin, title_rect.yMax + 20, w - 100, 33);
+		Rect okButton_rect = new Rect(w - mainButton_width - 5, h - mainButton_height - 5, mainButton_width, mainButton_height);
+
+		GUI.BeginGroup(window_rect, string.Empty, styles.window);
+
+		GUI.Label(title_rect, Translator.GetString("Имя пользователя"), styles.label_02);
+		usernameWindow_userName = GUI.TextField(nameField_rect, usernameWindow_userName, styles.textField_02);
+
+		if (GUI.Button(okButton_rect, Translator.GetString("Готово"), styles.standartOrangeButton_02) && usernameWindow_userName != string.Empty)
+		{
+			links.saver.userName = usernameWindow_userName;
+			links.guiManager.OpenCloseUsernameWindow(false);
+			StartCoroutine(links.saver.CheckSaves_online());
+		}
+
+		GUI.EndGroup();
 	}
 	#endregion
 }

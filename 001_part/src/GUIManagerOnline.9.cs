@@ -786,6 +786,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		if (links.guiManager.onShowFileBrowser && (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Online)) {
 			ShowFileBrowserWindow ();
 		}
+		ShowMobileWindows ();
 		if (links.guiManager.onShowCropImageWindow) {
 			ShowCropImageWindow ();
 		}

@@ -490,6 +490,8 @@ public partial class GUIManagerOnline : MonoBehaviour
 			}
 			links.guiManager.EnableGUI(guiState_01);
 
+			ShowMobileWindows();
+
 			if (links.guiManager.onShowContextMenu)
 			{
 				ShowContextMenuForTile();
@@ -593,6 +595,18 @@ public partial class GUIManagerOnline : MonoBehaviour
 			}
 		}
 
+	}
+
+	/// <summary>
+	/// The Mobile and Terminal windows, drawn at Repaint over the windows drawn before this call and
+	/// under the dialogs drawn after it, which they open (GUIManager.OnGUI gives them the input events).
+	/// </summary>
+	public void ShowMobileWindows()
+	{
+		if ((links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Terminal) && Event.current.type == EventType.Repaint)
+		{
+			links.guiManager.guiManagerMobile.ProcessGUI();
+		}
 	}
 
 	void Update()

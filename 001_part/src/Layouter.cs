@@ -2142,8 +2142,9 @@ public class Layouter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A decor on a cell: one the cell's size (or bigger) replaces it, a smaller one is laid over
-	/// it, centred. The decor's copy whose shape matches the cell is taken.
+	/// A decor on a cell: one the cell's size replaces it, a smaller one is laid over it, centred;
+	/// one of another size leaves the cell and raises the warning. The decor's copy whose shape
+	/// matches the cell is taken.
 	/// </summary>
 	void PutDecor(Wall _wall, Tile _tile, TileInCollection _tic)
 	{
@@ -2180,6 +2181,10 @@ public class Layouter : MonoBehaviour
 			overDecor.transform.localPosition = new Vector3(position.x, position.y, position.z - tileDepth);
 			overDecor.isOverDecor = true;
 			cell.childOverDecor = overDecor;
+		}
+		else if (!SameSize(cell, size))
+		{
+			links.guiManager.onShowBadSizeTileReplaceWarningWindow = true;
 		}
 		else
 		{

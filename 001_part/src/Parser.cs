@@ -1458,6 +1458,65 @@ public class Parser : MonoBehaviour
 		links.guiManager.CloseWaitWindow();
 	}
 
+	/// <summary>
+	/// Writes a sticker (a PNG label for the showroom's sample) for each tile of the base into a new
+	/// folder under the misc folder: brand, collection, name, size, article and price. A colour
+	/// sticker also shows the tile's image; a black one is black text on white.
+	/// </summary>
+	public IEnumerator CreateStickers(bool _isColor)
+	{
+		links.guiManager.OpenWaitWindow(Translator.GetString("Идёт создание стикеров"));
+		for (int j = 0; j < 3; j++) yield return new WaitForEndOfFrame();
+
+		string folderUri = contentFolderUri + miscFolderName + General.directorySeparator + "Стикеры" + General.directorySeparator
+			+ DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss", CultureInfo.InvariantCulture) + General.directorySeparator;
+		Tools.CreateDirectory(folderUri);
+
+		foreach (Collection collection in GetAllCollectionsForBrands(brands))
+		{
+			foreach (TileInCollection tic in collection.tics)
+			{
+				if (tic.ticOrientation == LayoutOrientation.Horizontal)
+				{
+					continue;
+				}
+				string text = collection.brandName + "\n" + collection.collectionName + "\n" + tic.ticName + "\n"
+					+ Mathf.RoundToInt(tic.ticSize.x / sizeScale) + "x" + Mathf.RoundToInt(tic.ticSize.y / sizeScale) + " " + Translator.GetString("мм") + "\n"
+					+ Translator.GetString("Артикул") + ": " + tic.ticArticle + "\n"
+					+ tic.ticPrice.ToString("f2") + " " + UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language) + "/" + UnitsManager.GetUnitsSquareForTile(tic);
+				string imageUri = tic.ticImageUri;
+				if (imageUri == string.Empty || !File.Exists(imageUri))
+				{
+					imageUri = GetCollectionFolderUri(tic.ticBrandName, tic.ticCollectionName) + tic.ticImageWebUri;
+				}
+				using (System.Drawing.Bitmap sticker = new System.Drawing.Bitmap(600, 300))
+				using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(sticker))
+				using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 16f))
+				{
+					graphics.Clear(System.Drawing.Color.White);
+					// Grey-scale smoothing, so that the black sticker's text holds no coloured fringes.
+					graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+					float textX = 20f;
+					if (_isColor && File.Exists(imageUri))
+					{
+						using (System.Drawing.Image image = System.Drawing.Image.FromFile(imageUri))
+						{
+							float scale = 260f / Mathf.Max(image.Width, image.Height);
+							graphics.DrawImage(image, 20f, 20f, image.Width * scale, image.Height * scale);
+						}
+						textX = 300f;
+					}
+					graphics.DrawString(text, font, System.Drawing.Brushes.Black, textX, 20f);
+					sticker.Save(folderUri + GetSafeFileName(collection.brandName + " - " + collection.collectionName + " - " + tic.ticID) + ".png", System.Drawing.Imaging.ImageFormat.Png);
+				}
+			}
+			yield return null;
+		}
+		print("Стикеры созданы: " + folderUri);
+
+		links.guiManager.CloseWaitWindow();
+	}
+
 	//=============================================================
 	// Collection packages (zips)
 

@@ -584,9 +584,14 @@ public class RoomCreator : MonoBehaviour
 	/// </summary>
 	public void ClearRoom()
 	{
-		ClearItems();
-		ClearDoors();
-		ClearWindows();
+		foreach (Item item in new List<Item>(items))
+		{
+			if (item != null)
+			{
+				DestroyItem(item);
+			}
+		}
+		items.Clear();
 
 		foreach (Wall wall in walls)
 		{
@@ -1595,6 +1600,8 @@ public class RoomCreator : MonoBehaviour
 				DestroyItem(item);
 			}
 		}
+		links.general.SetNeedResetLayout(true, true);
+		links.general.OnUpdateRoom();
 	}
 
 	public void ClearWindows()
@@ -1606,6 +1613,8 @@ public class RoomCreator : MonoBehaviour
 				DestroyItem(item);
 			}
 		}
+		links.general.SetNeedResetLayout(true, true);
+		links.general.OnUpdateRoom();
 	}
 
 	/// <summary>
@@ -1621,6 +1630,8 @@ public class RoomCreator : MonoBehaviour
 			}
 		}
 		items.RemoveAll(item => item == null);
+		links.general.SetNeedResetLayout(true, true);
+		links.general.OnUpdateRoom();
 	}
 
 	#endregion

@@ -193,7 +193,11 @@ public class StoreScript
 		{
 		case "sqm": line[5] = "м2"; break;
 		case "pcs": line[5] = "шт"; break;
-		case "box": line[5] = "уп"; break;
+		case "box":
+			// The app reads only "шт" and "м2": a box price goes as the price of a m2 of the box.
+			line[4] = (double.Parse(_tile[4], CultureInfo.InvariantCulture) / double.Parse(_tile[10], CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
+			line[5] = "м2";
+			break;
 		}
 		if (line[6] != string.Empty && !line[6].StartsWith("http"))
 		{

@@ -181,7 +181,7 @@ namespace UnityEngine
 			{
 				if (rendererMaterials.Length == 0) { rendererMaterials = new Material[1]; instanced = new bool[1]; }
 				rendererMaterials[0] = value;
-				instanced[0] = true;
+				instanced[0] = false;
 			}
 		}
 
