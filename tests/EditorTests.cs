@@ -143,6 +143,24 @@ public class EditorTests : IDisposable
 	}
 
 	[Fact]
+	public void TileImagesBrowserOpensTheChosenDriveAndGoesBackByTheRootCrumb()
+	{
+		Scene scene = StartEditor();
+		Run.Click("Добавить плитку");
+		Run.ClickLast("Из файлов");
+		Run.ClickLast("Выбрать диск");
+		Run.ClickLast("/");
+		Assert.False(scene.fileBrowser.onChangeDrive);
+		Assert.Equal("/", scene.fileBrowser.currentDirectory_fileBrowser_mobile);
+
+		Run.ClickLast("etc");
+		Run.ClickLast("<color=#2a80b9>/</color>");
+
+		Assert.Equal("/", scene.fileBrowser.currentDirectory_fileBrowser_mobile);
+		Run.NoErrors();
+	}
+
+	[Fact]
 	public void BrandsAndCollectionsAreAddedRenamedMovedAndDeleted()
 	{
 		Scene scene = StartEditor();

@@ -313,6 +313,28 @@ public class MobileTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TerminalEditorsDialogTakesTheNameTypedOnTheOnScreenKeyboard()
+	{
+		Scene scene = Run.Start(GUIMode.Terminal, 90);
+		Run.PassLicenceGate();
+		Run.Command("key Escape");
+		ClickLast("Редактор коллекций");
+		ClickLast("Классика");
+		ClickLast("Добавить...");
+		ClickLast("Из файлов");
+		AssertDrawnOver("Новая коллекция", "Выберите папку, из которой");
+		GUIRecord field = Next(Run.Find("Введите название новой коллекции"), "Button");
+		Run.Command(ClickAt(field.rect.center.x, field.rect.center.y));
+
+		ClickLast("к");
+		ClickLast("Готово");
+		ClickLast("Далее");
+
+		Assert.Equal("к", scene.collectionEditor.collectionForEditCollectionWindow.collectionName);
+		Run.NoErrors();
+	}
+
+	[Fact]
 	public void FileBrowserChoosesTheSavesFolder()
 	{
 		Scene scene = Run.Start(GUIMode.Mobile, 90);

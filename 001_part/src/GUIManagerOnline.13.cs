@@ -1,6 +1,7 @@
 using UnityEngine; 
 using System; 
 using System.IO; 
+using System.Linq;
 using TouchScript.Gestures;
 
 public partial class GUIManagerOnline : MonoBehaviour
@@ -253,9 +254,11 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 			GUI.BeginGroup(currentFolder_rect);
 			{
-				// Both separator kinds are accepted, and empty pieces from leading or doubled
-				// separators are dropped. "C:\Work\Tiles" gives three crumbs.
-				string[] directories = links.fileBrowser.currentDirectory_fileBrowser_mobile.Split(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }, System.StringSplitOptions.RemoveEmptyEntries);
+				// The root ("/" or "C:\") is the first crumb; below it both separator kinds are
+				// accepted, and empty pieces from doubled separators are dropped. "C:\Work\Tiles"
+				// gives three crumbs.
+				string root = Path.GetPathRoot(links.fileBrowser.currentDirectory_fileBrowser_mobile);
+				string[] directories = new[] { root }.Concat(links.fileBrowser.currentDirectory_fileBrowser_mobile.Substring(root.Length).Split(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }, System.StringSplitOptions.RemoveEmptyEntries)).ToArray();
 				var directories_rects = new System.Collections.Generic.List<Rect>();
 
 				const float skobaOffset = 3f;

@@ -145,7 +145,9 @@ public partial class GUIManagerOnline : MonoBehaviour
 						{						
 							if(links.guiManagerGeneral.ShowButton(rects_saveFiles[i],links.fileBrowser.drives_fileBrowser[i].path,styles.standartButton_01,"ffffff",36))
 							{							
-								links.fileBrowser.ChangeCurrentDrive(links.fileBrowser.drives_fileBrowser[i].path);
+								// The tile images browser reads the image browser's folder: the drive opens there.
+								links.fileBrowser.onChangeDrive = false;
+								links.fileBrowser.ChangeCurrentDirectory_Mobile(links.fileBrowser.drives_fileBrowser[i].path);
 								
 								// Once a drive is chosen, no further rows are handled in this
 								// pass.

@@ -443,6 +443,11 @@ public partial class GUIManagerOnline : MonoBehaviour
 			{
 				links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.Wait);
 			}
+			// The keyboard of the editor's dialogs (Terminal) lies over them.
+			if (links.guiManager.onShowVirtualKeyboard)
+			{
+				ShowOnScreenKeyboard();
+			}
 		}
 
 		else
@@ -553,14 +558,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 			if (links.guiManager.onShowVirtualKeyboard)
 			{
-				if (links.settingsManager.isQuavirixTerminalVersion)
-				{
-					ShowVirtualKeyboard_Quavirix();
-				}
-				else
-				{
-					ShowVirtualKeyboard();
-				}
+				ShowOnScreenKeyboard();
 			}
 
 			// The hand cursor is shown while the pointer is over the logo or banner. Both flags
@@ -595,6 +593,21 @@ public partial class GUIManagerOnline : MonoBehaviour
 			}
 		}
 
+	}
+
+	/// <summary>
+	/// The on-screen keyboard, in the look of the terminal the settings name.
+	/// </summary>
+	void ShowOnScreenKeyboard()
+	{
+		if (links.settingsManager.isQuavirixTerminalVersion)
+		{
+			ShowVirtualKeyboard_Quavirix();
+		}
+		else
+		{
+			ShowVirtualKeyboard();
+		}
 	}
 
 	/// <summary>
