@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -55,6 +56,33 @@ public class LayoutTests
 		Assert.Equal(90f, decor.textureAngle);
 		Menu(scene, decor, "Удалить");
 		Assert.Equal("Классика белая", TileAt(wall, tile.transform.localPosition).tic.ticName);
+		Run.NoErrors();
+	}
+
+	/// <summary>
+	/// A border (added to the user's tile base) dropped on a wall lays a border row across it;
+	/// "Удалить" in a border tile's menu asks for the walls and removes the row.
+	/// </summary>
+	[Fact]
+	public void TheContextMenuDeletesABorderRowFromItsWall()
+	{
+		Scene scene = Run.Start(GUIMode.PC, 0);
+		File.AppendAllText(Path.Combine(scene.dataDir, "Коллекции", "Образцовая керамика", "Классика", "tiles.txt"),
+			"Классика бордюр;50;200;бордюр;300;pcs;klassika_dekor.png;KL-005;KL-005\r\n");
+		PlayerLoop.Frames(60);
+		Run.PassLicenceGate();
+		Wall wall = Walls(scene)[2];
+		DragFromPalette(scene, "Классика бордюр", MiddleTile(wall));
+		Assert.Single(wall.borderRows);
+		Assert.Contains(scene.budgeter.budgetTics, l => l.tic.ticName == "Классика бордюр");
+
+		Menu(scene, wall.borderRows[0].tiles[1], "Удалить");
+		Shown("Удалить бордюр только с этой стены или со всех стен?");
+		ClickControl("С этой стены");
+		PlayerLoop.Frames(5);
+		Assert.Empty(wall.borderRows);
+		Assert.DoesNotContain(wall.tiles, t => t.tic.ticName == "Классика бордюр");
+		Assert.DoesNotContain(scene.budgeter.budgetTics, l => l.tic.ticName == "Классика бордюр");
 		Run.NoErrors();
 	}
 

@@ -280,21 +280,45 @@ public class MobileTests : System.IDisposable
 		Run.NoErrors();
 	}
 
-	[Fact]
-	public void ChangeBrandWindowTakesTheBrandOfANewCollection()
+	[Theory]
+	[InlineData("Из файлов", "Выберите папку, из которой")]
+	[InlineData("Архивы", "Коллекции для установки")]
+	public void ChangeBrandWindowTakesTheBrandOfANewCollection(string _source, string _sourceWindowTitle)
 	{
 		Scene scene = Run.Start(GUIMode.Mobile, 90);
 		ClickLast("Классика");
 		ClickLast("Добавить коллекцию");
-		ClickLast("Из файлов");
-		AssertDrawnOver("Выберите фабрику, в которую хотите\nдобавить коллекцию", "Выберите папку, из которой");
+		ClickLast(_source);
+		AssertDrawnOver("Выберите фабрику, в которую хотите\nдобавить коллекцию", _sourceWindowTitle);
 
 		ClickLast("Образцовая керамика");
-		AssertDrawnOver("Новая коллекция", "Выберите папку, из которой");
+		AssertDrawnOver("Новая коллекция", _sourceWindowTitle);
 
 		Assert.False(scene.guiManager.onShowChangeBrandWindow);
 		Assert.True(scene.guiManager.onShowRenameCreatedCollection);
 		Assert.Equal("Образцовая керамика", scene.collectionEditor.brandForEditCollectionWindow.brandName);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void CancelledMoveIsNotDoneWhenTheBrandOfANewCollectionIsPicked()
+	{
+		Scene scene = Run.Start(GUIMode.Mobile, 90);
+		Run.Command("key Escape");
+		ClickLast("Редактор коллекций");
+		ClickLast("Классика");
+		GUIRecord modern = GUIRecorder.lastRepaint.Last(r => r.kind == "Label" && r.text == "Модерн");
+		Run.Command(ClickAt(modern.rect.xMax + 30, modern.rect.center.y));
+		ClickLast("Переместить");
+		ClickLast("Отменить");
+		ClickLast("Отменить");
+
+		ClickLast("Классика");
+		ClickLast("Добавить коллекцию");
+		ClickLast("Фото");
+		ClickLast("Образцовая керамика");
+
+		Assert.Equal(new[] { "Классика", "Модерн" }, scene.collectionEditor.brandForEditCollectionWindow.collections.Select(c => c.collectionName));
 		Run.NoErrors();
 	}
 

@@ -49,6 +49,9 @@ public partial class GUIManagerOnline : MonoBehaviour
         // отключаем флаг создания новой плитки, т.к. она создаётся на лету вместе с новой коллекцией
         links.collectionEditor.onAddTile = false;
 
+        // A cancelled move of a collection ends here too.
+        links.collectionEditor.onMoveCollection = false;
+
         // закрываем окно смены бренда
         links.guiManager.OpenCloseChangeBrandWindow(false);
 

@@ -783,16 +783,18 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			links.guiManagerGeneral.ShowDialogWindow_01 (DialogWindowReason.ChangeAddTilesMode);
 		}
 
+		// The zips browser lies under the brand window opened with it (in the Mobile and Terminal
+		// modes one of the windows drawn by ShowMobileWindows).
+		if (links.guiManager.onShowZipsBrowser) {
+			ShowZipsBrowser ();
+		}
+
 		if (links.guiManager.onShowFileBrowser && (links.guiManager.guiMode == GUIMode.PC || links.guiManager.guiMode == GUIMode.Online)) {
 			ShowFileBrowserWindow ();
 		}
 		ShowMobileWindows ();
 		if (links.guiManager.onShowCropImageWindow) {
 			ShowCropImageWindow ();
-		}
-
-		if (links.guiManager.onShowZipsBrowser) {
-			ShowZipsBrowser ();
 		}
 
 		// Brand and collection dialogs stay visible but inactive while a shop status or shop

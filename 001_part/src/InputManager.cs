@@ -87,7 +87,14 @@ public class InputManager : MonoBehaviour
 			ClearLeftDownLists();
 		}
 
-		FindHitTile();
+		// While the context menu or a dialog about the chosen tile is open, that tile stays in
+		// hitTile_global: the dialog acts on it when its button is clicked.
+		GUIManager gui = links.guiManager;
+		if (!(gui.onShowContextMenu || gui.onShowChangeBorderLayoutModeWindow || gui.onShowChangeBorderReplaceModeWindow || gui.onShowChangeBorderWallsCountWindow
+			|| gui.onShowChangeRemoveBorderWallsCountWindow || gui.onShowChangeReplaceBorderWallsCountWindow || gui.onShowOverDecorWindow || gui.onShowEstrellaWindow))
+		{
+			FindHitTile();
+		}
 		FindMousePositionOnPlan();
 
 		if (links.general.currentState == PrinevelState.MainOnline)
