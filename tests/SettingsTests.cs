@@ -364,6 +364,23 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void TerminalPrintOnPaperEndsWithTheExtraMessage()
+	{
+		Scene scene = StartWithSettings(GUIMode.Terminal, "Дополнительное сообщение при печати - Заберите листы\r\nРазрешить дополнительное сообщение при печати - включено\r\n");
+		Run.PassLicenceGate();
+
+		Run.Click("Распечатать\nдизайн-проект");
+		Run.ClickLast("Распечатать");
+		Run.FramesUntil(() => !scene.exporter.onPrint);
+		PlayerLoop.Frames(2);
+		Assert.True(Run.Drawn("Заберите листы"));
+		Run.ClickLast("Закрыть");
+
+		Assert.True(Run.Find("Планировка").enabled);
+		Run.NoErrors();
+	}
+
+	[Fact]
 	public void TerminalMailKeyboardHasLatinLettersInRussian()
 	{
 		Scene scene = StartWithSettings(GUIMode.Terminal, "Отправка дизайн-проекта на почту - включено\r\n");

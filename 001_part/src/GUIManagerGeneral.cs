@@ -1225,6 +1225,14 @@ public class GUIManagerGeneral : MonoBehaviour
 				}
 				break;
 
+			case DialogWindowReason.PrintWarning:
+				// After a Terminal print on paper: the extra message of the settings.
+				if (ShowDialog(Translator.GetString("Печать"), links.settingsManager.extraTextForPrint, new string[] { Translator.GetString("Закрыть") }, false) == 0)
+				{
+					gm.OpenClosePrintWarningWindow(false);
+				}
+				break;
+
 			case DialogWindowReason.SaveDesignProjectPostInfo:
 				if (ShowDialog(Translator.GetString("Дизайн-проект"), Translator.GetString("Дизайн-проект сохранён в папку") + "\n" + links.parser.printsFolderUri, new string[] { Translator.GetString("Закрыть") }, false) == 0)
 				{

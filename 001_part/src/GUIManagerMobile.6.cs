@@ -171,6 +171,10 @@ public partial class GUIManagerMobile : MonoBehaviour
 		{
 			links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.SendDesignProjectPostInfo);
 		}
+		if (gm.onShowPrintWarningWindow)
+		{
+			links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.PrintWarning);
+		}
 		if (gm.onShowShopWindow)
 		{
 			ShowShopWindow();
