@@ -59,6 +59,28 @@ public class LayoutTests
 		Run.NoErrors();
 	}
 
+	[Fact]
+	public void ARowSpreadToAllWallsLeavesTheWallsOfAnotherTileSize()
+	{
+		Scene scene = StartPc();
+		Wall wall = Walls(scene)[2];
+		ClickControl("Классика");
+		ClickControl("Модерн");
+		Run.FramesUntil(() => !scene.guiManager.onShowWaitWindow && scene.parser.selectedCollection.collectionName == "Модерн");
+		PlayerLoop.Frames(5);
+		DragFromPalette(scene, "Модерн серая", MiddleTile(wall));
+		Tile tile = MiddleTile(wall);
+		DragFromPalette(scene, "Модерн декор", tile);
+		Tile decor = TileAt(wall, tile.transform.localPosition);
+
+		Menu(scene, decor, "Замостить ряд на всех стенах");
+
+		Assert.All(Row(wall, decor), t => Assert.Equal("Модерн декор", t.tic.ticName));
+		// The other walls keep their 0.2 x 0.3 m tiles.
+		Assert.Equal(new[] { "Классика белая" }, Names(Walls(scene)[0]));
+		Run.NoErrors();
+	}
+
 	/// <summary>
 	/// A border (added to the user's tile base) dropped on a wall lays a border row across it;
 	/// "Удалить" in a border tile's menu asks for the walls and removes the row.
@@ -105,6 +127,31 @@ public class LayoutTests
 		Assert.Equal(90, wall.tiles.Count);
 		Run.ClickLast("Закрыть");
 		Assert.False(scene.guiManager.onShowBadSizeTileReplaceWarningWindow);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void ASmallerDecorIsLaidOverTheTileAndTheDialogSpreadsItAlongTheRow()
+	{
+		Scene scene = StartPc();
+		Wall wall = Walls(scene)[2];
+		// "Классика декор" (0.2 x 0.3 m) kept in the palette, then the wall in "Модерн серая" (0.3 x 0.6 m).
+		GUIRecord decor = GUIRecorder.lastRepaint.Where(r => r.text == "Сохранить в\nпалитре").ElementAt(3);
+		ClickAt(decor.rect);
+		ClickControl("Классика");
+		ClickControl("Модерн");
+		Run.FramesUntil(() => !scene.guiManager.onShowWaitWindow && scene.parser.selectedCollection.collectionName == "Модерн");
+		PlayerLoop.Frames(5);
+		DragFromPalette(scene, "Модерн серая", MiddleTile(wall));
+
+		Tile cell = MiddleTile(wall);
+		DragFromPalette(scene, "Классика декор", cell);
+		Shown("Положить декор поверх плитки только здесь, по всему ряду или по всему столбцу?");
+		Run.ClickLast("Весь ряд");
+
+		float y = cell.transform.localPosition.y;
+		Assert.Equal(wall.tiles.Count(t => !t.isOverDecor && Mathf.Abs(t.transform.localPosition.y - y) < 0.01f), wall.tiles.Count(t => t.isOverDecor));
+		Assert.False(scene.guiManager.onShowOverDecorWindow);
 		Run.NoErrors();
 	}
 
@@ -164,6 +211,15 @@ public class LayoutTests
 		GUIRecord[] swatches = GUIRecorder.lastRepaint.Where(r => r.kind == "Button" && r.rect.width == 58 && r.rect.height == 58).ToArray();
 		ClickAt(swatches[6].rect);
 		Assert.All(scene.roomCreator.GetWalls(GetWallsMode.All), w => Assert.Equal(scene.layouter.tilesIntervalColors[6], w.tilesIntervalColor));
+
+		// A colour of its own, typed in 0-255 into the field that shows the colour's R.
+		Run.Click("Произвольный цвет");
+		GUIRecord red = GUIRecorder.lastRepaint.First(r => r.kind == "TextField" && r.text == "255");
+		ClickAt(red.rect);
+		Run.Command("type \"\b\b\b200\"");
+		ClickAt(new Rect(red.rect.x - 100, red.rect.y, 1, 1));
+		Run.Click("Сохранить\nи закрыть");
+		Assert.All(scene.roomCreator.GetWalls(GetWallsMode.All), w => Assert.Equal(new Color32(200, 255, 255, 255), (Color32)w.tilesIntervalColor));
 		Run.NoErrors();
 	}
 

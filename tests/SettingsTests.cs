@@ -371,8 +371,8 @@ public class SettingsTests
 
 		Run.Click("Распечатать\nдизайн-проект");
 		Run.ClickLast("Распечатать");
-		Run.FramesUntil(() => !scene.exporter.onPrint);
-		PlayerLoop.Frames(2);
+		Run.FramesUntil(() => scene.guiManager.onShowPrintWarningWindow);
+		PlayerLoop.Frames(1);
 		Assert.True(Run.Drawn("Заберите листы"));
 		Run.ClickLast("Закрыть");
 

@@ -831,9 +831,23 @@ public class GUIManager : MonoBehaviour
 		onShowFileBrowser = _value;
 	}
 
+	/// <summary>
+	/// The window opens with the colour in its R, G and B fields; "Сохранить и закрыть" gives the
+	/// colour to the joints, as a swatch does.
+	/// </summary>
 	public void OpenCloseIntervalsCustomColorWindow(bool _value)
 	{
 		onShowIntervalsCustomColorWindow = _value;
+		if (_value)
+		{
+			links.guiManagerOnline.textfieldvalue_intervalsCustomColor_rgb_r_needReset = true;
+			links.guiManagerOnline.textfieldvalue_intervalsCustomColor_rgb_g_needReset = true;
+			links.guiManagerOnline.textfieldvalue_intervalsCustomColor_rgb_b_needReset = true;
+		}
+		else
+		{
+			links.layouter.ChangeTilesIntervalColor(links.general.intervalsCustomColor);
+		}
 	}
 
 	public void OpenCloseIntervalsSettingsWindow(bool _value)

@@ -44,7 +44,7 @@ public class General : MonoBehaviour
 
 	// Палитра произвольного цвета швов (читается по пикселям) и выбранный цвет.
 	public Texture2D colorPicker_01;
-	public Color intervalsCustomColor = Color.white;
+	public Color32 intervalsCustomColor = Color.white;
 
 	// Фотокамера редактора коллекций.
 	public WebCamTexture webcamtexture;

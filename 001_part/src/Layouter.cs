@@ -2181,6 +2181,9 @@ public class Layouter : MonoBehaviour
 			overDecor.transform.localPosition = new Vector3(position.x, position.y, position.z - tileDepth);
 			overDecor.isOverDecor = true;
 			cell.childOverDecor = overDecor;
+			// Then asked: only here, along the row or along the column (the dialog acts on this decor).
+			links.inputManager.hitTile_global = overDecor;
+			links.guiManager.onShowOverDecorWindow = true;
 		}
 		else if (!SameSize(cell, size))
 		{
@@ -2925,7 +2928,8 @@ public class Layouter : MonoBehaviour
 
 		foreach (Tile cell in _cells)
 		{
-			if (cell == _example || cell.pannoIndex != -1)
+			// A cell of another size keeps its tile, as a dropped tile of another size is refused.
+			if (cell == _example || cell.pannoIndex != -1 || !SameSize(cell, size))
 			{
 				continue;
 			}
