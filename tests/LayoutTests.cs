@@ -64,10 +64,7 @@ public class LayoutTests
 	{
 		Scene scene = StartPc();
 		Wall wall = Walls(scene)[2];
-		ClickControl("Классика");
-		ClickControl("Модерн");
-		Run.FramesUntil(() => !scene.guiManager.onShowWaitWindow && scene.parser.selectedCollection.collectionName == "Модерн");
-		PlayerLoop.Frames(5);
+		ChooseModern(scene);
 		DragFromPalette(scene, "Модерн серая", MiddleTile(wall));
 		Tile tile = MiddleTile(wall);
 		DragFromPalette(scene, "Модерн декор", tile);
@@ -114,10 +111,7 @@ public class LayoutTests
 		Scene scene = StartPc();
 		Wall wall = Walls(scene)[2];
 		Tile tile = MiddleTile(wall);
-		ClickControl("Классика");
-		ClickControl("Модерн");
-		Run.FramesUntil(() => !scene.guiManager.onShowWaitWindow && scene.parser.selectedCollection.collectionName == "Модерн");
-		PlayerLoop.Frames(5);
+		ChooseModern(scene);
 
 		// "Модерн декор" (0.3 x 0.6 m) on a 0.2 x 0.3 m tile.
 		DragFromPalette(scene, "Модерн декор", tile);
@@ -138,10 +132,7 @@ public class LayoutTests
 		// "Классика декор" (0.2 x 0.3 m) kept in the palette, then the wall in "Модерн серая" (0.3 x 0.6 m).
 		GUIRecord decor = GUIRecorder.lastRepaint.Where(r => r.text == "Сохранить в\nпалитре").ElementAt(3);
 		ClickAt(decor.rect);
-		ClickControl("Классика");
-		ClickControl("Модерн");
-		Run.FramesUntil(() => !scene.guiManager.onShowWaitWindow && scene.parser.selectedCollection.collectionName == "Модерн");
-		PlayerLoop.Frames(5);
+		ChooseModern(scene);
 		DragFromPalette(scene, "Модерн серая", MiddleTile(wall));
 
 		Tile cell = MiddleTile(wall);
@@ -403,10 +394,7 @@ public class LayoutTests
 		Run.Click("Сохранить и закрыть");
 		PlayerLoop.Frames(10);
 
-		ClickControl("Классика");
-		ClickControl("Модерн");
-		Run.FramesUntil(() => !_scene.guiManager.onShowWaitWindow && _scene.parser.selectedCollection.collectionName == "Модерн");
-		PlayerLoop.Frames(5);
+		ChooseModern(_scene);
 
 		Wall wall = Walls(_scene)[2];
 		Assert.Equal(3.0f, wall.GetWallLength_full(), 3);
@@ -414,6 +402,17 @@ public class LayoutTests
 		DragFromPalette(_scene, "Модерн серая", MiddleTile(wall));
 		Assert.Equal(new[] { "Модерн серая" }, Names(wall));
 		return wall;
+	}
+
+	/// <summary>
+	/// The collection drop-down: "Модерн" in place of "Классика", once its tiles are read.
+	/// </summary>
+	static void ChooseModern(Scene _scene)
+	{
+		ClickControl("Классика");
+		ClickControl("Модерн");
+		Run.FramesUntil(() => !_scene.guiManager.onShowWaitWindow && _scene.parser.selectedCollection.collectionName == "Модерн");
+		PlayerLoop.Frames(5);
 	}
 
 	static void ChooseRoom(int _displayIndex)

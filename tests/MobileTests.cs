@@ -89,7 +89,7 @@ public class MobileTests : System.IDisposable
 	{
 		Scene scene = Run.Start(GUIMode.Mobile, 90);
 		OpenSettings();
-		ClickButtonOfRow("Графика. Тени:");
+		Run.ClickButtonOfRow("Графика. Тени:");
 		ClickLast("Сохранить\nи закрыть");
 
 		Assert.False(scene.guiManager.onShowApplicationSettingsWindow);
@@ -98,7 +98,7 @@ public class MobileTests : System.IDisposable
 		OpenSettings();
 		// The PC and Online settings window is not drawn under the Mobile one.
 		Assert.False(Run.Drawn("Применить и закрыть"));
-		ClickButtonOfRow("Графика. Тени:");
+		Run.ClickButtonOfRow("Графика. Тени:");
 		Assert.True(scene.settingsManager.shadows_allow);
 		ClickLast("Отменить");
 		Assert.False(scene.settingsManager.shadows_allow);
@@ -113,14 +113,14 @@ public class MobileTests : System.IDisposable
 		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 1f;
 		PlayerLoop.Frames(1);
 
-		ClickButtonOfRow("Настройка синхронизации:");
-		ClickButtonOfRow("Адрес коллекций:");
+		Run.ClickButtonOfRow("Настройка синхронизации:");
+		Run.ClickButtonOfRow("Адрес коллекций:");
 		Run.Command("type \"http://tablets.example/\\n\"");
 		ClickLast("Закрыть");
 		Assert.Equal("http://tablets.example/", scene.settingsManager.tabletsSync_adressInstalledCollections);
 
-		ClickButtonOfRow("Настройка дизайн-проекта:");
-		ClickButtonOfRow("Качество дизайн-проекта,\nпроценты от 1 до 60:");
+		Run.ClickButtonOfRow("Настройка дизайн-проекта:");
+		Run.ClickButtonOfRow("Качество дизайн-проекта,\nпроценты от 1 до 60:");
 		Run.Command("type \"150\\n\"");
 		ClickLast("Закрыть");
 		// Done keeps the quality a whole percent up to 100, as the PC settings do.
@@ -138,14 +138,14 @@ public class MobileTests : System.IDisposable
 		Assert.True(Run.Drawn("Проверять обновления:"));
 		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 0.6f;
 		PlayerLoop.Frames(1);
-		ClickButtonOfRow("Собирать статистику:");
+		Run.ClickButtonOfRow("Собирать статистику:");
 		ClickLast("Сохранить\nи закрыть");
 		Assert.True(scene.settingsManager.allowSaveStatistics);
 
 		// The statistics are written every ten seconds while they are collected.
 		PlayerLoop.Frames(330);
 		OpenSettings();
-		ClickButtonOfRow("Статистика СанВиза:");
+		Run.ClickButtonOfRow("Статистика СанВиза:");
 
 		Assert.True(File.Exists(scene.parser.statisticsFileUri));
 		GUIRecord workTime = Next(Run.Find("Время работы:"), "Label");
@@ -198,7 +198,7 @@ public class MobileTests : System.IDisposable
 		Assert.False(Run.Drawn("Отправить\nна e-mail"));
 		ClickLast("Отменить");
 		OpenSettings();
-		ClickButtonOfRow("Разрешить отправку на email:");
+		Run.ClickButtonOfRow("Разрешить отправку на email:");
 		ClickLast("Сохранить\nи закрыть");
 
 		OpenSendDialog();
@@ -330,7 +330,7 @@ public class MobileTests : System.IDisposable
 		OpenSettings();
 		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 0.4f;
 		PlayerLoop.Frames(1);
-		ClickButtonOfRow("Пароль для меню и печати:");
+		Run.ClickButtonOfRow("Пароль для меню и печати:");
 
 		Assert.True(scene.guiManager.onShowVirtualKeyboard);
 		AssertDrawnOver("Готово", "Пароль для меню и печати:");
@@ -492,18 +492,6 @@ public class MobileTests : System.IDisposable
 		return GUIRecorder.lastRepaint.Skip(index + 1).First(r => r.kind == _kind && (_text == null || r.text == _text));
 	}
 
-	/// <summary>
-	/// Clicks the control of a settings row (its toggle or its button), drawn after its label.
-	/// </summary>
-	static void ClickButtonOfRow(string _rowLabel)
-	{
-		GUIRecord label = GUIRecorder.lastRepaint.LastOrDefault(r => r.text == _rowLabel);
-		Assert.True(label != null, "no row " + _rowLabel + "\n" + GUIRecorder.Dump());
-		GUIRecord toggle = Next(label, "Button");
-		Run.Command(ClickAt(toggle.rect.center.x, toggle.rect.center.y));
-		PlayerLoop.Frames(1);
-	}
-
 	static void OpenSavesFolderBrowser()
 	{
 		Run.Command("key Escape");
@@ -536,11 +524,11 @@ public class MobileTests : System.IDisposable
 		OpenSettings();
 		Run.scene.guiManagerGeneral.applicationSettings_main_scrollValue = 1f;
 		PlayerLoop.Frames(1);
-		ClickButtonOfRow("Настройка почтового сервера:");
-		ClickButtonOfRow("Стандартный сервер:");
-		ClickButtonOfRow("Адрес:");
+		Run.ClickButtonOfRow("Настройка почтового сервера:");
+		Run.ClickButtonOfRow("Стандартный сервер:");
+		Run.ClickButtonOfRow("Адрес:");
 		Run.Command("type \"127.0.0.1\\n\"");
-		ClickButtonOfRow("Порт:");
+		Run.ClickButtonOfRow("Порт:");
 		Run.Command("type \"" + _port + "\\n\"");
 		ClickLast("Закрыть");
 		ClickLast("Сохранить\nи закрыть");

@@ -73,6 +73,19 @@ public static class Run
 		Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", record.rect.center.x, record.rect.center.y));
 	}
 
+	/// <summary>
+	/// Clicks the control of a settings row (its toggle or its button): the first button drawn after
+	/// its label.
+	/// </summary>
+	public static void ClickButtonOfRow(string _rowLabel)
+	{
+		GUIRecord label = GUIRecorder.lastRepaint.LastOrDefault(r => r.text == _rowLabel);
+		Assert.True(label != null, "no row " + _rowLabel + "\n" + GUIRecorder.Dump());
+		GUIRecord button = GUIRecorder.lastRepaint.Skip(GUIRecorder.lastRepaint.IndexOf(label) + 1).First(r => r.kind == "Button");
+		Command(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", button.rect.center.x, button.rect.center.y));
+		PlayerLoop.Frames(1);
+	}
+
 	public static GUIRecord Find(string _text)
 	{
 		return GUIRecorder.Find(_text);

@@ -303,16 +303,6 @@ public class SettingsTests
 		PlayerLoop.Frames(1);
 	}
 
-	/// <summary>
-	/// Clicks the control of a Terminal settings row, drawn after its label.
-	/// </summary>
-	static void ClickRow(string _rowLabel)
-	{
-		GUIRecord label = GUIRecorder.lastRepaint.Last(r => r.text == _rowLabel);
-		GUIRecord button = GUIRecorder.lastRepaint.Skip(GUIRecorder.lastRepaint.IndexOf(label) + 1).First(r => r.kind == "Button");
-		ClickAt(button.rect.center.x, button.rect.center.y);
-	}
-
 	[Fact]
 	public void TerminalMenuOpensOnlyWithThePassword()
 	{
@@ -322,9 +312,9 @@ public class SettingsTests
 		Run.ClickLast("Настройки");
 		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 0.4f;
 		PlayerLoop.Frames(1);
-		ClickRow("Пароль для меню и печати:");
+		Run.ClickButtonOfRow("Пароль для меню и печати:");
 		TypeOnKeys("12");
-		ClickRow("Запрашивать пароль для открытия меню:");
+		Run.ClickButtonOfRow("Запрашивать пароль для открытия меню:");
 		Run.ClickLast("Сохранить\nи закрыть");
 
 		Run.Command("key Escape");

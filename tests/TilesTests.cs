@@ -82,10 +82,8 @@ public class TilesTests
 		Run.ClickLast("Настройки");
 		scene.guiManagerGeneral.applicationSettings_main_scrollValue = 1f;
 		PlayerLoop.Frames(1);
-		// The row's "Создать" button is the first button drawn after its label.
-		int row = GUIRecorder.lastRepaint.FindIndex(r => r.text == "Создание стикеров (" + _kind + "):");
-		GUIRecord button = GUIRecorder.lastRepaint.Skip(row).First(r => r.kind == "Button");
-		ClickAt(button.rect.center.x, button.rect.center.y);
+		// The row's "Создать".
+		Run.ClickButtonOfRow("Создание стикеров (" + _kind + "):");
 		Assert.True(scene.guiManager.onShowWaitWindow);
 		PlayerLoop.Frames(30);
 

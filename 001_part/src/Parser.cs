@@ -1394,6 +1394,27 @@ public class Parser : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A new folder under the misc folder for an export: misc/_name/dd-MM-yyyy_HH-mm-ss/.
+	/// </summary>
+	string GetNewMiscFolderUri(string _name)
+	{
+		return contentFolderUri + miscFolderName + General.directorySeparator + _name + General.directorySeparator
+			+ DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss", CultureInfo.InvariantCulture) + General.directorySeparator;
+	}
+
+	/// <summary>
+	/// The file of a tile's image: its own file, else the file of that name in its collection's folder.
+	/// </summary>
+	string GetTicImageFileUri(TileInCollection _tic)
+	{
+		if (_tic.ticImageUri != string.Empty && File.Exists(_tic.ticImageUri))
+		{
+			return _tic.ticImageUri;
+		}
+		return GetCollectionFolderUri(_tic.ticBrandName, _tic.ticCollectionName) + _tic.ticImageWebUri;
+	}
+
+	/// <summary>
 	/// Writes the whole base as a table (a UTF-8 text file, ";"-separated, with a header) and the
 	/// tiles' images into a new folder under the misc folder.
 	/// </summary>
@@ -1402,8 +1423,7 @@ public class Parser : MonoBehaviour
 		links.guiManager.OpenWaitWindow(Translator.GetString("Идёт выгрузка коллекций"));
 		for (int j = 0; j < 3; j++) yield return new WaitForEndOfFrame();
 
-		string folderUri = contentFolderUri + miscFolderName + General.directorySeparator + "Выгрузка коллекций" + General.directorySeparator
-			+ DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss", CultureInfo.InvariantCulture) + General.directorySeparator;
+		string folderUri = GetNewMiscFolderUri("Выгрузка коллекций");
 		string imagesFolderUri = folderUri + "Изображения" + General.directorySeparator;
 		Tools.CreateDirectory(imagesFolderUri);
 
@@ -1418,11 +1438,7 @@ public class Parser : MonoBehaviour
 					continue;
 				}
 				string imageName = string.Empty;
-				string imageUri = tic.ticImageUri;
-				if (imageUri == string.Empty || !File.Exists(imageUri))
-				{
-					imageUri = GetCollectionFolderUri(tic.ticBrandName, tic.ticCollectionName) + tic.ticImageWebUri;
-				}
+				string imageUri = GetTicImageFileUri(tic);
 				if (File.Exists(imageUri))
 				{
 					imageName = GetSafeFileName(collection.brandName + " - " + collection.collectionName + " - " + tic.ticID) + Path.GetExtension(imageUri);
@@ -1468,8 +1484,7 @@ public class Parser : MonoBehaviour
 		links.guiManager.OpenWaitWindow(Translator.GetString("Идёт создание стикеров"));
 		for (int j = 0; j < 3; j++) yield return new WaitForEndOfFrame();
 
-		string folderUri = contentFolderUri + miscFolderName + General.directorySeparator + "Стикеры" + General.directorySeparator
-			+ DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss", CultureInfo.InvariantCulture) + General.directorySeparator;
+		string folderUri = GetNewMiscFolderUri("Стикеры");
 		Tools.CreateDirectory(folderUri);
 
 		foreach (Collection collection in GetAllCollectionsForBrands(brands))
@@ -1484,11 +1499,7 @@ public class Parser : MonoBehaviour
 					+ Mathf.RoundToInt(tic.ticSize.x / sizeScale) + "x" + Mathf.RoundToInt(tic.ticSize.y / sizeScale) + " " + Translator.GetString("мм") + "\n"
 					+ Translator.GetString("Артикул") + ": " + tic.ticArticle + "\n"
 					+ tic.ticPrice.ToString("f2") + " " + UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language) + "/" + UnitsManager.GetUnitsSquareForTile(tic);
-				string imageUri = tic.ticImageUri;
-				if (imageUri == string.Empty || !File.Exists(imageUri))
-				{
-					imageUri = GetCollectionFolderUri(tic.ticBrandName, tic.ticCollectionName) + tic.ticImageWebUri;
-				}
+				string imageUri = GetTicImageFileUri(tic);
 				using (System.Drawing.Bitmap sticker = new System.Drawing.Bitmap(600, 300))
 				using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(sticker))
 				using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 16f))
