@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -87,6 +88,16 @@ public class EditorTests : IDisposable
 		Run.ClickLast("Купить плитки");
 
 		Assert.True(Run.Drawn("Вам доступно для добавления 0 плиток"));
+		// The keyboard of the e-mail field lies over the shop.
+		List<GUIRecord> drawn = GUIRecorder.lastRepaint;
+		ClickAt(drawn.Skip(drawn.IndexOf(Run.Find("Введите ваш e-mail"))).First(r => r.kind == "Button").rect);
+		PlayerLoop.Frames(1);
+		Assert.True(GUIRecorder.lastRepaint.FindLastIndex(r => r.text == "Готово") > GUIRecorder.lastRepaint.FindLastIndex(r => r.text == "Закрыть"), GUIRecorder.Dump());
+		Run.ClickLast("b");
+		PlayerLoop.Frames(1);
+		Run.ClickLast("Готово");
+		PlayerLoop.Frames(1);
+		Assert.Equal("b", scene.guiManagerMobile.mailToShop);
 		Run.ClickLast("Закрыть");
 
 		Assert.False(scene.guiManager.onShowShopWindow);

@@ -20,7 +20,7 @@ public class MobileTests : System.IDisposable
 	[InlineData(GUIMode.Mobile, "Сохранить", "Сохранить проект")]
 	[InlineData(GUIMode.Mobile, "Загрузить", "Загрузить проект")]
 	[InlineData(GUIMode.Terminal, "Редактор коллекций", "Упорядочить плитки")]
-	[InlineData(GUIMode.Terminal, "Настройки", "Настройки СанВиза")]
+	[InlineData(GUIMode.Terminal, "Настройки", "Проверять обновления:")]
 	public void MenuOpensOnEscapeAndItsRowsOpenTheirWindows(GUIMode _mode, string _row, string _windowText)
 	{
 		Scene scene = Run.Start(_mode, 90);
@@ -145,7 +145,9 @@ public class MobileTests : System.IDisposable
 		// The statistics are written every ten seconds while they are collected.
 		PlayerLoop.Frames(330);
 		OpenSettings();
-		Run.ClickButtonOfRow("Статистика СанВиза:");
+		GUIRecord openStatistics = Next(Run.Find("Статистика "), "Button");
+		Run.Command(ClickAt(openStatistics.rect.center.x, openStatistics.rect.center.y));
+		PlayerLoop.Frames(1);
 
 		Assert.True(File.Exists(scene.parser.statisticsFileUri));
 		GUIRecord workTime = Next(Run.Find("Время работы:"), "Label");
@@ -366,6 +368,9 @@ public class MobileTests : System.IDisposable
 		ClickLast("Сохранить");
 		Run.Click("В папку");
 		Assert.True(Run.Drawn("Выберите папку с сохранениями"));
+		// It starts in the saves folder; "Разное" is chosen in the data folder above it.
+		Assert.Equal(scene.saver.savesFolderUri.TrimEnd('/'), scene.fileBrowser.currentDirectory_fileBrowser_mobile.TrimEnd('/'));
+		ClickLast("<color=#2a80b9>" + Path.GetFileName(scene.dataDir) + "</color>");
 
 		ClickLast("Разное");
 		ClickLast("Сохранить и закрыть");
@@ -378,11 +383,11 @@ public class MobileTests : System.IDisposable
 	public void FolderBrowserOnAFolderWithImagesGoesBackByItsCrumbsToTheRoot()
 	{
 		Scene scene = Run.Start(GUIMode.Mobile, 90);
-		File.WriteAllBytes(Path.Combine(scene.dataDir, "Разное", "1.png"), Scene.Blank(8, 8).EncodeToPNG());
-		File.WriteAllBytes(Path.Combine(scene.dataDir, "Разное", "2.png"), Scene.Blank(8, 8).EncodeToPNG());
-		OpenSavesFolderBrowser();
+		Directory.CreateDirectory(scene.saver.savesFolderUri);
+		File.WriteAllBytes(Path.Combine(scene.saver.savesFolderUri, "1.png"), Scene.Blank(8, 8).EncodeToPNG());
+		File.WriteAllBytes(Path.Combine(scene.saver.savesFolderUri, "2.png"), Scene.Blank(8, 8).EncodeToPNG());
 		// A folder picker on a folder with images: folders alone, then the crumbs up to the root.
-		ClickLast("Разное");
+		OpenSavesFolderBrowser();
 
 		ClickLast("<color=#2a80b9>" + Path.GetFileName(scene.dataDir) + "</color>");
 		Assert.Equal(scene.dataDir, scene.fileBrowser.currentDirectory_fileBrowser_mobile.TrimEnd('/'));

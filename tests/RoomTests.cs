@@ -131,12 +131,14 @@ public class RoomTests
 		Assert.Equal(2.71f, left.GetWallHeight_base(), 3);
 
 		Run.Click("Добавить окно");
+		ChooseItemColor("Продолжить", 7);
 		Run.Click("Продолжить");
 		Wall right = scene.roomCreator.GetWalls(GetWallsMode.Walls)[2];
 		ClickPlan(scene, right.GetFacePoint(1.25f, 0));
 
 		Item window = Assert.Single(right.windows);
 		Assert.Equal(new Vector2(1.2f, 1.4f), new Vector2(window.windowWidth, window.windowHeight));
+		Assert.Equal(scene.roomCreator.roomItemsColors[7], window.renderersForChangeColor[0].material.color);
 		Assert.False(scene.guiManager.onAddWindow);
 		Run.NoErrors();
 	}
@@ -228,11 +230,7 @@ public class RoomTests
 		ClickCenter(Control("TextField", "1700"));
 		Run.Command("type \"\\b\\b\\b\\b1500\"");
 		Run.Command("click 600 500");
-		// A click on the item's preview, drawn right after the window's last button, opens the colour choice.
-		ClickCenter(GUIRecorder.lastRepaint[GUIRecorder.lastRepaint.IndexOf(LastEnabled("Сохранить и закрыть")) + 1]);
-		GUIRecord swatch = Run.Find("Выберите цвет для предмета");
-		Run.Command("click " + F(swatch.rect.xMin - 120 + 67 + 73 * 7 + 29) + " " + F(swatch.rect.yMax + 34 + 29));
-		ClickCenter(LastEnabled("Сохранить и закрыть"));
+		ChooseItemColor("Сохранить и закрыть", 7);
 		ClickCenter(LastEnabled("Сохранить и закрыть"));
 		Assert.False(scene.guiManager.onShowItemSizesWindow);
 
@@ -356,6 +354,18 @@ public class RoomTests
 	static GUIRecord LastEnabled(string _text)
 	{
 		return GUIRecorder.lastRepaint.Last(r => r.enabled && r.text.Contains(_text));
+	}
+
+	/// <summary>
+	/// A click on the item's preview, drawn right after the window's last button, opens the colour
+	/// choice; the swatch _index of its first row is chosen and the choice closed.
+	/// </summary>
+	static void ChooseItemColor(string _lastButton, int _index)
+	{
+		ClickCenter(GUIRecorder.lastRepaint[GUIRecorder.lastRepaint.IndexOf(LastEnabled(_lastButton)) + 1]);
+		GUIRecord title = Run.Find("Выберите цвет для предмета");
+		Run.Command("click " + F(title.rect.xMin - 120 + 67 + 73 * _index + 29) + " " + F(title.rect.yMax + 34 + 29));
+		ClickCenter(LastEnabled("Сохранить и закрыть"));
 	}
 
 	static void ClickCenter(GUIRecord _record)

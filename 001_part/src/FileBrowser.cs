@@ -83,7 +83,9 @@ public class FileBrowser : MonoBehaviour
 			}
 			else
 			{
-				string folder = currentDirectory_fileBrowser != null ? currentDirectory_fileBrowser.fullName : Application.dataPath;
+				// The Mobile and Terminal picker walks the folder of the image browser.
+				bool mobilePicker = links.guiManager.guiMode == GUIMode.Mobile || links.guiManager.guiMode == GUIMode.Terminal;
+				string folder = mobilePicker ? currentDirectory_fileBrowser_mobile : currentDirectory_fileBrowser != null ? currentDirectory_fileBrowser.fullName : Application.dataPath;
 				if (fileBrowserMode == FileBrowserMode.PrintDirectory && Directory.Exists(links.parser.printsFolderUri))
 				{
 					folder = links.parser.printsFolderUri;
@@ -92,7 +94,14 @@ public class FileBrowser : MonoBehaviour
 				{
 					folder = links.saver.savesFolderUri;
 				}
-				ChangeCurrentDirectory(folder);
+				if (mobilePicker)
+				{
+					ChangeCurrentDirectory_Mobile(folder);
+				}
+				else
+				{
+					ChangeCurrentDirectory(folder);
+				}
 			}
 		}
 		browserWasOpened = browserOpened;

@@ -290,12 +290,6 @@ public class GUIManager : MonoBehaviour
 		}
 
 		links.guiManagerOnline.ProcessGUI();
-
-		// The editor's "Купить плитки" opens the shop in every mode; here it lies over the editor.
-		if (!mobileWindows && onShowShopWindow)
-		{
-			guiManagerMobile.ShowShopWindow();
-		}
 	}
 	#endregion
 

@@ -438,12 +438,22 @@ public partial class GUIManagerOnline : MonoBehaviour
 			GUIState guiState_00 = links.guiManager.DisableGUI(guiDisabled_01);
 			ShowEditCollectionWindow();
 			links.guiManager.EnableGUI(guiState_00);
+
+			// The editor's "Купить плитки" opens the shop in every mode; in PC and Online it lies
+			// over the editor and under the keyboard opened from it (in the others ShowMobileWindows
+			// draws it).
+			if (links.guiManager.onShowShopWindow && links.guiManager.guiMode != GUIMode.Mobile && links.guiManager.guiMode != GUIMode.Terminal)
+			{
+				GUIState shopState = links.guiManager.DisableGUI(links.guiManager.onShowVirtualKeyboard);
+				links.guiManager.guiManagerMobile.ShowShopWindow();
+				links.guiManager.EnableGUI(shopState);
+			}
 		
 			if (links.guiManager.onShowWaitWindow)
 			{
 				links.guiManagerGeneral.ShowDialogWindow_01(DialogWindowReason.Wait);
 			}
-			// The keyboard of the editor's dialogs (Terminal) lies over them.
+			// The keyboard of the editor's dialogs (Terminal) and of the shop lies over them.
 			if (links.guiManager.onShowVirtualKeyboard)
 			{
 				ShowOnScreenKeyboard();

@@ -1284,9 +1284,25 @@ public class RoomCreator : MonoBehaviour
 		bodyCollider.size = Vector3.one;
 		item.model = body;
 		item.renderersForChangeColor.Add(bodyRenderer);
+		TakeCatalogueItemColor(_roomItem, bodyRenderer);
 
 		items.Add(item);
 		return item;
+	}
+
+	/// <summary>
+	/// A placed item takes the colour chosen for its catalogue item.
+	/// </summary>
+	void TakeCatalogueItemColor(RoomItem _roomItem, MeshRenderer _renderer)
+	{
+		if (_roomItem.model != null)
+		{
+			Item modelItem = _roomItem.model.GetComponent<Item>();
+			if (modelItem != null && modelItem.renderersForChangeColor.Count > 0)
+			{
+				_renderer.material.color = modelItem.renderersForChangeColor[0].material.color;
+			}
+		}
 	}
 
 	/// <summary>
@@ -1421,15 +1437,7 @@ public class RoomCreator : MonoBehaviour
 		bodyCollider.size = new Vector3(item.itemSize.z, item.itemSize.y, item.itemSize.x);
 		item.model = body;
 		item.renderersForChangeColor.Add(bodyRenderer);
-
-		if (_roomItem.model != null)
-		{
-			Item modelItem = _roomItem.model.GetComponent<Item>();
-			if (modelItem != null && modelItem.renderersForChangeColor.Count > 0)
-			{
-				bodyRenderer.material.color = modelItem.renderersForChangeColor[0].material.color;
-			}
-		}
+		TakeCatalogueItemColor(_roomItem, bodyRenderer);
 
 		item.UpdateItemPoints();
 		items.Add(item);
