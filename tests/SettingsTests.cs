@@ -346,8 +346,12 @@ public class SettingsTests
 
 		Run.Click("Распечатать\nдизайн-проект");
 		Run.ClickLast("Распечатать");
-		TypeOnKeys("12");
-		Run.FramesUntil(() => !scene.exporter.onPrint);
+		int printed = Run.CountPdfsPrintedBy(() =>
+		{
+			TypeOnKeys("12");
+			Run.FramesUntil(() => !scene.exporter.onPrint);
+		});
+		Assert.Equal(3, printed);
 		// The statistics count the one design project printed.
 		Assert.Equal(1, scene.statisticsManager.statistics.countDesignProjects);
 		Run.NoErrors();
@@ -360,8 +364,12 @@ public class SettingsTests
 		Run.PassLicenceGate();
 
 		Run.Click("Распечатать\nдизайн-проект");
-		Run.ClickLast("Распечатать");
-		Run.FramesUntil(() => scene.guiManager.onShowPrintWarningWindow);
+		int printed = Run.CountPdfsPrintedBy(() =>
+		{
+			Run.ClickLast("Распечатать");
+			Run.FramesUntil(() => scene.guiManager.onShowPrintWarningWindow);
+		});
+		Assert.Equal(3, printed);
 		PlayerLoop.Frames(1);
 		Assert.True(Run.Drawn("Заберите листы"));
 		Run.ClickLast("Закрыть");
