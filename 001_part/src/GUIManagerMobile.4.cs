@@ -209,7 +209,7 @@ public partial class GUIManagerMobile : MonoBehaviour
                 item2 = new Rect(num9, num9 - num16, num4, num4);
             }
 
-            else if (i % (num13 + 1) != 0f)
+            else if (i % Mathf.Max(num13, 1) != 0f)
             {
                 item2 = new Rect(previousFileAreaRect.xMax + p_width, previousFileAreaRect.yMin, num4, num4);
             }
