@@ -113,7 +113,7 @@ public partial class GUIManagerMobile : MonoBehaviour {
         links.guiManagerGeneral.ShowLabel(rectPriceLabel_02, Translator.GetString("Стоимость"), "646464", 48 * 1);
         // The currency sign uses rich-text size scaled by ratio because tags take raw pixel sizes;
         // it goes on a new line in portrait where the field is narrower.
-        links.guiManagerGeneral.ShowLabel(rectPriceTextfield_02, _budgetTic.costTiles_withReserve.ToString("f2") + (links.guiManager.orientation == Orientation.Horizontal ? " " : "\n") + "<color=#646464><size=" + (48 * links.guiManager.ratio).ToString() + ">" + UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language).Trim() + "</size></color>", "646464", 60 * 1, TextAnchor.UpperLeft);
+        links.guiManagerGeneral.ShowLabel(rectPriceTextfield_02, _budgetTic.costTiles_withReserve.ToString("f2") + (links.guiManager.orientation == Orientation.Horizontal ? " " : "\n") + "<color=#646464><size=" + Mathf.RoundToInt(48 * links.guiManager.ratio).ToString() + ">" + UnitsManager.GetUnitsMoneyStringByEnum(links.general.currentUnits_money, Translator.language).Trim() + "</size></color>", "646464", 60 * 1, TextAnchor.UpperLeft);
 
         GUI.DrawTexture(rectSeparator, guitextures.separator, ScaleMode.StretchToFill);
 
