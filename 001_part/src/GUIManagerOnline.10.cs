@@ -293,7 +293,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 			areaStr = Tools.TrimStringToFloat(areaStr, "f2");
 			try
 			{
-				_tic.ticName = nameStr.Trim();
+				_tic.ticName = nameStr.TrimStart();
 				// The ID follows the name, so renaming a tile also changes its ticID.
 				_tic.ticID = _tic.ticName;
 			}
