@@ -228,24 +228,24 @@ public partial class GUIManagerOnline : MonoBehaviour
 				// Dividing by the overflow keeps the on-screen speed at scrollSpeed px/s however
 				// long the list is. For example, speed 600, overflow 1200 and deltaTime 0.02 move
 				// the fraction by 0.01. "Down" raises the fraction, so the content moves up.
-				links.guiManager.fileBrowser_directories_scrollValue += links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_directories_scrollHeight * Time.deltaTime;
+				if (directoriesArea_required_Vertical) links.guiManager.fileBrowser_directories_scrollValue += links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_directories_scrollHeight * Time.deltaTime;
 			}
 
 			if (links.guiManagerGeneral.ShowButton(directoriesShowUpButton_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, new Rect(directoriesShowUpButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, directoriesShowUpButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), new Rect(), true))
 			{
-				links.guiManager.fileBrowser_directories_scrollValue -= links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_directories_scrollHeight * Time.deltaTime;
+				if (directoriesArea_required_Vertical) links.guiManager.fileBrowser_directories_scrollValue -= links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_directories_scrollHeight * Time.deltaTime;
 			}
 
 			if (isOpenFile)
 			{
 				if (links.guiManagerGeneral.ShowButton(filesShowDownButton_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, new Rect(filesShowDownButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, filesShowDownButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), new Rect(), true))
 				{
-					links.guiManager.fileBrowser_files_scrollValue += links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_files_scrollHeight * Time.deltaTime;
+					if (filesArea_required_Vertical) links.guiManager.fileBrowser_files_scrollValue += links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_files_scrollHeight * Time.deltaTime;
 				}
 
 				if (links.guiManagerGeneral.ShowButton(filesShowUpButton_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, new Rect(filesShowUpButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, filesShowUpButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), new Rect(), true))
 				{
-					links.guiManager.fileBrowser_files_scrollValue -= links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_files_scrollHeight * Time.deltaTime;
+					if (filesArea_required_Vertical) links.guiManager.fileBrowser_files_scrollValue -= links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_files_scrollHeight * Time.deltaTime;
 				}
 			}
 
