@@ -86,17 +86,22 @@ public partial class GUIManagerOnline : MonoBehaviour
 		string os_path_to_help = string.Empty;
 		string os_path_to_programm = string.Empty;
 
-		// The built Windows player uses fixed absolute paths, with '/' swapped for the configured
-		// separator.
+		// The built Windows player resolves paths three folders above its data folder, where the
+		// printer utility's Утилиты folder lies too.
 		if (Application.platform == RuntimePlatform.WindowsPlayer)
 		{
+			DirectoryInfo dir_dataPath = new DirectoryInfo(Application.dataPath);
 			// The PDF path is wrapped in quotes because it goes to the viewer as one argument
 			// string and contains spaces; without them the viewer would get several broken
 			// arguments.
-			os_path_to_help = (("\"" + "D:/Work/Builds/Prinevel_Final/Prinevel_PC_full_ru/Руководство пользователя.pdf" + "\"").Replace("/", General.directorySeparator));
+			os_path_to_help = "\"" + dir_dataPath.Parent.Parent.Parent.FullName + General.directorySeparator + "Руководство пользователя.pdf" + "\"";
 			// The program path is not quoted, because Process.Start takes the file name separately
 			// from its arguments.
-			os_path_to_programm = ("D:/Work/Builds/Prinevel_Final/Prinevel_PC_full_ru/Утилиты/Драйвер защиты/SumatraPDF/SumatraPDF.exe").Replace("/", General.directorySeparator);
+			os_path_to_programm = dir_dataPath.Parent.Parent.Parent.FullName +
+				General.directorySeparator + "Утилиты" +
+				General.directorySeparator + "Драйвер защиты" +
+				General.directorySeparator + "SumatraPDF" +
+				General.directorySeparator + "SumatraPDF.exe";
 		}
 		else if (Application.platform == RuntimePlatform.WindowsEditor)
 		{
