@@ -438,7 +438,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			if (GUI.RepeatButton (textfieldPlus_rect, string.Empty, styles.textFieldArrowRight_01)) {
 				links.guiManager.IncreaseItemSize (_index, 1);
 			}
-			GUI.Box (textfieldLabel2_rect, UnitsManager.GetUnitStringByEnum (Units.mm), styles.label_01);
+			GUI.Box (textfieldLabel2_rect, UnitsManager.ChangeUnitsBetween (Units.mm, Units.inch), styles.label_01);
 		GUI.EndGroup ();
 	}
 	#endregion
