@@ -469,8 +469,9 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 		GUI.Label(applyFor_allWallsLabelRect, Translator.GetString("Применить ко всем стенам"), styles.label_01);
 
-		// Both toggles, besides setting the flag, copy the selected wall's grout colour to every
-		// wall GetWalls(AllPlusMini) returns and repaint each one.
+		// Besides setting the flag, the all-walls toggle copies the selected wall's grout colour to
+		// every wall GetWalls(AllPlusMini) returns and repaints each one. The other only sets the
+		// flag.
 		if(GUI.Button(applyFor_allWallsToggle, string.Empty, links.layouter.applyForAllWalls_setTilesIntervals ? styles.toggle_01_on : styles.toggle_01_off))
 		{
 			links.layouter.applyForAllWalls_setTilesIntervals = true;
@@ -487,12 +488,6 @@ public partial class GUIManagerOnline : MonoBehaviour
 		if(GUI.Button(applyFor_selectedWallsToggle, string.Empty, links.layouter.applyForAllWalls_setTilesIntervals ? styles.toggle_01_off : styles.toggle_01_on))
 		{
 			links.layouter.applyForAllWalls_setTilesIntervals = false;
-
-			foreach(Wall w in links.roomCreator.GetWalls(GetWallsMode.AllPlusMini))
-			{
-				w.tilesIntervalColor = links.layouter.selectedWall.tilesIntervalColor;
-				w.SetWallColor(w.tilesIntervalColor);
-			}
 		}
 
 		GUI.Box(s1Rect, string.Empty, styles.horizontalSeparator);
