@@ -70,7 +70,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 		links.guiManagerGeneral.ShowLabel(message_rect, 
 				Translator.GetString("Укажите величину смещения") + " " +
 				Translator.GetString("в") + " " +
-				UnitsManager.GetUnitStringByEnum(Units.mm) + "\n" + 
+				UnitsManager.ChangeUnitsBetween(Units.mm, Units.inch) + "\n" + 
 				Translator.GetString("Положительные числа - смещение вправо, отрицательные - влево"),
 				"434343", 18,
 				TextAnchor.UpperLeft);
@@ -102,7 +102,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 			// The typed value is applied when a click lands outside the field and it differs from
 			// the stored value by more than 0.5. The typed inches are turned back into mm.
 			if(!parentWorldRect.Contains(eventMousePosition) && 
-                !Tools.Apr(Tools.TrimStringToFloat_float(textfieldvalue_moverow), links.guiManager.moveRowValue, 0.5f))
+                !Tools.Apr(UnitsManager.GetLength_from_inch(Tools.TrimStringToFloat_float(textfieldvalue_moverow), Units.mm), links.guiManager.moveRowValue, 0.5f))
             {
                 //=======================
                 links.guiManager.moveRowValue = UnitsManager.GetLength_from_inch(Tools.TrimStringToFloat_float(textfieldvalue_moverow), Units.mm);
@@ -551,11 +551,6 @@ public partial class GUIManagerOnline : MonoBehaviour
 					300,
 					mainButton_height);
 			
-			Rect changeMoneyValue_btn_rect = new Rect((
-					(links.guiManager.onBuyProcess) ? changeReserveValue_btn_rect.xMin : mainButton_rect.xMin) - 200 - 5, 
-					buy_cancel_btn_rect.yMin, 
-					200,
-					mainButton_height);
 					
 					
 			// The offcuts button sits left of the reserve button in edit mode; otherwise it sits
@@ -565,6 +560,12 @@ public partial class GUIManagerOnline : MonoBehaviour
 					changeReserveValue_btn_rect.yMin, 
 					230,
 					changeReserveValue_btn_rect.height);
+
+			// The money units button sits left of the offcuts button.
+			Rect changeMoneyValue_btn_rect = new Rect(settingScrape_btn_rect.xMin - 200 - 5, 
+					buy_cancel_btn_rect.yMin, 
+					200,
+					mainButton_height);
 					
 			//=====================================
 			int row_heightper = Mathf.FloorToInt((window_height - headTable_rect.yMax - (window_rect.height - mainButton_rect.yMin) - 40)/row_height);
