@@ -347,6 +347,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 							   links.guiManager.onShowOrderPostInfoWindow ||
 							   links.guiManager.onShowUploadDesignProjectStatusWindow ||
 							   links.guiManager.onShowEmptyOrderWindow ||
+							   links.guiManager.onShowEmptyCustomerWindow ||
 							   links.guiManager.onShowMinimumCostOrderWarningWindow ||
 							   links.guiManager.onShowWarningResetLayout ||
 							   links.guiManager.onShowWarningCreateNewLayout ||
