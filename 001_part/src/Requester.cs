@@ -799,6 +799,12 @@ public class Requester : MonoBehaviour
 
         yield return StartCoroutine(SendRequest(form, "createOrder"));
 
+        if (response.StartsWith("Error"))
+        {
+            orderServerAnswer = response;
+            orderAccepted = false;
+        }
+
         // On success the design project is mailed next, and that step is left to close the wait
         // window. On failure the server's reason is shown.
         if (orderAccepted)
