@@ -133,7 +133,11 @@ public class SettingsManager : MonoBehaviour
             // Entries are separated by CRLF only, which matches the line ending that SaveSettings
             // writes. Blank lines are dropped, and each line is trimmed before parsing.
             string[] values = text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < values.Length; i++) values[i] = values[i].Trim();
+            for (int i = 0; i < values.Length; i++)
+            {
+                values[i] = values[i].Trim();
+                if (values[i].EndsWith(" -")) values[i] += " ";
+            }
             foreach (string value in values)
             {
                 // The key is everything before the first " - " and the value everything after it,
@@ -611,6 +615,7 @@ public class SettingsManager : MonoBehaviour
             foreach (string line in lines)
             {
                 int indexSeparator = line.IndexOf(":");
+                if (indexSeparator == -1) continue;
                 string[] parts = new string[] { string.Empty, string.Empty };
                 parts[0] = line.Substring(0, indexSeparator).Trim();
                 parts[1] = line.Substring(indexSeparator + 1, line.Length - indexSeparator - 1).Trim();
@@ -727,7 +732,7 @@ public class SettingsManager : MonoBehaviour
     {
         string _url = Application.absoluteURL;
 
-        if (!_url.Contains("http://")) _url = "http://city.shop.example/prinevel/WebPlayer.unity3d";
+        if (!_url.Contains("http://") && !_url.Contains("https://")) _url = "http://city.shop.example/prinevel/WebPlayer.unity3d";
         string[] _urls = _url.Split(new string[] { "." }, System.StringSplitOptions.None);
         print("CheckQuavirixStore: " + _url + " / " + _urls.Length);
         if (_urls.Length > 2) this.quavirixStore = _urls[0];
