@@ -48,7 +48,7 @@ public class Social : MonoBehaviour
 		int smtpServer_port = 587;
 		string smtpServer_login = "YOUR_SMTP_LOGIN";
 		string smtpServer_password = "YOUR_SMTP_PASSWORD";
-		bool smtpServer_allowSSL = false;
+		bool smtpServer_allowSSL = true;
 		int smtpServer_port_result = 0;
 		// A non-numeric custom port is swallowed and leaves the port at 0; the custom-port branch
 		// below then passes 0 to SmtpClient.
@@ -71,14 +71,24 @@ public class Social : MonoBehaviour
 		print ("SendMail_SMTP. host/port: " + emailServer_host + "/" + testMailServer_port + "\nusername/passowrd: " + testMailServer_username + "/" + "********" + "\nSSL: " + testMailServer_allowSSL);
 
         MailMessage mail = new MailMessage();
-        mail.From = new MailAddress(_from);
-		for (int i = 0; i < _to.Count; i++)
-		{
-			// Null, empty and the placeholder address are skipped. With no valid recipient, Send
-			// fails and the error lands in mailSendStatus.
-			if (_to[i] != null && _to[i] != string.Empty && _to[i] != "example@mail.ru")
-        		mail.To.Add(new MailAddress(_to[i]));
-		}
+        try
+        {
+            mail.From = new MailAddress(_from);
+			for (int i = 0; i < _to.Count; i++)
+			{
+				// Null, empty and the placeholder address are skipped. With no valid recipient,
+				// Send fails and the error lands in mailSendStatus. A malformed address lands
+				// there from the catch below.
+				if (_to[i] != null && _to[i] != string.Empty && _to[i] != "example@mail.ru")
+					mail.To.Add(new MailAddress(_to[i]));
+			}
+        }
+        catch (Exception ex)
+        {
+			links.social.mailSendDone = false;
+			links.social.mailSendStatus = ex.Message;
+			return;
+        }
         mail.Subject = _subject;
         mail.Body = _body;
 		
@@ -340,9 +350,9 @@ public class Social : MonoBehaviour
 		
 		if (createdProjectUri_full == string.Empty)
 		{
-			// Export is started without waiting; the frame waits below are all that give it time
-			// to fill designProjectPages_bytes before the form reads them.
-			StartCoroutine(links.exporter.LaunchExport(PrintTarget.File, "123", true));
+			// Export is awaited so that it fills designProjectPages_bytes before the form reads
+			// them.
+			yield return StartCoroutine(links.exporter.LaunchExport(PrintTarget.File, "123", true));
 		
 			links.guiManager.OpenWaitWindow(Translator.GetString("Идёт отправка дизайн-проекта.\nЭто может занять до 5 минут."), false);
 			
@@ -453,7 +463,7 @@ public class Social : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 
-		// Here export is awaited, unlike the design-project path.
+		// Here export is awaited, as on the design-project path.
 		yield return StartCoroutine(links.exporter.LaunchExport(PrintTarget.File, "123", true));
 		
 		links.guiManager.OpenWaitWindow(Translator.GetString("Идёт отправка дизайн-проекта.\nЭто может занять до 5 минут."), false);
@@ -496,14 +506,13 @@ public class Social : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Exports pages for mail, waits two frames, then mails pagesBytes synchronously; the export is
-	/// not awaited, so pages must be ready within those frames.
+	/// Exports pages for mail and waits for the export, then mails pagesBytes synchronously.
 	/// </summary>
 	public IEnumerator SendDesignProjectToMail(string _from, List<string> _to, string _subject, string _body)
 	{
 		yield return null;
 		
-		StartCoroutine(links.exporter.LaunchExport(PrintTarget.Mail, "123", true));
+		yield return StartCoroutine(links.exporter.LaunchExport(PrintTarget.Mail, "123", true));
 		
 		links.guiManager.OpenWaitWindow(Translator.GetString("Идёт отправка дизайн-проекта на e-mail"), false);
 			
