@@ -60,7 +60,8 @@ public class WebParser : MonoBehaviour
 
         // Host is the text before the first slash, e.g. "shop.example/tiles/a.html" gives
         // "shop.example"; relative image paths are joined to it.
-        _targetPageUri = _targetPageUri.Replace("http://", string.Empty);
+        string scheme = _targetPageUri.StartsWith("https://") ? "https://" : "http://";
+        _targetPageUri = _targetPageUri.Replace("http://", string.Empty).Replace("https://", string.Empty);
         int index = _targetPageUri.IndexOf("/", 0);
         if (index != -1)
             baseSiteUri = _targetPageUri.Substring(0, index);
@@ -69,7 +70,7 @@ public class WebParser : MonoBehaviour
 
         print(baseSiteUri);
 
-        _targetPageUri = "http://" + _targetPageUri;
+        _targetPageUri = scheme + _targetPageUri;
         WWW wwwHtml = new WWW(_targetPageUri);
         yield return wwwHtml;
         if (wwwHtml.error == null || wwwHtml.error == string.Empty)
@@ -232,6 +233,10 @@ public class WebParser : MonoBehaviour
 
     string ValidateUri(string _imageUri)
     {
+        if (_imageUri.StartsWith("//"))
+            _imageUri = "http:" + _imageUri;
+        if (_imageUri.StartsWith("https:"))
+            return _imageUri;
         if (_imageUri.StartsWith("http:") == false && _imageUri.StartsWith("www") == false && _imageUri.Contains(baseSiteUri) == false)
         {
             while (_imageUri.StartsWith("/") || _imageUri.StartsWith("\\"))
