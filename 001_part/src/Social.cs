@@ -433,6 +433,12 @@ public class Social : MonoBehaviour
 			print("orderIndex (uploadProgect): " + links.parser.orderIndex);
 			yield return StartCoroutine(links.requester.SendRequest(form, "uploadProgect"));
 		}
+
+		if (links.requester.response.StartsWith("Error"))
+		{
+			links.requester.uploadDesignProjectServerAnswer = links.requester.response;
+			links.requester.uploadDesignProjectAccepted = false;
+		}
 		
 		links.guiManager.CloseWaitWindow();
 	}
