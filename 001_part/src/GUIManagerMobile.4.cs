@@ -244,8 +244,9 @@ public partial class GUIManagerMobile : MonoBehaviour
                 48f * links.guiManager.ratio), default(Rect), true))
         {
             // Down arrow increases the 0..1 fraction. Dividing speed by overflow height turns
-            // pixels per second into fraction per second; a zero height makes the step infinite.
-            links.guiManager.fileBrowser_directories_scrollValue +=
+            // pixels per second into fraction per second; the step is taken only while the list
+            // overflows, as the height is written only then.
+            if (flag3) links.guiManager.fileBrowser_directories_scrollValue +=
                 (links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_directories_scrollHeight) *
                 Time.deltaTime;
         }
@@ -256,7 +257,7 @@ public partial class GUIManagerMobile : MonoBehaviour
             directoriesArrowUpRect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio,
             48f * links.guiManager.ratio), default(Rect), true))
         {
-            links.guiManager.fileBrowser_directories_scrollValue -=
+            if (flag3) links.guiManager.fileBrowser_directories_scrollValue -=
                 (links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_directories_scrollHeight) *
                 Time.deltaTime;
         }
@@ -269,7 +270,7 @@ public partial class GUIManagerMobile : MonoBehaviour
                     filesArrowDownRect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio,
                     48f * links.guiManager.ratio), default(Rect), true))
             {
-                links.guiManager.fileBrowser_files_scrollValue +=
+                if (flag2) links.guiManager.fileBrowser_files_scrollValue +=
                     (links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_files_scrollHeight) *
                     Time.deltaTime;
             }
@@ -280,7 +281,7 @@ public partial class GUIManagerMobile : MonoBehaviour
                     rect4.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio,
                     48f * links.guiManager.ratio), default(Rect), true))
             {
-                links.guiManager.fileBrowser_files_scrollValue -=
+                if (flag2) links.guiManager.fileBrowser_files_scrollValue -=
                     (links.guiManagerGeneral.scrollSpeed / links.guiManager.fileBrowser_files_scrollHeight) *
                     Time.deltaTime;
             }
