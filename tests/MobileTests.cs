@@ -192,6 +192,21 @@ public class MobileTests : System.IDisposable
 	}
 
 	[Fact]
+	public void SendDialogTellsOfAMalformedAddress()
+	{
+		Scene scene = Run.Start(GUIMode.Mobile, 90);
+		OpenSendDialog();
+		ClickField(0);
+		Run.Command("type \"user@@mail.example\\n\"");
+
+		ClickLast("Отправить");
+		Run.FramesUntil(() => scene.guiManager.onShowSendDesignProjectPostInfo);
+		PlayerLoop.Frames(1);
+		Assert.True(Run.Drawn("Дизайн-проект не отправлен"));
+		Assert.False(scene.guiManager.onShowWaitWindow);
+	}
+
+	[Fact]
 	public void TerminalPrintDialogTurnsToTheMailForm()
 	{
 		Scene scene = Run.Start(GUIMode.Terminal, 90);

@@ -5,6 +5,8 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -126,14 +128,7 @@ public class OutsideTests : IDisposable
 		Scene scene = StartOnline();
 		string mail = "buyer" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@mail.example";
 
-		Run.Click("Отправить дизайн-проект");
-		ClickControl("Button", "Оформить заказ");
-		TypeInto(FieldBelow("Куда доставить", 0), "Москва, ул. Тестовая, 1");
-		TypeInto(FieldBelow("Ваш e-mail", 0), mail);
-		TypeInto(FieldBelow("Представьтесь", 0), "Иван");
-		TypeInto(FieldBelow("Ваш номер телефона", 0), "+7 900 123-45-67");
-		ClickControl("Button", "Готово");
-		Run.FramesUntil(() => scene.guiManager.onShowOrderPostInfoWindow && !scene.guiManager.onShowWaitWindow);
+		SendOrder(scene, mail);
 
 		string number = scene.parser.orderIndex;
 		Assert.True(Run.Drawn("Номер заказа: " + number));
@@ -147,6 +142,24 @@ public class OutsideTests : IDisposable
 		string letter = WaitForMail(mail);
 		Assert.Contains(link, letter);
 		Run.NoErrors();
+	}
+
+	[Fact]
+	public void OrderThatNeverReachesTheStoreIsNotSent()
+	{
+		Scene scene = StartOnline();
+		// The store's address leads to a closed port of this machine.
+		TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+		closed.Start();
+		int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+		closed.Stop();
+		WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+
+		SendOrder(scene, "buyer@mail.example");
+
+		Assert.False(scene.requester.orderAccepted);
+		Assert.True(Run.Drawn("Заказ не отправлен: Error:"));
+		Assert.False(scene.guiManager.onShowUploadDesignProjectStatusWindow);
 	}
 
 	[Fact]
@@ -415,6 +428,22 @@ public class OutsideTests : IDisposable
 		Application.openedURLs.Clear();
 		Application.externalCalls.Clear();
 		return scene;
+	}
+
+	/// <summary>
+	/// Fills the order form of the design project's window and sends it, then waits for the order's
+	/// dialog.
+	/// </summary>
+	static void SendOrder(Scene _scene, string _mail)
+	{
+		Run.Click("Отправить дизайн-проект");
+		ClickControl("Button", "Оформить заказ");
+		TypeInto(FieldBelow("Куда доставить", 0), "Москва, ул. Тестовая, 1");
+		TypeInto(FieldBelow("Ваш e-mail", 0), _mail);
+		TypeInto(FieldBelow("Представьтесь", 0), "Иван");
+		TypeInto(FieldBelow("Ваш номер телефона", 0), "+7 900 123-45-67");
+		ClickControl("Button", "Готово");
+		Run.FramesUntil(() => _scene.guiManager.onShowOrderPostInfoWindow && !_scene.guiManager.onShowWaitWindow);
 	}
 
 	/// <summary>

@@ -162,14 +162,16 @@ public class SettingsTests
 	[Fact]
 	public void AMissingKeyKeepsItsDefaultAndTheFileIsWrittenWhole()
 	{
-		// No budget key, no measurement key; an unknown key and a line without the separator.
-		Scene scene = StartWithSettings(GUIMode.PC, "Неизвестный ключ - выключено\r\nстрока без разделителя\r\nРасход клея - 7\r\n");
+		// No budget key, no measurement key; an unknown key, a line without the separator and an
+		// empty value.
+		Scene scene = StartWithSettings(GUIMode.PC, "Неизвестный ключ - выключено\r\nстрока без разделителя\r\nРасход клея - 7\r\nДополнительное сообщение при печати - \r\n");
 
 		Assert.True(scene.settingsManager.allowShowBudget);
 		Assert.Equal("100", scene.settingsManager.qualityDesignProject);
 		Assert.Equal(MeasurementSystem.Metric, General.measurementSystem);
 		Assert.Equal(MoneyUnits.Rub, scene.general.currentUnits_money);
 		Assert.Equal("7", scene.settingsManager.glueExpense);
+		Assert.Equal(string.Empty, scene.settingsManager.extraTextForPrint);
 
 		string text = File.ReadAllText(SettingsFile(scene));
 		Assert.Contains("Предварительная смета - включено\r\n", text);
