@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// The collection editor in PC mode: editing a collection's tiles, adding tiles from files, the
 /// camera and web pages, brands and collections, and zip packages. Its Done is behind the Pro gate,
-/// which the tests open themselves (PLAN.md).
+/// which the tests open themselves.
 /// </summary>
 public class EditorTests : IDisposable
 {

@@ -414,8 +414,8 @@ public class OutsideTests : IDisposable
 	}
 
 	/// <summary>
-	/// The Online start against the stand-in, then past the refused domain list the way PLAN.md says
-	/// for a job behind a gate: the test itself allows the domain.
+	/// The Online start against the stand-in, then past the refused domain list, as for a job behind a
+	/// gate: the test itself allows the domain.
 	/// </summary>
 	static Scene StartOnline()
 	{

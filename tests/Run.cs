@@ -43,7 +43,7 @@ public static class Run
 	}
 
 	/// <summary>
-	/// The jobs behind the PC licence gate: the test itself sets the activation, as PLAN.md says.
+	/// The jobs behind the PC licence gate: the test itself sets the activation.
 	/// </summary>
 	public static void PassLicenceGate()
 	{
