@@ -459,11 +459,11 @@ public partial class GUIManagerOnline : MonoBehaviour {
 			ShowVerticalScrollbar(verticalScrollbar_rect, ref palette_tics_scrollValue, links.guiManagerGeneral.scrollValue_min, links.guiManagerGeneral.scrollValue_max);
 		}
 		
-		// ticCellsPalette_all is rebuilt on every GUI pass by ShowTiсBlock, so it only ever holds
+		// ticCellsPalette_all is rebuilt on every GUI pass by ShowTicBlock, so it only ever holds
 		// cells laid out in the current pass.
 		links.guiManager.ticCellsPalette_all.Clear();
 		for(int i = 0; i < tics_allrects.Count; i++) {
-			ShowTiсBlock(palette_list_rect, tics_allrects[i], pinnedTics[i]);
+			ShowTicBlock(palette_list_rect, tics_allrects[i], pinnedTics[i]);
 		}
 
 		GUI.EndGroup();
@@ -475,7 +475,7 @@ public partial class GUIManagerOnline : MonoBehaviour {
 	/// Draws one palette cell inside the palette group and records the cell's screen-space rects on
 	/// the TicCell. Those records feed hit tests made outside IMGUI groups.
 	/// </summary>
-	private void ShowTiсBlock(Rect _rectGroup, Rect _rectBlock, TicCell _ticCell) {
+	private void ShowTicBlock(Rect _rectGroup, Rect _rectBlock, TicCell _ticCell) {
 		
 		TileInCollection tic = _ticCell.tic;
 		
