@@ -57,9 +57,9 @@ public partial class GUIManagerOnline : MonoBehaviour
 		// rate independent of Time.timeScale.
 		if(GUI.RepeatButton(textfieldArrowLeftRect, string.Empty, styles.textFieldArrowLeft_01) && Time.realtimeSinceStartup - links.guiManager.lastTimeIncreaseRoomSize > links.guiManager.intervalIncreaseRoomSize)
 		{
-			float _f1 = Tools.TrimStringToFloat_float(links.roomCreator.hollowSize[_index]);
-			_f1 -= 1;
-			links.roomCreator.hollowSize[_index] = _f1.ToString();
+			float hollowSize_mm = Tools.TrimStringToFloat_float(links.roomCreator.hollowSize[_index]);
+			hollowSize_mm -= 1;
+			links.roomCreator.hollowSize[_index] = hollowSize_mm.ToString();
 
 			links.guiManager.lastTimeIncreaseRoomSize = Time.realtimeSinceStartup;
 
@@ -70,9 +70,9 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 		if(GUI.RepeatButton(textfieldArrowRightRect, string.Empty, styles.textFieldArrowRight_01) && Time.realtimeSinceStartup - links.guiManager.lastTimeIncreaseRoomSize > links.guiManager.intervalIncreaseRoomSize)
 		{
-			float _f1 = Tools.TrimStringToFloat_float(links.roomCreator.hollowSize[_index]);
-			_f1 += 1;
-			links.roomCreator.hollowSize[_index] = _f1.ToString();
+			float hollowSize_mm = Tools.TrimStringToFloat_float(links.roomCreator.hollowSize[_index]);
+			hollowSize_mm += 1;
+			links.roomCreator.hollowSize[_index] = hollowSize_mm.ToString();
 
 			links.guiManager.lastTimeIncreaseRoomSize = Time.realtimeSinceStartup;
 
@@ -88,8 +88,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 	{
 		#region GuiFade
 
-		bool _b1 = links.guiManager.onShowWaitWindow;
-		if(!_b1)
+		if(!links.guiManager.onShowWaitWindow)
 		{
 			links.guiManager.FadeGUI();
 		}
@@ -353,8 +352,7 @@ public partial class GUIManagerOnline : MonoBehaviour
 
 		#region GuiFade
 
-		bool _b1 = links.guiManager.onShowWaitWindow;
-		if(!_b1)
+		if(!links.guiManager.onShowWaitWindow)
 		{
 			links.guiManager.FadeGUI();
 		}
