@@ -16,66 +16,66 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				links.social.countMails++;
 				links.social.mailsToSendDesignProject.Add(string.Empty);
 			}
-			float num = 70f * links.guiManager.ratio;
-			float num2 = 300f * links.guiManager.ratio;
-			float num3 = ((!links.settingsManager.allowScreenshots) ? 3 : 4);
-			// The window fits N buttons of num2 width with N + 1 gaps of num. With ratio 1 and
+			float padding = 70f * links.guiManager.ratio;
+			float button_width = 300f * links.guiManager.ratio;
+			float buttons_count = ((!links.settingsManager.allowScreenshots) ? 3 : 4);
+			// The window fits N buttons of button_width width with N + 1 gaps of padding. With ratio 1 and
 			// screenshots on, that is 300 * 4 + 70 * 5 = 1550, then clamped to windows_maxWidth.
-			float val = num2 * num3 + num * (num3 + 1f);
-			float num4 = global::UnityEngine.Mathf.Clamp(val, 1f, links.guiManagerGeneral.windows_maxWidth);
-			global::UnityEngine.Rect rect = new global::UnityEngine.Rect(0f, 0f, num4, 125f * links.guiManager.ratio);
-			global::System.Collections.Generic.List<global::UnityEngine.Rect> list = new global::System.Collections.Generic.List<global::UnityEngine.Rect>();
+			float requiredWindow_width = button_width * buttons_count + padding * (buttons_count + 1f);
+			float window_width = global::UnityEngine.Mathf.Clamp(requiredWindow_width, 1f, links.guiManagerGeneral.windows_maxWidth);
+			global::UnityEngine.Rect title_rect = new global::UnityEngine.Rect(0f, 0f, window_width, 125f * links.guiManager.ratio);
+			global::System.Collections.Generic.List<global::UnityEngine.Rect> mailField_rects = new global::System.Collections.Generic.List<global::UnityEngine.Rect>();
 			for (int i = 0; i < links.social.countMails; i++)
 			{
 				// In Mobile mode the field is narrowed to leave room for the minus and plus
 				// buttons. Each is a square with a side equal to the row height (128 * ratio),
 				// with standartOffset_03 between them.
-				float width = ((links.guiManager.guiMode != GUIMode.Mobile) ? (num4 - num * 2f) : (num4 - num * 2f - 128f * links.guiManager.ratio * 2f - links.guiManagerGeneral.standartOffset_03 * 2f));
+				float width = ((links.guiManager.guiMode != GUIMode.Mobile) ? (window_width - padding * 2f) : (window_width - padding * 2f - 128f * links.guiManager.ratio * 2f - links.guiManagerGeneral.standartOffset_03 * 2f));
 				float height = 128f * links.guiManager.ratio;
 				// The first field sits 95 * ratio below the title. Each later field stacks under
 				// the previous one with standartOffset_02 between them.
-				global::UnityEngine.Rect item = ((i != 0) ? new global::UnityEngine.Rect(list[list.Count - 1].xMin, list[list.Count - 1].yMax + links.guiManagerGeneral.standartOffset_02, width, height) : new global::UnityEngine.Rect(num, rect.yMax + 95f * links.guiManager.ratio, width, height));
-				list.Add(item);
+				global::UnityEngine.Rect mailField_rect = ((i != 0) ? new global::UnityEngine.Rect(mailField_rects[mailField_rects.Count - 1].xMin, mailField_rects[mailField_rects.Count - 1].yMax + links.guiManagerGeneral.standartOffset_02, width, height) : new global::UnityEngine.Rect(padding, title_rect.yMax + 95f * links.guiManager.ratio, width, height));
+				mailField_rects.Add(mailField_rect);
 			}
 			// The height grows with the number of address rows and is capped at windows_maxHeight.
-			// Past the cap, the buttons at y can overlap the last rows.
-			float num5 = global::UnityEngine.Mathf.Clamp(list[list.Count - 1].yMax + num + links.guiManagerGeneral.standartButton_height_01 + num, 1f, links.guiManagerGeneral.windows_maxHeight);
-			float y = num5 - links.guiManagerGeneral.standartButton_height_01 - num;
-			global::UnityEngine.Rect rect2 = new global::UnityEngine.Rect(num, y, num2, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect rect3 = new global::UnityEngine.Rect(rect2.xMax + num, y, num2, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect rect4 = new global::UnityEngine.Rect(rect3.xMax + num, y, num2, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect rect5 = new global::UnityEngine.Rect(rect4.xMax + num, y, num2, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect position = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - num4 / 2f, (float)global::UnityEngine.Screen.height / 2f - num5 / 2f, num4, num5);
+			// Past the cap, the buttons at buttons_y can overlap the last rows.
+			float window_height = global::UnityEngine.Mathf.Clamp(mailField_rects[mailField_rects.Count - 1].yMax + padding + links.guiManagerGeneral.standartButton_height_01 + padding, 1f, links.guiManagerGeneral.windows_maxHeight);
+			float buttons_y = window_height - links.guiManagerGeneral.standartButton_height_01 - padding;
+			global::UnityEngine.Rect cancelButton_rect = new global::UnityEngine.Rect(padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect saveOnTabletButton_rect = new global::UnityEngine.Rect(cancelButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect sendButton_rect = new global::UnityEngine.Rect(saveOnTabletButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect screenshotButton_rect = new global::UnityEngine.Rect(sendButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect window_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - window_width / 2f, (float)global::UnityEngine.Screen.height / 2f - window_height / 2f, window_width, window_height);
 			links.guiManagerGeneral.DrawFadeBackground();
-			links.guiManagerGeneral.DrawShadowForWindow(position);
-			global::UnityEngine.GUI.BeginGroup(position, string.Empty, styles.window);
-			global::UnityEngine.GUI.DrawTexture(rect, guitextures.window_title_background);
-			links.guiManagerGeneral.ShowLabel(rect, global::Translator.GetString("Отправка проекта на вашу почту"), "434343", 50, global::UnityEngine.TextAnchor.MiddleCenter);
+			links.guiManagerGeneral.DrawShadowForWindow(window_rect);
+			global::UnityEngine.GUI.BeginGroup(window_rect, string.Empty, styles.window);
+			global::UnityEngine.GUI.DrawTexture(title_rect, guitextures.window_title_background);
+			links.guiManagerGeneral.ShowLabel(title_rect, global::Translator.GetString("Отправка проекта на вашу почту"), "434343", 50, global::UnityEngine.TextAnchor.MiddleCenter);
 			for (int j = 0; j < links.social.countMails; j++)
 			{
 				// The plus button can raise countMails during this loop, but the rects were built
-				// before it. Rows beyond list.Count are skipped and appear on the next frame.
-				if (list.Count <= j)
+				// before it. Rows beyond mailField_rects.Count are skipped and appear on the next frame.
+				if (mailField_rects.Count <= j)
 				{
 					break;
 				}
-				bool flag = false;
+				bool mailField_readOnly = false;
 				// Slot 0 is read-only only when a default address exists. The button is still
 				// drawn, but the keyboard is not opened for it.
 				if (j == 0 && links.settingsManager.defaultMailDesignProject != string.Empty)
 				{
-					flag = true;
+					mailField_readOnly = true;
 				}
-				if (links.guiManagerGeneral.ShowButton(list[j], null, links.social.mailsToSendDesignProject[j], styles.textField_01, "646464", 50, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(45f * links.guiManager.ratio, 0f, list[j].width - 55f * links.guiManager.ratio, list[j].height)) && !flag)
+				if (links.guiManagerGeneral.ShowButton(mailField_rects[j], null, links.social.mailsToSendDesignProject[j], styles.textField_01, "646464", 50, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(45f * links.guiManager.ratio, 0f, mailField_rects[j].width - 55f * links.guiManager.ratio, mailField_rects[j].height)) && !mailField_readOnly)
 				{
 					links.guiManagerGeneral.OpenTouchScreenKeyboard("mailToSendDesignProject" + j, links.social.mailsToSendDesignProject[j], "e-mail", 3, multiline: false, secure: false, alert: false, autocorrection: false, string.Empty, "e-mail");
 				}
-				string key = links.social.mailsToSendDesignProject[j];
+				string mail_text = links.social.mailsToSendDesignProject[j];
 				// The keyboard result is pulled every frame under the per-slot key
 				// "mailToSendDesignProject" + j. Removing a slot therefore shifts which text field
 				// each open keyboard key maps to.
-				links.guiManagerGeneral.CheckTouchScreenKeyboard("mailToSendDesignProject" + j, ref key);
-				links.social.mailsToSendDesignProject[j] = key;
+				links.guiManagerGeneral.CheckTouchScreenKeyboard("mailToSendDesignProject" + j, ref mail_text);
+				links.social.mailsToSendDesignProject[j] = mail_text;
 				if (links.social.mailsToSendDesignProject[j].Length > maxStringLength_01)
 				{
 					// This removes (Length - maxStringLength_01) characters starting at index
@@ -86,33 +86,33 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				}
 				if (links.guiManager.guiMode == GUIMode.Mobile)
 				{
-					global::UnityEngine.Rect position2 = new global::UnityEngine.Rect(list[j].xMax + links.guiManagerGeneral.standartOffset_03, list[j].yMin, list[j].height, list[j].height);
+					global::UnityEngine.Rect minusButton_rect = new global::UnityEngine.Rect(mailField_rects[j].xMax + links.guiManagerGeneral.standartOffset_03, mailField_rects[j].yMin, mailField_rects[j].height, mailField_rects[j].height);
 					// Removing index j mid-loop shifts the later entries down by one, and the loop
 					// keeps running with the new count. Slot 0 cannot be removed while it holds
 					// the default address, and the count never drops below countMails_min.
-					if (links.guiManagerGeneral.ShowButton(position2, guitextures.minusIcon, styles.standartButton_01) && links.social.countMails > countMails_min && (j != 0 || !(links.settingsManager.defaultMailDesignProject != string.Empty)))
+					if (links.guiManagerGeneral.ShowButton(minusButton_rect, guitextures.minusIcon, styles.standartButton_01) && links.social.countMails > countMails_min && (j != 0 || !(links.settingsManager.defaultMailDesignProject != string.Empty)))
 					{
 						links.social.countMails--;
 						links.social.mailsToSendDesignProject.RemoveAt(j);
 					}
-					global::UnityEngine.Rect position3 = new global::UnityEngine.Rect(position2.xMax + links.guiManagerGeneral.standartOffset_03, position2.yMin, position2.width, position2.height);
-					if (links.guiManagerGeneral.ShowButton(position3, guitextures.plusIcon, styles.standartButton_01) && links.social.countMails < countMails_max)
+					global::UnityEngine.Rect plusButton_rect = new global::UnityEngine.Rect(minusButton_rect.xMax + links.guiManagerGeneral.standartOffset_03, minusButton_rect.yMin, minusButton_rect.width, minusButton_rect.height);
+					if (links.guiManagerGeneral.ShowButton(plusButton_rect, guitextures.plusIcon, styles.standartButton_01) && links.social.countMails < countMails_max)
 					{
 						links.social.countMails++;
 						links.social.mailsToSendDesignProject.Add(string.Empty);
 					}
 				}
 			}
-			if (links.guiManagerGeneral.ShowButton(rect2, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (links.guiManager.guiMode == GUIMode.Mobile && links.guiManagerGeneral.ShowButton(rect3, global::Translator.GetString("Сохранить\nна планшете"), styles.standartButton_02, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManager.guiMode == GUIMode.Mobile && links.guiManagerGeneral.ShowButton(saveOnTabletButton_rect, global::Translator.GetString("Сохранить\nна планшете"), styles.standartButton_02, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				StartCoroutine(links.exporter.LaunchExport(PrintTarget.File, links.settingsManager.pagesForPrint));
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (links.guiManagerGeneral.ShowButton(rect4, global::Translator.GetString("Отправить"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(sendButton_rect, global::Translator.GetString("Отправить"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				if (links.guiManager.guiMode == GUIMode.Terminal)
 				{
@@ -123,7 +123,7 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				StartCoroutine(links.social.SendDesignProjectToMail(links.settingsManager.senderMailDesignProject, links.social.mailsToSendDesignProject, links.settingsManager.subjectMailDesignProject, links.settingsManager.bodyMailDesignProject));
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (links.settingsManager.allowScreenshots && links.guiManagerGeneral.ShowButton(rect5, global::Translator.GetString("Сделать\nскриншот"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.settingsManager.allowScreenshots && links.guiManagerGeneral.ShowButton(screenshotButton_rect, global::Translator.GetString("Сделать\nскриншот"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				// The window close is requested before the screenshot coroutine starts.
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
@@ -139,41 +139,41 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				links.social.countMails++;
 				links.social.mailsToSendDesignProject.Add(string.Empty);
 			}
-			float num = 70f * links.guiManager.ratio;
-			float num2 = 300f * links.guiManager.ratio;
+			float padding = 70f * links.guiManager.ratio;
+			float button_width = 300f * links.guiManager.ratio;
 			// The fourth button slot is reserved only when mail sending is allowed. With ratio 1
 			// the width is 1550 with mail and 1160 without.
-			float val = (links.settingsManager.allowSendDesignProjectToMail ? (num2 * 4f + num * 5f) : (num2 * 3f + num * 4f));
-			float num3 = global::UnityEngine.Mathf.Clamp(val, 1f, links.guiManagerGeneral.windows_maxWidth);
-			global::UnityEngine.Rect rect = new global::UnityEngine.Rect(0f, 0f, num3, 125f * links.guiManager.ratio);
-			float num4 = 400f * links.guiManager.ratio;
-			global::UnityEngine.Rect position = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - num3 / 2f, (float)global::UnityEngine.Screen.height / 2f - num4 / 2f, num3, num4);
+			float requiredWindow_width = (links.settingsManager.allowSendDesignProjectToMail ? (button_width * 4f + padding * 5f) : (button_width * 3f + padding * 4f));
+			float window_width = global::UnityEngine.Mathf.Clamp(requiredWindow_width, 1f, links.guiManagerGeneral.windows_maxWidth);
+			global::UnityEngine.Rect title_rect = new global::UnityEngine.Rect(0f, 0f, window_width, 125f * links.guiManager.ratio);
+			float window_height = 400f * links.guiManager.ratio;
+			global::UnityEngine.Rect window_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - window_width / 2f, (float)global::UnityEngine.Screen.height / 2f - window_height / 2f, window_width, window_height);
 			// The terminal dialog has a fixed height of 400 * ratio, and the buttons are pinned
-			// num above its bottom edge.
-			global::UnityEngine.Rect rect2 = new global::UnityEngine.Rect(num, num4 - links.guiManagerGeneral.standartButton_height_01 - num, num2, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect rect3 = new global::UnityEngine.Rect(rect2.xMax + num, rect2.yMin, num2, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect rect4 = new global::UnityEngine.Rect(rect3.xMax + num, rect2.yMin, num2, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect rect5 = new global::UnityEngine.Rect(rect4.xMax + num, rect2.yMin, num2, links.guiManagerGeneral.standartButton_height_01);
+			// padding above its bottom edge.
+			global::UnityEngine.Rect cancelButton_rect = new global::UnityEngine.Rect(padding, window_height - links.guiManagerGeneral.standartButton_height_01 - padding, button_width, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect saveToDiskButton_rect = new global::UnityEngine.Rect(cancelButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect printButton_rect = new global::UnityEngine.Rect(saveToDiskButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect sendToMailButton_rect = new global::UnityEngine.Rect(printButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
 			links.guiManagerGeneral.DrawFadeBackground();
-			links.guiManagerGeneral.DrawShadowForWindow(position);
-			global::UnityEngine.GUI.BeginGroup(position, string.Empty, styles.window);
-			global::UnityEngine.GUI.DrawTexture(rect, guitextures.window_title_background);
-			links.guiManagerGeneral.ShowLabel(rect, global::Translator.GetString("Печать и сохранение дизайн-проекта"), "434343", 50, global::UnityEngine.TextAnchor.MiddleCenter);
-			if (links.guiManagerGeneral.ShowButton(rect2, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			links.guiManagerGeneral.DrawShadowForWindow(window_rect);
+			global::UnityEngine.GUI.BeginGroup(window_rect, string.Empty, styles.window);
+			global::UnityEngine.GUI.DrawTexture(title_rect, guitextures.window_title_background);
+			links.guiManagerGeneral.ShowLabel(title_rect, global::Translator.GetString("Печать и сохранение дизайн-проекта"), "434343", 50, global::UnityEngine.TextAnchor.MiddleCenter);
+			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (links.guiManagerGeneral.ShowButton(rect3, global::Translator.GetString("Сохранить\nна диск"), styles.standartButton_02, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(saveToDiskButton_rect, global::Translator.GetString("Сохранить\nна диск"), styles.standartButton_02, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				StartCoroutine(links.exporter.LaunchExport(PrintTarget.File, links.settingsManager.pagesForPrint));
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (!links.settingsManager.printOnlyToFile && links.guiManagerGeneral.ShowButton(rect4, global::Translator.GetString("Распечатать"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (!links.settingsManager.printOnlyToFile && links.guiManagerGeneral.ShowButton(printButton_rect, global::Translator.GetString("Распечатать"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 				links.guiManagerGeneral.AskApplicationPassword(links.settingsManager.printLocked, () => StartCoroutine(links.exporter.LaunchExport(PrintTarget.Paper, links.settingsManager.pagesForPrint)));
 			}
-			if (links.settingsManager.allowSendDesignProjectToMail && links.guiManagerGeneral.ShowButton(rect5, global::Translator.GetString("Отправить\nна e-mail"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.settingsManager.allowSendDesignProjectToMail && links.guiManagerGeneral.ShowButton(sendToMailButton_rect, global::Translator.GetString("Отправить\nна e-mail"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				// This only raises the flag for the mail window. This dialog is not closed here.
 				terminalSendDesignProjectToMailWindow = true;
@@ -183,84 +183,84 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 
 		private void ShowChangeCollectionWindow()
 		{
-			global::System.Collections.Generic.List<global::Brand> list = new global::System.Collections.Generic.List<global::Brand>();
+			global::System.Collections.Generic.List<global::Brand> brandsList = new global::System.Collections.Generic.List<global::Brand>();
 			// While the edit-collection window is shown, both lists read brandsTemp_01 instead of
 			// brands.
 			if (links.guiManager.onShowEditCollectionWindow)
 			{
-				list = links.parser.brandsTemp_01;
+				brandsList = links.parser.brandsTemp_01;
 			}
 			else
 			{
-				list = links.parser.brands;
+				brandsList = links.parser.brands;
 			}
-			float num = 45f * links.guiManager.ratio;
-			float num2 = global::UnityEngine.Mathf.Clamp(1200f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
-			float val = (float)global::UnityEngine.Screen.height - 100f * links.guiManager.ratio;
-			float num3 = 85f * links.guiManager.ratio;
-			changeCollectionWindow_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - num2 / 2f, (float)global::UnityEngine.Screen.height / 2f - val / 2f, num2, val);
-			global::UnityEngine.Rect rect = new global::UnityEngine.Rect(num, num, 500f * links.guiManager.ratio, 55f * links.guiManager.ratio);
-			global::UnityEngine.Rect rect2 = new global::UnityEngine.Rect(rect.xMin, rect.yMax + links.guiManagerGeneral.standartOffset_02, num2 - num * 2f - 90f * links.guiManager.ratio - links.guiManagerGeneral.standartOffset_01, rect.height);
-			global::UnityEngine.Rect rect3 = new global::UnityEngine.Rect(rect2.xMax + links.guiManagerGeneral.standartOffset_01, rect2.yMin + rect2.height / 2f - 90f * links.guiManager.ratio / 2f, 90f * links.guiManager.ratio, 90f * links.guiManager.ratio);
-			global::UnityEngine.Rect rect4 = new global::UnityEngine.Rect(num, rect3.yMax + links.guiManagerGeneral.standartOffset_02, num2 - num * 2f, 2f);
-			global::UnityEngine.Rect rect5 = new global::UnityEngine.Rect(num, rect4.yMax + 10f * links.guiManager.ratio, 730f * links.guiManager.ratio, 55f * links.guiManager.ratio);
-			global::UnityEngine.Rect rect6 = new global::UnityEngine.Rect(rect5.xMax + links.guiManagerGeneral.standartOffset_02, rect5.yMin + 5f * links.guiManager.ratio, num2 - rect5.xMax - links.guiManagerGeneral.standartOffset_02 - num, rect5.height);
-			global::UnityEngine.Rect position = new global::UnityEngine.Rect(rect6.xMax - rect6.height, rect6.yMin + 2f, rect6.height, rect6.height - 4f);
-			global::UnityEngine.Rect rect7 = new global::UnityEngine.Rect(num, changeCollectionWindow_rect.height - links.guiManagerGeneral.standartButton_height_01 - num, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect position2 = new global::UnityEngine.Rect(num, rect7.yMin - 35f * links.guiManager.ratio - 2f, rect4.width, rect4.height);
-			global::UnityEngine.Rect rect8 = new global::UnityEngine.Rect(rect.xMin, rect5.yMax + 20f * links.guiManager.ratio, num2 - num * 2f, num3);
-			global::UnityEngine.Rect rect9 = new global::UnityEngine.Rect(rect8.xMin, position2.yMin - num3 - links.guiManagerGeneral.standartOffset_02, rect8.width, rect8.height);
-			float y = rect8.yMax + links.guiManagerGeneral.standartOffset_02;
-			global::UnityEngine.Rect content = new global::UnityEngine.Rect(num, y, num2 - num * 2f, rect9.yMin - y - links.guiManagerGeneral.standartOffset_02);
+			float padding = 45f * links.guiManager.ratio;
+			float window_width = global::UnityEngine.Mathf.Clamp(1200f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
+			float window_height = (float)global::UnityEngine.Screen.height - 100f * links.guiManager.ratio;
+			float scrollArrow_height = 85f * links.guiManager.ratio;
+			changeCollectionWindow_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - window_width / 2f, (float)global::UnityEngine.Screen.height / 2f - window_height / 2f, window_width, window_height);
+			global::UnityEngine.Rect currentCollectionLabel_rect = new global::UnityEngine.Rect(padding, padding, 500f * links.guiManager.ratio, 55f * links.guiManager.ratio);
+			global::UnityEngine.Rect currentCollectionName_rect = new global::UnityEngine.Rect(currentCollectionLabel_rect.xMin, currentCollectionLabel_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f - 90f * links.guiManager.ratio - links.guiManagerGeneral.standartOffset_01, currentCollectionLabel_rect.height);
+			global::UnityEngine.Rect editCollectionButton_rect = new global::UnityEngine.Rect(currentCollectionName_rect.xMax + links.guiManagerGeneral.standartOffset_01, currentCollectionName_rect.yMin + currentCollectionName_rect.height / 2f - 90f * links.guiManager.ratio / 2f, 90f * links.guiManager.ratio, 90f * links.guiManager.ratio);
+			global::UnityEngine.Rect topSeparator_rect = new global::UnityEngine.Rect(padding, editCollectionButton_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f, 2f);
+			global::UnityEngine.Rect chooseCollectionLabel_rect = new global::UnityEngine.Rect(padding, topSeparator_rect.yMax + 10f * links.guiManager.ratio, 730f * links.guiManager.ratio, 55f * links.guiManager.ratio);
+			global::UnityEngine.Rect searchField_rect = new global::UnityEngine.Rect(chooseCollectionLabel_rect.xMax + links.guiManagerGeneral.standartOffset_02, chooseCollectionLabel_rect.yMin + 5f * links.guiManager.ratio, window_width - chooseCollectionLabel_rect.xMax - links.guiManagerGeneral.standartOffset_02 - padding, chooseCollectionLabel_rect.height);
+			global::UnityEngine.Rect searchIcon_rect = new global::UnityEngine.Rect(searchField_rect.xMax - searchField_rect.height, searchField_rect.yMin + 2f, searchField_rect.height, searchField_rect.height - 4f);
+			global::UnityEngine.Rect addCollectionButton_rect = new global::UnityEngine.Rect(padding, changeCollectionWindow_rect.height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect bottomSeparator_rect = new global::UnityEngine.Rect(padding, addCollectionButton_rect.yMin - 35f * links.guiManager.ratio - 2f, topSeparator_rect.width, topSeparator_rect.height);
+			global::UnityEngine.Rect scrollUpButton_rect = new global::UnityEngine.Rect(currentCollectionLabel_rect.xMin, chooseCollectionLabel_rect.yMax + 20f * links.guiManager.ratio, window_width - padding * 2f, scrollArrow_height);
+			global::UnityEngine.Rect scrollDownButton_rect = new global::UnityEngine.Rect(scrollUpButton_rect.xMin, bottomSeparator_rect.yMin - scrollArrow_height - links.guiManagerGeneral.standartOffset_02, scrollUpButton_rect.width, scrollUpButton_rect.height);
+			float listTop_y = scrollUpButton_rect.yMax + links.guiManagerGeneral.standartOffset_02;
+			global::UnityEngine.Rect content = new global::UnityEngine.Rect(padding, listTop_y, window_width - padding * 2f, scrollDownButton_rect.yMin - listTop_y - links.guiManagerGeneral.standartOffset_02);
 			changeCollectionWindowCollectionsList_rect = new global::UnityEngine.Rect(changeCollectionWindow_rect.xMin + content.xMin, changeCollectionWindow_rect.yMin + content.yMin, content.width, content.height);
-			float num4 = 63f * links.guiManager.ratio;
-			float num5 = 160f * links.guiManager.ratio;
-			float num6 = num4;
-			float num7 = 63f * links.guiManager.ratio;
-			int num8 = 0;
+			float row_height = 63f * links.guiManager.ratio;
+			float selectButton_width = 160f * links.guiManager.ratio;
+			float selectButton_height = row_height;
+			float collectionRow_indent = 63f * links.guiManager.ratio;
+			int rows_count = 0;
 			// Every collection of an opened brand is counted, including ones the search filter
 			// hides. With a filter active, the scroll range can be larger than the drawn rows.
-			foreach (global::Brand item in list)
+			foreach (global::Brand brandInList in brandsList)
 			{
-				num8++;
-				if (item.opened_changeCollectionWindow)
+				rows_count++;
+				if (brandInList.opened_changeCollectionWindow)
 				{
-					num8 += item.collections.Count;
+					rows_count += brandInList.collections.Count;
 				}
 			}
-			// Rows have height num4 and are separated by standartOffset_03 gaps, giving n - 1
+			// Rows have height row_height and are separated by standartOffset_03 gaps, giving n - 1
 			// gaps. With ratio 1, 10 rows and an offset of 10, the total is 630 + 90 = 720.
-			float val2 = num4 * (float)num8 + links.guiManagerGeneral.standartOffset_03 * ((float)num8 - 1f);
-			float val3 = val2 - content.height;
-			links.guiManagerGeneral.changeCollection_list_scrollHeight = val3;
+			float list_height = row_height * (float)rows_count + links.guiManagerGeneral.standartOffset_03 * ((float)rows_count - 1f);
+			float list_overflow = list_height - content.height;
+			links.guiManagerGeneral.changeCollection_list_scrollHeight = list_overflow;
 			// scrollValue is scaled by the full list height, not the overflow, and then clamped to
 			// [0, overflow]. For example, 720 * 0.5 = 360, capped by 720 - content.height. With no
 			// overflow the offset stays 0.
-			float num9 = ((!(val3 > 0f)) ? 0f : global::UnityEngine.Mathf.Clamp(val2 * links.guiManagerGeneral.changeCollection_list_scrollValue, 0f, val3));
+			float scroll_offset = ((!(list_overflow > 0f)) ? 0f : global::UnityEngine.Mathf.Clamp(list_height * links.guiManagerGeneral.changeCollection_list_scrollValue, 0f, list_overflow));
 			// GUI is disabled while a nested change-collection dialog is open. It must be restored
 			// by the EnableGUI call at the end of this method.
 			global::GUIState guistate = links.guiManager.DisableGUI(anyChangeCollectionDialogOpened, links.guiManager.fadeColor_02);
 			links.guiManagerGeneral.DrawFadeBackground();
 			links.guiManagerGeneral.DrawShadowForWindow(changeCollectionWindow_rect);
 			global::UnityEngine.GUI.BeginGroup(changeCollectionWindow_rect, string.Empty, styles.window);
-			if (links.guiManagerGeneral.ShowButton_InputMouse(rect9, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(rect9.width / 2f - 400f * links.guiManager.ratio / 2f, rect9.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeCollectionWindow_rect }))
+			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollDownButton_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(scrollDownButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollDownButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeCollectionWindow_rect }))
 			{
 				// The bottom arrow scrolls with direction -1 and the top arrow with +1. Both scale
 				// by Time.deltaTime, so the speed does not depend on frame rate.
 				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeCollection_list_scrollValue, links.guiManagerGeneral.scrollSpeed * global::UnityEngine.Time.deltaTime, -1f, links.guiManagerGeneral.changeCollection_list_scrollHeight);
 			}
-			if (links.guiManagerGeneral.ShowButton_InputMouse(rect8, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(rect8.width / 2f - 400f * links.guiManager.ratio / 2f, rect8.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeCollectionWindow_rect }))
+			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollUpButton_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(scrollUpButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollUpButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeCollectionWindow_rect }))
 			{
 				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeCollection_list_scrollValue, links.guiManagerGeneral.scrollSpeed * global::UnityEngine.Time.deltaTime, 1f, links.guiManagerGeneral.changeCollection_list_scrollHeight);
 			}
-			links.guiManagerGeneral.ShowLabel(rect, global::Translator.GetString("Текущая коллекция") + ":", "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
-			links.guiManagerGeneral.ShowLabel(rect2, links.guiManager.collectionForChangeCollectionWindow.brandName + " > " + links.guiManager.collectionForChangeCollectionWindow.collectionName, "919191", 48, global::UnityEngine.TextAnchor.UpperLeft);
-			links.guiManagerGeneral.ShowLabel(rect5, global::Translator.GetString("Выберите коллекцию из списка") + ":", "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
-			if (links.guiManagerGeneral.ShowButton(rect3, guitextures.editCollection_editIcon, styles.standartButton_01))
+			links.guiManagerGeneral.ShowLabel(currentCollectionLabel_rect, global::Translator.GetString("Текущая коллекция") + ":", "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
+			links.guiManagerGeneral.ShowLabel(currentCollectionName_rect, links.guiManager.collectionForChangeCollectionWindow.brandName + " > " + links.guiManager.collectionForChangeCollectionWindow.collectionName, "919191", 48, global::UnityEngine.TextAnchor.UpperLeft);
+			links.guiManagerGeneral.ShowLabel(chooseCollectionLabel_rect, global::Translator.GetString("Выберите коллекцию из списка") + ":", "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
+			if (links.guiManagerGeneral.ShowButton(editCollectionButton_rect, guitextures.editCollection_editIcon, styles.standartButton_01))
 			{
 				ChangeCollectionWindow_EditCollectionButton_Click(links.guiManager.collectionForChangeCollectionWindow);
 			}
-			if (links.guiManagerGeneral.ShowButton(rect6, null, (searchCollectionString == string.Empty) ? (global::Translator.GetString("Введите название кол-ии") + "...") : searchCollectionString, styles.textField_02, "919191", 22, global::UnityEngine.TextAnchor.MiddleLeft, acceptOnMouseExit: false, new global::UnityEngine.Rect(0f, 0f, rect6.width, rect6.height), new global::UnityEngine.Rect(20f * links.guiManager.ratio, 0f, rect6.width - 30f * links.guiManager.ratio - position.width, rect6.height)))
+			if (links.guiManagerGeneral.ShowButton(searchField_rect, null, (searchCollectionString == string.Empty) ? (global::Translator.GetString("Введите название кол-ии") + "...") : searchCollectionString, styles.textField_02, "919191", 22, global::UnityEngine.TextAnchor.MiddleLeft, acceptOnMouseExit: false, new global::UnityEngine.Rect(0f, 0f, searchField_rect.width, searchField_rect.height), new global::UnityEngine.Rect(20f * links.guiManager.ratio, 0f, searchField_rect.width - 30f * links.guiManager.ratio - searchIcon_rect.width, searchField_rect.height)))
 			{
 				ChangeCollectionWindow_SearchCollectionByNameButton_Click();
 			}
@@ -268,99 +268,99 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 			// Trimming after the keyboard read means a search made only of spaces counts as empty
 			// and shows every brand.
 			searchCollectionString = searchCollectionString.Trim();
-			links.guiManagerGeneral.ShowButton(position, guitextures.searchCollectionIcon, styles.standartButton_01);
-			global::UnityEngine.GUI.DrawTexture(rect4, guitextures.separator);
-			global::UnityEngine.GUI.DrawTexture(position2, guitextures.separator);
+			links.guiManagerGeneral.ShowButton(searchIcon_rect, guitextures.searchCollectionIcon, styles.standartButton_01);
+			global::UnityEngine.GUI.DrawTexture(topSeparator_rect, guitextures.separator);
+			global::UnityEngine.GUI.DrawTexture(bottomSeparator_rect, guitextures.separator);
 			global::UnityEngine.GUI.BeginGroup(content);
-			float num10 = 0f - num9;
-			bool flag = false;
-			for (int i = 0; i < list.Count; i++)
+			float lastRow_yMax = 0f - scroll_offset;
+			bool lastRow_striped = false;
+			for (int i = 0; i < brandsList.Count; i++)
 			{
-				global::Brand brand = list[i];
+				global::Brand brand = brandsList[i];
 				if (searchCollectionString != string.Empty)
 				{
-					bool flag2 = false;
+					bool brandMatchesSearch = false;
 					foreach (global::Collection collection in brand.collections)
 					{
 						// Names are matched case-insensitively, but collectionIndex is matched as
 						// typed.
 						if (collection.collectionName.ToLower().Contains(searchCollectionString.ToLower()) || collection.collectionIndex.Contains(searchCollectionString))
 						{
-							flag2 = true;
+							brandMatchesSearch = true;
 							break;
 						}
 					}
-					if (!flag2)
+					if (!brandMatchesSearch)
 					{
 						continue;
 					}
 				}
 				// The stripe toggles for every row that passes the filter, including off-screen
 				// rows. This keeps each row's stripe colour the same while scrolling.
-				bool flag3 = !flag;
-				flag = flag3;
-				global::UnityEngine.Rect rect10 = new global::UnityEngine.Rect(0f, num10 + links.guiManagerGeneral.standartOffset_03, content.width, num4);
+				bool brandRow_striped = !lastRow_striped;
+				lastRow_striped = brandRow_striped;
+				global::UnityEngine.Rect brandRow_rect = new global::UnityEngine.Rect(0f, lastRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width, row_height);
 				// World rects are stored for every row that passes the filter, even rows that are
 				// not drawn.
-				brand.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeCollectionWindow_rect, content }, rect10);
-				global::UnityEngine.Rect position3 = new global::UnityEngine.Rect(rect10.xMax - num4, rect10.yMin, num4, num4);
-				num10 = rect10.yMax;
+				brand.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeCollectionWindow_rect, content }, brandRow_rect);
+				global::UnityEngine.Rect expandIcon_rect = new global::UnityEngine.Rect(brandRow_rect.xMax - row_height, brandRow_rect.yMin, row_height, row_height);
+				lastRow_yMax = brandRow_rect.yMax;
 				// Only rows that overlap the content area are drawn and clickable. The y position
 				// still advances for the others.
-				if (!(rect10.yMax <= 0f) && !(rect10.yMin >= content.height))
+				if (!(brandRow_rect.yMax <= 0f) && !(brandRow_rect.yMin >= content.height))
 				{
-					if (flag3)
+					if (brandRow_striped)
 					{
-						global::UnityEngine.GUI.DrawTexture(rect10, guitextures.window_title_background);
+						global::UnityEngine.GUI.DrawTexture(brandRow_rect, guitextures.window_title_background);
 					}
 					// Clicks are ignored while onScroll is set, so a scroll drag does not also
 					// select a row.
-					if (links.guiManagerGeneral.ShowButton(rect10, null, brand.brandName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, position3.xMin - rect10.xMin - 30f * links.guiManager.ratio, rect10.height)) && !links.guiManagerGeneral.onScroll)
+					if (links.guiManagerGeneral.ShowButton(brandRow_rect, null, brand.brandName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, expandIcon_rect.xMin - brandRow_rect.xMin - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
 					{
 						// The click handler receives the list, row height, gap and this row's y so
 						// it can work out the layout after expanding.
-						StartCoroutine(ChangeCollectionWindow_BrandItem_Click(brand, list, num4, links.guiManagerGeneral.standartOffset_03, rect10.yMin));
+						StartCoroutine(ChangeCollectionWindow_BrandItem_Click(brand, brandsList, row_height, links.guiManagerGeneral.standartOffset_03, brandRow_rect.yMin));
 					}
-					global::UnityEngine.GUI.DrawTexture(position3, styles.standartButton_05.normal.background);
-					global::UnityEngine.GUI.DrawTexture(position3, brand.opened_changeCollectionWindow ? guitextures.minusIcon : guitextures.plusIcon);
+					global::UnityEngine.GUI.DrawTexture(expandIcon_rect, styles.standartButton_05.normal.background);
+					global::UnityEngine.GUI.DrawTexture(expandIcon_rect, brand.opened_changeCollectionWindow ? guitextures.minusIcon : guitextures.plusIcon);
 				}
 				if (brand.opened_changeCollectionWindow)
 				{
-					float num12 = rect10.yMax + links.guiManagerGeneral.standartOffset_03;
+					float lastCollectionRow_yMax = brandRow_rect.yMax + links.guiManagerGeneral.standartOffset_03;
 					for (int j = 0; j < brand.collections.Count; j++)
 					{
-						global::Collection collection2 = brand.collections[j];
-						if (searchCollectionString != string.Empty && !collection2.collectionName.ToLower().Contains(searchCollectionString.ToLower()) && !collection2.collectionIndex.Contains(searchCollectionString))
+						global::Collection shownCollection = brand.collections[j];
+						if (searchCollectionString != string.Empty && !shownCollection.collectionName.ToLower().Contains(searchCollectionString.ToLower()) && !shownCollection.collectionIndex.Contains(searchCollectionString))
 						{
 							continue;
 						}
-						bool flag4 = !flag;
-						flag = flag4;
-						global::UnityEngine.Rect position4 = new global::UnityEngine.Rect(rect10.xMin + num7, num12 + links.guiManagerGeneral.standartOffset_03, content.width - num7, num4);
-						num12 = position4.yMax;
-						collection2.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeCollectionWindow_rect, content }, position4);
-						global::UnityEngine.Rect rect11 = new global::UnityEngine.Rect(position4.xMax - num5, position4.yMin, num5, num6);
-						global::UnityEngine.Rect rect12 = new global::UnityEngine.Rect(rect11.xMin - num4 - links.guiManagerGeneral.standartOffset_03, rect11.yMin, num4, num4);
-						// num10 moves to the last drawn collection, so the next brand starts below
+						bool collectionRow_striped = !lastRow_striped;
+						lastRow_striped = collectionRow_striped;
+						global::UnityEngine.Rect collectionRow_rect = new global::UnityEngine.Rect(brandRow_rect.xMin + collectionRow_indent, lastCollectionRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width - collectionRow_indent, row_height);
+						lastCollectionRow_yMax = collectionRow_rect.yMax;
+						shownCollection.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeCollectionWindow_rect, content }, collectionRow_rect);
+						global::UnityEngine.Rect selectButton_rect = new global::UnityEngine.Rect(collectionRow_rect.xMax - selectButton_width, collectionRow_rect.yMin, selectButton_width, selectButton_height);
+						global::UnityEngine.Rect collectionEditButton_rect = new global::UnityEngine.Rect(selectButton_rect.xMin - row_height - links.guiManagerGeneral.standartOffset_03, selectButton_rect.yMin, row_height, row_height);
+						// lastRow_yMax moves to the last drawn collection, so the next brand starts below
 						// the expanded block.
-						num10 = position4.yMax;
-						if (!(position4.yMax <= 0f) && !(position4.yMin >= content.height))
+						lastRow_yMax = collectionRow_rect.yMax;
+						if (!(collectionRow_rect.yMax <= 0f) && !(collectionRow_rect.yMin >= content.height))
 						{
-							if (flag4)
+							if (collectionRow_striped)
 							{
-								global::UnityEngine.GUI.DrawTexture(position4, guitextures.window_title_background);
+								global::UnityEngine.GUI.DrawTexture(collectionRow_rect, guitextures.window_title_background);
 							}
-							if (links.guiManagerGeneral.ShowButton(new global::UnityEngine.Rect(position4.xMin, position4.yMin, rect12.xMin - position4.xMin, position4.height), null, collection2.collectionName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, rect10.width - 30f * links.guiManager.ratio, rect10.height)) && !links.guiManagerGeneral.onScroll)
+							if (links.guiManagerGeneral.ShowButton(new global::UnityEngine.Rect(collectionRow_rect.xMin, collectionRow_rect.yMin, collectionEditButton_rect.xMin - collectionRow_rect.xMin, collectionRow_rect.height), null, shownCollection.collectionName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, brandRow_rect.width - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
 							{
-								ChangeCollectionWindow_CollectionItem_Click(collection2);
+								ChangeCollectionWindow_CollectionItem_Click(shownCollection);
 							}
-							if (links.guiManagerGeneral.ShowButton(rect12, guitextures.editCollection_editIcon, styles.standartButton_01) && !links.guiManagerGeneral.onScroll)
+							if (links.guiManagerGeneral.ShowButton(collectionEditButton_rect, guitextures.editCollection_editIcon, styles.standartButton_01) && !links.guiManagerGeneral.onScroll)
 							{
-								ChangeCollectionWindow_EditCollectionButton_Click(collection2);
+								ChangeCollectionWindow_EditCollectionButton_Click(shownCollection);
 							}
-							if (links.guiManagerGeneral.ShowButton(rect11, global::Translator.GetString("Выбрать"), styles.standartButton_01, "ffffff", 30, global::UnityEngine.TextAnchor.MiddleCenter) && !links.guiManagerGeneral.onScroll)
+							if (links.guiManagerGeneral.ShowButton(selectButton_rect, global::Translator.GetString("Выбрать"), styles.standartButton_01, "ffffff", 30, global::UnityEngine.TextAnchor.MiddleCenter) && !links.guiManagerGeneral.onScroll)
 							{
-								ChangeCollectionWindow_SelectCollectionButton_Click(collection2);
+								ChangeCollectionWindow_SelectCollectionButton_Click(shownCollection);
 							}
 						}
 					}
@@ -376,7 +376,7 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				}
 			}
 			global::UnityEngine.GUI.EndGroup();
-			if (links.guiManagerGeneral.ShowButton(rect7, global::Translator.GetString("Добавить коллекцию"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(addCollectionButton_rect, global::Translator.GetString("Добавить коллекцию"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				ChangeCollectionWindow_AddCollectionButton_Click(false);
 			}
@@ -386,92 +386,92 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 
 		private void ShowChangeBrandWindow()
 		{
-			global::System.Collections.Generic.List<global::Brand> list = new global::System.Collections.Generic.List<global::Brand>();
+			global::System.Collections.Generic.List<global::Brand> brandsList = new global::System.Collections.Generic.List<global::Brand>();
 			if (links.guiManager.onShowEditCollectionWindow)
 			{
-				list = links.parser.brandsTemp_01;
+				brandsList = links.parser.brandsTemp_01;
 			}
 			else
 			{
-				list = links.parser.brands;
+				brandsList = links.parser.brands;
 			}
-			float num = 45f * links.guiManager.ratio;
-			float num2 = global::UnityEngine.Mathf.Clamp(1200f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
-			float val = (float)global::UnityEngine.Screen.height - 100f * links.guiManager.ratio;
-			float num3 = 85f * links.guiManager.ratio;
-			changeBrandWindow_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - num2 / 2f, (float)global::UnityEngine.Screen.height / 2f - val / 2f, num2, val);
-			global::UnityEngine.Rect rect = new global::UnityEngine.Rect(num, num, num2 - num * 2f, 115f * links.guiManager.ratio);
-			global::UnityEngine.Rect rect2 = new global::UnityEngine.Rect(num, changeBrandWindow_rect.height - links.guiManagerGeneral.standartButton_height_01 - num, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect rect3 = new global::UnityEngine.Rect(num2 - links.guiManagerGeneral.standartButton_width_01 - num, val - links.guiManagerGeneral.standartButton_height_01 - num, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect position = new global::UnityEngine.Rect(num, rect3.yMin - 35f * links.guiManager.ratio - 2f, num2 - num * 2f, 2f);
-			global::UnityEngine.Rect rect4 = new global::UnityEngine.Rect(rect.xMin, rect.yMax + links.guiManagerGeneral.standartOffset_02, num2 - num * 2f, num3);
-			global::UnityEngine.Rect rect5 = new global::UnityEngine.Rect(rect4.xMin, position.yMin - num3 - links.guiManagerGeneral.standartOffset_02, rect4.width, rect4.height);
-			float y = rect4.yMax + links.guiManagerGeneral.standartOffset_02;
-			global::UnityEngine.Rect content = new global::UnityEngine.Rect(num, y, num2 - num * 2f, rect5.yMin - y - links.guiManagerGeneral.standartOffset_02);
+			float padding = 45f * links.guiManager.ratio;
+			float window_width = global::UnityEngine.Mathf.Clamp(1200f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
+			float window_height = (float)global::UnityEngine.Screen.height - 100f * links.guiManager.ratio;
+			float scrollArrow_height = 85f * links.guiManager.ratio;
+			changeBrandWindow_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - window_width / 2f, (float)global::UnityEngine.Screen.height / 2f - window_height / 2f, window_width, window_height);
+			global::UnityEngine.Rect titleLabel_rect = new global::UnityEngine.Rect(padding, padding, window_width - padding * 2f, 115f * links.guiManager.ratio);
+			global::UnityEngine.Rect cancelButton_rect = new global::UnityEngine.Rect(padding, changeBrandWindow_rect.height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect addBrandButton_rect = new global::UnityEngine.Rect(window_width - links.guiManagerGeneral.standartButton_width_01 - padding, window_height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+			global::UnityEngine.Rect separator_rect = new global::UnityEngine.Rect(padding, addBrandButton_rect.yMin - 35f * links.guiManager.ratio - 2f, window_width - padding * 2f, 2f);
+			global::UnityEngine.Rect scrollUpButton_rect = new global::UnityEngine.Rect(titleLabel_rect.xMin, titleLabel_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f, scrollArrow_height);
+			global::UnityEngine.Rect scrollDownButton_rect = new global::UnityEngine.Rect(scrollUpButton_rect.xMin, separator_rect.yMin - scrollArrow_height - links.guiManagerGeneral.standartOffset_02, scrollUpButton_rect.width, scrollUpButton_rect.height);
+			float listTop_y = scrollUpButton_rect.yMax + links.guiManagerGeneral.standartOffset_02;
+			global::UnityEngine.Rect content = new global::UnityEngine.Rect(padding, listTop_y, window_width - padding * 2f, scrollDownButton_rect.yMin - listTop_y - links.guiManagerGeneral.standartOffset_02);
 			changeBrandWindowBrandsList_rect = new global::UnityEngine.Rect(changeBrandWindow_rect.xMin + content.xMin, changeBrandWindow_rect.yMin + content.yMin, content.width, content.height);
-			float num4 = 63f * links.guiManager.ratio;
-			int num5 = 0;
-			foreach (global::Brand item in list)
+			float row_height = 63f * links.guiManager.ratio;
+			int rows_count = 0;
+			foreach (global::Brand brandInList in brandsList)
 			{
-				num5++;
+				rows_count++;
 				// Opened brands add their collection count here even though this window draws
 				// brand rows only. The scroll range then includes those rows.
-				if (item.opened_changeCollectionWindow)
+				if (brandInList.opened_changeCollectionWindow)
 				{
-					num5 += item.collections.Count;
+					rows_count += brandInList.collections.Count;
 				}
 			}
-			float val2 = num4 * (float)num5 + links.guiManagerGeneral.standartOffset_03 * ((float)num5 - 1f);
-			float val3 = val2 - content.height;
-			links.guiManagerGeneral.changeBrand_list_scrollHeight = val3;
+			float list_height = row_height * (float)rows_count + links.guiManagerGeneral.standartOffset_03 * ((float)rows_count - 1f);
+			float list_overflow = list_height - content.height;
+			links.guiManagerGeneral.changeBrand_list_scrollHeight = list_overflow;
 			// Same scroll mapping as the collection list: scrollValue times the full height,
 			// clamped to the overflow.
-			float num6 = ((!(val3 > 0f)) ? 0f : global::UnityEngine.Mathf.Clamp(val2 * links.guiManagerGeneral.changeBrand_list_scrollValue, 0f, val3));
+			float scroll_offset = ((!(list_overflow > 0f)) ? 0f : global::UnityEngine.Mathf.Clamp(list_height * links.guiManagerGeneral.changeBrand_list_scrollValue, 0f, list_overflow));
 			global::GUIState guistate = links.guiManager.DisableGUI(anyChangeCollectionDialogOpened, links.guiManager.fadeColor_02);
 			links.guiManagerGeneral.DrawFadeBackground();
 			links.guiManagerGeneral.DrawShadowForWindow(changeBrandWindow_rect);
 			global::UnityEngine.GUI.BeginGroup(changeBrandWindow_rect, string.Empty, styles.window);
-			if (links.guiManagerGeneral.ShowButton_InputMouse(rect5, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(rect5.width / 2f - 400f * links.guiManager.ratio / 2f, rect5.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeBrandWindow_rect }))
+			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollDownButton_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(scrollDownButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollDownButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeBrandWindow_rect }))
 			{
 				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeBrand_list_scrollValue, links.guiManagerGeneral.scrollSpeed * global::UnityEngine.Time.deltaTime, -1f, links.guiManagerGeneral.changeBrand_list_scrollHeight);
 			}
-			if (links.guiManagerGeneral.ShowButton_InputMouse(rect4, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(rect4.width / 2f - 400f * links.guiManager.ratio / 2f, rect4.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeBrandWindow_rect }))
+			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollUpButton_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(scrollUpButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollUpButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeBrandWindow_rect }))
 			{
 				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeBrand_list_scrollValue, links.guiManagerGeneral.scrollSpeed * global::UnityEngine.Time.deltaTime, 1f, links.guiManagerGeneral.changeBrand_list_scrollHeight);
 			}
-			links.guiManagerGeneral.ShowLabel(rect, global::Translator.GetString("Выберите фабрику, в которую хотите\nдобавить коллекцию"), "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
-			global::UnityEngine.GUI.DrawTexture(position, guitextures.separator);
+			links.guiManagerGeneral.ShowLabel(titleLabel_rect, global::Translator.GetString("Выберите фабрику, в которую хотите\nдобавить коллекцию"), "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
+			global::UnityEngine.GUI.DrawTexture(separator_rect, guitextures.separator);
 			global::UnityEngine.GUI.BeginGroup(content);
-			float num7 = 0f - num6;
-			bool flag = false;
-			for (int i = 0; i < list.Count; i++)
+			float lastRow_yMax = 0f - scroll_offset;
+			bool lastRow_striped = false;
+			for (int i = 0; i < brandsList.Count; i++)
 			{
-				global::Brand brand = list[i];
+				global::Brand brand = brandsList[i];
 				// The stripe alternates per brand. There is no filter, so the even and odd pattern
 				// follows the list index.
-				bool flag2 = !flag;
-				flag = flag2;
-				global::UnityEngine.Rect rect6 = new global::UnityEngine.Rect(0f, num7 + links.guiManagerGeneral.standartOffset_03, content.width, num4);
-				brand.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeBrandWindow_rect, content }, rect6);
-				num7 = rect6.yMax;
-				if (!(rect6.yMax <= 0f) && !(rect6.yMin >= content.height))
+				bool row_striped = !lastRow_striped;
+				lastRow_striped = row_striped;
+				global::UnityEngine.Rect brandRow_rect = new global::UnityEngine.Rect(0f, lastRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width, row_height);
+				brand.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeBrandWindow_rect, content }, brandRow_rect);
+				lastRow_yMax = brandRow_rect.yMax;
+				if (!(brandRow_rect.yMax <= 0f) && !(brandRow_rect.yMin >= content.height))
 				{
-					if (flag2)
+					if (row_striped)
 					{
-						global::UnityEngine.GUI.DrawTexture(rect6, guitextures.window_title_background);
+						global::UnityEngine.GUI.DrawTexture(brandRow_rect, guitextures.window_title_background);
 					}
-					if (links.guiManagerGeneral.ShowButton(rect6, null, brand.brandName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, rect6.width - 30f * links.guiManager.ratio, rect6.height)) && !links.guiManagerGeneral.onScroll)
+					if (links.guiManagerGeneral.ShowButton(brandRow_rect, null, brand.brandName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, brandRow_rect.width - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
 					{
 						ChangeBrandWindow_BrandItem_Click(brand);
 					}
 				}
 			}
 			global::UnityEngine.GUI.EndGroup();
-			if (links.guiManagerGeneral.ShowButton(rect2, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				ChangeBrandWindow_CancelButton_Click();
 			}
-			if (links.guiManagerGeneral.ShowButton(rect3, global::Translator.GetString("Добавить фабрику"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(addBrandButton_rect, global::Translator.GetString("Добавить фабрику"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
 			{
 				ChangeBrandWindow_AddBrand_Click();
 			}
