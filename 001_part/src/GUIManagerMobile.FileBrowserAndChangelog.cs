@@ -95,7 +95,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 
         float windowWidth = links.guiManagerGeneral.windows_maxWidth;
         float windowHeight = links.guiManagerGeneral.windows_maxHeight;
-        Rect fileBrowser_rect = new Rect((float) Screen.width / 2f - windowWidth / 2f, (float) Screen.height / 2f - windowHeight / 2f, windowWidth, windowHeight);
+        Rect fileBrowser_rect = new Rect(Screen.width / 2f - windowWidth / 2f, Screen.height / 2f - windowHeight / 2f, windowWidth, windowHeight);
         float directoriesArea_item_height = 60f * links.guiManager.ratio;
         float thumbnail_size = 212f * links.guiManager.ratio;
         float fileLabel_height = 50f * links.guiManager.ratio;
@@ -512,7 +512,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 
         float windowWidth = showImages ? 900f : 600f;
         float windowHeight = Screen.height - 100;
-        Rect window_rect = new Rect((float) Screen.width / 2f - windowWidth / 2f, (float) Screen.height / 2f - windowHeight / 2f, windowWidth, windowHeight);
+        Rect window_rect = new Rect(Screen.width / 2f - windowWidth / 2f, Screen.height / 2f - windowHeight / 2f, windowWidth, windowHeight);
         GUI.BeginGroup(window_rect, string.Empty, styles.window);
         Rect title_rect = new Rect(0f, 0f, window_rect.width, 50f);
         Rect titleLabel_rect = new Rect(10f, 5f, title_rect.width, 40f);

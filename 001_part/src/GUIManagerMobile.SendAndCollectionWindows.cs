@@ -4,7 +4,7 @@ using System.Text;
 using mainVariables;
 using UnityEngine;
 
-public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
+public partial class GUIManagerMobile : MonoBehaviour
 {
 		public void ShowDialogWindow_SendDesignProject_Mobile()
 		{
@@ -22,9 +22,9 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 			// The window fits N buttons of button_width width with N + 1 gaps of padding. With ratio 1 and
 			// screenshots on, that is 300 * 4 + 70 * 5 = 1550, then clamped to windows_maxWidth.
 			float requiredWindow_width = button_width * buttons_count + padding * (buttons_count + 1f);
-			float window_width = global::UnityEngine.Mathf.Clamp(requiredWindow_width, 1f, links.guiManagerGeneral.windows_maxWidth);
-			global::UnityEngine.Rect title_rect = new global::UnityEngine.Rect(0f, 0f, window_width, 125f * links.guiManager.ratio);
-			global::System.Collections.Generic.List<global::UnityEngine.Rect> mailField_rects = new global::System.Collections.Generic.List<global::UnityEngine.Rect>();
+			float window_width = Mathf.Clamp(requiredWindow_width, 1f, links.guiManagerGeneral.windows_maxWidth);
+			Rect title_rect = new Rect(0f, 0f, window_width, 125f * links.guiManager.ratio);
+			List<Rect> mailField_rects = new List<Rect>();
 			for (int i = 0; i < links.social.countMails; i++)
 			{
 				// In Mobile mode the field is narrowed to leave room for the minus and plus
@@ -34,23 +34,23 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				float height = 128f * links.guiManager.ratio;
 				// The first field sits 95 * ratio below the title. Each later field stacks under
 				// the previous one with standartOffset_02 between them.
-				global::UnityEngine.Rect mailField_rect = ((i != 0) ? new global::UnityEngine.Rect(mailField_rects[mailField_rects.Count - 1].xMin, mailField_rects[mailField_rects.Count - 1].yMax + links.guiManagerGeneral.standartOffset_02, width, height) : new global::UnityEngine.Rect(padding, title_rect.yMax + 95f * links.guiManager.ratio, width, height));
+				Rect mailField_rect = ((i != 0) ? new Rect(mailField_rects[mailField_rects.Count - 1].xMin, mailField_rects[mailField_rects.Count - 1].yMax + links.guiManagerGeneral.standartOffset_02, width, height) : new Rect(padding, title_rect.yMax + 95f * links.guiManager.ratio, width, height));
 				mailField_rects.Add(mailField_rect);
 			}
 			// The height grows with the number of address rows and is capped at windows_maxHeight.
 			// Past the cap, the buttons at buttons_y can overlap the last rows.
-			float window_height = global::UnityEngine.Mathf.Clamp(mailField_rects[mailField_rects.Count - 1].yMax + padding + links.guiManagerGeneral.standartButton_height_01 + padding, 1f, links.guiManagerGeneral.windows_maxHeight);
+			float window_height = Mathf.Clamp(mailField_rects[mailField_rects.Count - 1].yMax + padding + links.guiManagerGeneral.standartButton_height_01 + padding, 1f, links.guiManagerGeneral.windows_maxHeight);
 			float buttons_y = window_height - links.guiManagerGeneral.standartButton_height_01 - padding;
-			global::UnityEngine.Rect cancelButton_rect = new global::UnityEngine.Rect(padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect saveOnTabletButton_rect = new global::UnityEngine.Rect(cancelButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect sendButton_rect = new global::UnityEngine.Rect(saveOnTabletButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect screenshotButton_rect = new global::UnityEngine.Rect(sendButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect window_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - window_width / 2f, (float)global::UnityEngine.Screen.height / 2f - window_height / 2f, window_width, window_height);
+			Rect cancelButton_rect = new Rect(padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
+			Rect saveOnTabletButton_rect = new Rect(cancelButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
+			Rect sendButton_rect = new Rect(saveOnTabletButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
+			Rect screenshotButton_rect = new Rect(sendButton_rect.xMax + padding, buttons_y, button_width, links.guiManagerGeneral.standartButton_height_01);
+			Rect window_rect = new Rect(Screen.width / 2f - window_width / 2f, Screen.height / 2f - window_height / 2f, window_width, window_height);
 			links.guiManagerGeneral.DrawFadeBackground();
 			links.guiManagerGeneral.DrawShadowForWindow(window_rect);
-			global::UnityEngine.GUI.BeginGroup(window_rect, string.Empty, styles.window);
-			global::UnityEngine.GUI.DrawTexture(title_rect, guitextures.window_title_background);
-			links.guiManagerGeneral.ShowLabel(title_rect, global::Translator.GetString("Отправка проекта на вашу почту"), "434343", 50, global::UnityEngine.TextAnchor.MiddleCenter);
+			GUI.BeginGroup(window_rect, string.Empty, styles.window);
+			GUI.DrawTexture(title_rect, guitextures.window_title_background);
+			links.guiManagerGeneral.ShowLabel(title_rect, Translator.GetString("Отправка проекта на вашу почту"), "434343", 50, TextAnchor.MiddleCenter);
 			for (int j = 0; j < links.social.countMails; j++)
 			{
 				// The plus button can raise countMails during this loop, but the rects were built
@@ -66,7 +66,7 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				{
 					mailField_readOnly = true;
 				}
-				if (links.guiManagerGeneral.ShowButton(mailField_rects[j], null, links.social.mailsToSendDesignProject[j], styles.textField_01, "646464", 50, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(45f * links.guiManager.ratio, 0f, mailField_rects[j].width - 55f * links.guiManager.ratio, mailField_rects[j].height)) && !mailField_readOnly)
+				if (links.guiManagerGeneral.ShowButton(mailField_rects[j], null, links.social.mailsToSendDesignProject[j], styles.textField_01, "646464", 50, TextAnchor.MiddleLeft, default(Rect), new Rect(45f * links.guiManager.ratio, 0f, mailField_rects[j].width - 55f * links.guiManager.ratio, mailField_rects[j].height)) && !mailField_readOnly)
 				{
 					links.guiManagerGeneral.OpenTouchScreenKeyboard("mailToSendDesignProject" + j, links.social.mailsToSendDesignProject[j], "e-mail", 3, multiline: false, secure: false, alert: false, autocorrection: false, string.Empty, "e-mail");
 				}
@@ -86,7 +86,7 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				}
 				if (links.guiManager.guiMode == GUIMode.Mobile)
 				{
-					global::UnityEngine.Rect minusButton_rect = new global::UnityEngine.Rect(mailField_rects[j].xMax + links.guiManagerGeneral.standartOffset_03, mailField_rects[j].yMin, mailField_rects[j].height, mailField_rects[j].height);
+					Rect minusButton_rect = new Rect(mailField_rects[j].xMax + links.guiManagerGeneral.standartOffset_03, mailField_rects[j].yMin, mailField_rects[j].height, mailField_rects[j].height);
 					// Removing index j mid-loop shifts the later entries down by one, and the loop
 					// keeps running with the new count. Slot 0 cannot be removed while it holds
 					// the default address, and the count never drops below countMails_min.
@@ -95,7 +95,7 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 						links.social.countMails--;
 						links.social.mailsToSendDesignProject.RemoveAt(j);
 					}
-					global::UnityEngine.Rect plusButton_rect = new global::UnityEngine.Rect(minusButton_rect.xMax + links.guiManagerGeneral.standartOffset_03, minusButton_rect.yMin, minusButton_rect.width, minusButton_rect.height);
+					Rect plusButton_rect = new Rect(minusButton_rect.xMax + links.guiManagerGeneral.standartOffset_03, minusButton_rect.yMin, minusButton_rect.width, minusButton_rect.height);
 					if (links.guiManagerGeneral.ShowButton(plusButton_rect, guitextures.plusIcon, styles.standartButton_01) && links.social.countMails < countMails_max)
 					{
 						links.social.countMails++;
@@ -103,16 +103,16 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 					}
 				}
 			}
-			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (links.guiManager.guiMode == GUIMode.Mobile && links.guiManagerGeneral.ShowButton(saveOnTabletButton_rect, global::Translator.GetString("Сохранить\nна планшете"), styles.standartButton_02, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManager.guiMode == GUIMode.Mobile && links.guiManagerGeneral.ShowButton(saveOnTabletButton_rect, Translator.GetString("Сохранить\nна планшете"), styles.standartButton_02, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				StartCoroutine(links.exporter.LaunchExport(PrintTarget.File, links.settingsManager.pagesForPrint));
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (links.guiManagerGeneral.ShowButton(sendButton_rect, global::Translator.GetString("Отправить"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(sendButton_rect, Translator.GetString("Отправить"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				if (links.guiManager.guiMode == GUIMode.Terminal)
 				{
@@ -123,13 +123,13 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				StartCoroutine(links.social.SendDesignProjectToMail(links.settingsManager.senderMailDesignProject, links.social.mailsToSendDesignProject, links.settingsManager.subjectMailDesignProject, links.settingsManager.bodyMailDesignProject));
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (links.settingsManager.allowScreenshots && links.guiManagerGeneral.ShowButton(screenshotButton_rect, global::Translator.GetString("Сделать\nскриншот"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.settingsManager.allowScreenshots && links.guiManagerGeneral.ShowButton(screenshotButton_rect, Translator.GetString("Сделать\nскриншот"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				// The window close is requested before the screenshot coroutine starts.
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 				StartCoroutine(links.general.CreateScreenshot());
 			}
-			global::UnityEngine.GUI.EndGroup();
+			GUI.EndGroup();
 		}
 
 		public void ShowDialogWindow_SendDesignProject_Terminal()
@@ -144,46 +144,46 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 			// The fourth button slot is reserved only when mail sending is allowed. With ratio 1
 			// the width is 1550 with mail and 1160 without.
 			float requiredWindow_width = (links.settingsManager.allowSendDesignProjectToMail ? (button_width * 4f + padding * 5f) : (button_width * 3f + padding * 4f));
-			float window_width = global::UnityEngine.Mathf.Clamp(requiredWindow_width, 1f, links.guiManagerGeneral.windows_maxWidth);
-			global::UnityEngine.Rect title_rect = new global::UnityEngine.Rect(0f, 0f, window_width, 125f * links.guiManager.ratio);
+			float window_width = Mathf.Clamp(requiredWindow_width, 1f, links.guiManagerGeneral.windows_maxWidth);
+			Rect title_rect = new Rect(0f, 0f, window_width, 125f * links.guiManager.ratio);
 			float window_height = 400f * links.guiManager.ratio;
-			global::UnityEngine.Rect window_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - window_width / 2f, (float)global::UnityEngine.Screen.height / 2f - window_height / 2f, window_width, window_height);
+			Rect window_rect = new Rect(Screen.width / 2f - window_width / 2f, Screen.height / 2f - window_height / 2f, window_width, window_height);
 			// The terminal dialog has a fixed height of 400 * ratio, and the buttons are pinned
 			// padding above its bottom edge.
-			global::UnityEngine.Rect cancelButton_rect = new global::UnityEngine.Rect(padding, window_height - links.guiManagerGeneral.standartButton_height_01 - padding, button_width, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect saveToDiskButton_rect = new global::UnityEngine.Rect(cancelButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect printButton_rect = new global::UnityEngine.Rect(saveToDiskButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect sendToMailButton_rect = new global::UnityEngine.Rect(printButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
+			Rect cancelButton_rect = new Rect(padding, window_height - links.guiManagerGeneral.standartButton_height_01 - padding, button_width, links.guiManagerGeneral.standartButton_height_01);
+			Rect saveToDiskButton_rect = new Rect(cancelButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
+			Rect printButton_rect = new Rect(saveToDiskButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
+			Rect sendToMailButton_rect = new Rect(printButton_rect.xMax + padding, cancelButton_rect.yMin, button_width, links.guiManagerGeneral.standartButton_height_01);
 			links.guiManagerGeneral.DrawFadeBackground();
 			links.guiManagerGeneral.DrawShadowForWindow(window_rect);
-			global::UnityEngine.GUI.BeginGroup(window_rect, string.Empty, styles.window);
-			global::UnityEngine.GUI.DrawTexture(title_rect, guitextures.window_title_background);
-			links.guiManagerGeneral.ShowLabel(title_rect, global::Translator.GetString("Печать и сохранение дизайн-проекта"), "434343", 50, global::UnityEngine.TextAnchor.MiddleCenter);
-			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			GUI.BeginGroup(window_rect, string.Empty, styles.window);
+			GUI.DrawTexture(title_rect, guitextures.window_title_background);
+			links.guiManagerGeneral.ShowLabel(title_rect, Translator.GetString("Печать и сохранение дизайн-проекта"), "434343", 50, TextAnchor.MiddleCenter);
+			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (links.guiManagerGeneral.ShowButton(saveToDiskButton_rect, global::Translator.GetString("Сохранить\nна диск"), styles.standartButton_02, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(saveToDiskButton_rect, Translator.GetString("Сохранить\nна диск"), styles.standartButton_02, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				StartCoroutine(links.exporter.LaunchExport(PrintTarget.File, links.settingsManager.pagesForPrint));
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 			}
-			if (!links.settingsManager.printOnlyToFile && links.guiManagerGeneral.ShowButton(printButton_rect, global::Translator.GetString("Распечатать"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (!links.settingsManager.printOnlyToFile && links.guiManagerGeneral.ShowButton(printButton_rect, Translator.GetString("Распечатать"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				links.guiManager.OpenCloseSendDesignProjectWindow(false);
 				links.guiManagerGeneral.AskApplicationPassword(links.settingsManager.printLocked, () => StartCoroutine(links.exporter.LaunchExport(PrintTarget.Paper, links.settingsManager.pagesForPrint)));
 			}
-			if (links.settingsManager.allowSendDesignProjectToMail && links.guiManagerGeneral.ShowButton(sendToMailButton_rect, global::Translator.GetString("Отправить\nна e-mail"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.settingsManager.allowSendDesignProjectToMail && links.guiManagerGeneral.ShowButton(sendToMailButton_rect, Translator.GetString("Отправить\nна e-mail"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				// This only raises the flag for the mail window. This dialog is not closed here.
 				terminalSendDesignProjectToMailWindow = true;
 			}
-			global::UnityEngine.GUI.EndGroup();
+			GUI.EndGroup();
 		}
 
 		private void ShowChangeCollectionWindow()
 		{
-			global::System.Collections.Generic.List<global::Brand> brandsList = new global::System.Collections.Generic.List<global::Brand>();
+			List<Brand> brandsList = new List<Brand>();
 			// While the edit-collection window is shown, both lists read brandsTemp_01 instead of
 			// brands.
 			if (links.guiManager.onShowEditCollectionWindow)
@@ -195,24 +195,24 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				brandsList = links.parser.brands;
 			}
 			float padding = 45f * links.guiManager.ratio;
-			float window_width = global::UnityEngine.Mathf.Clamp(1200f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
-			float window_height = (float)global::UnityEngine.Screen.height - 100f * links.guiManager.ratio;
+			float window_width = Mathf.Clamp(1200f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
+			float window_height = Screen.height - 100f * links.guiManager.ratio;
 			float scrollArrow_height = 85f * links.guiManager.ratio;
-			changeCollectionWindow_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - window_width / 2f, (float)global::UnityEngine.Screen.height / 2f - window_height / 2f, window_width, window_height);
-			global::UnityEngine.Rect currentCollectionLabel_rect = new global::UnityEngine.Rect(padding, padding, 500f * links.guiManager.ratio, 55f * links.guiManager.ratio);
-			global::UnityEngine.Rect currentCollectionName_rect = new global::UnityEngine.Rect(currentCollectionLabel_rect.xMin, currentCollectionLabel_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f - 90f * links.guiManager.ratio - links.guiManagerGeneral.standartOffset_01, currentCollectionLabel_rect.height);
-			global::UnityEngine.Rect editCollectionButton_rect = new global::UnityEngine.Rect(currentCollectionName_rect.xMax + links.guiManagerGeneral.standartOffset_01, currentCollectionName_rect.yMin + currentCollectionName_rect.height / 2f - 90f * links.guiManager.ratio / 2f, 90f * links.guiManager.ratio, 90f * links.guiManager.ratio);
-			global::UnityEngine.Rect topSeparator_rect = new global::UnityEngine.Rect(padding, editCollectionButton_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f, 2f);
-			global::UnityEngine.Rect chooseCollectionLabel_rect = new global::UnityEngine.Rect(padding, topSeparator_rect.yMax + 10f * links.guiManager.ratio, 730f * links.guiManager.ratio, 55f * links.guiManager.ratio);
-			global::UnityEngine.Rect searchField_rect = new global::UnityEngine.Rect(chooseCollectionLabel_rect.xMax + links.guiManagerGeneral.standartOffset_02, chooseCollectionLabel_rect.yMin + 5f * links.guiManager.ratio, window_width - chooseCollectionLabel_rect.xMax - links.guiManagerGeneral.standartOffset_02 - padding, chooseCollectionLabel_rect.height);
-			global::UnityEngine.Rect searchIcon_rect = new global::UnityEngine.Rect(searchField_rect.xMax - searchField_rect.height, searchField_rect.yMin + 2f, searchField_rect.height, searchField_rect.height - 4f);
-			global::UnityEngine.Rect addCollectionButton_rect = new global::UnityEngine.Rect(padding, changeCollectionWindow_rect.height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect bottomSeparator_rect = new global::UnityEngine.Rect(padding, addCollectionButton_rect.yMin - 35f * links.guiManager.ratio - 2f, topSeparator_rect.width, topSeparator_rect.height);
-			global::UnityEngine.Rect scrollUpButton_rect = new global::UnityEngine.Rect(currentCollectionLabel_rect.xMin, chooseCollectionLabel_rect.yMax + 20f * links.guiManager.ratio, window_width - padding * 2f, scrollArrow_height);
-			global::UnityEngine.Rect scrollDownButton_rect = new global::UnityEngine.Rect(scrollUpButton_rect.xMin, bottomSeparator_rect.yMin - scrollArrow_height - links.guiManagerGeneral.standartOffset_02, scrollUpButton_rect.width, scrollUpButton_rect.height);
+			changeCollectionWindow_rect = new Rect(Screen.width / 2f - window_width / 2f, Screen.height / 2f - window_height / 2f, window_width, window_height);
+			Rect currentCollectionLabel_rect = new Rect(padding, padding, 500f * links.guiManager.ratio, 55f * links.guiManager.ratio);
+			Rect currentCollectionName_rect = new Rect(currentCollectionLabel_rect.xMin, currentCollectionLabel_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f - 90f * links.guiManager.ratio - links.guiManagerGeneral.standartOffset_01, currentCollectionLabel_rect.height);
+			Rect editCollectionButton_rect = new Rect(currentCollectionName_rect.xMax + links.guiManagerGeneral.standartOffset_01, currentCollectionName_rect.yMin + currentCollectionName_rect.height / 2f - 90f * links.guiManager.ratio / 2f, 90f * links.guiManager.ratio, 90f * links.guiManager.ratio);
+			Rect topSeparator_rect = new Rect(padding, editCollectionButton_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f, 2f);
+			Rect chooseCollectionLabel_rect = new Rect(padding, topSeparator_rect.yMax + 10f * links.guiManager.ratio, 730f * links.guiManager.ratio, 55f * links.guiManager.ratio);
+			Rect searchField_rect = new Rect(chooseCollectionLabel_rect.xMax + links.guiManagerGeneral.standartOffset_02, chooseCollectionLabel_rect.yMin + 5f * links.guiManager.ratio, window_width - chooseCollectionLabel_rect.xMax - links.guiManagerGeneral.standartOffset_02 - padding, chooseCollectionLabel_rect.height);
+			Rect searchIcon_rect = new Rect(searchField_rect.xMax - searchField_rect.height, searchField_rect.yMin + 2f, searchField_rect.height, searchField_rect.height - 4f);
+			Rect addCollectionButton_rect = new Rect(padding, changeCollectionWindow_rect.height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+			Rect bottomSeparator_rect = new Rect(padding, addCollectionButton_rect.yMin - 35f * links.guiManager.ratio - 2f, topSeparator_rect.width, topSeparator_rect.height);
+			Rect scrollUpButton_rect = new Rect(currentCollectionLabel_rect.xMin, chooseCollectionLabel_rect.yMax + 20f * links.guiManager.ratio, window_width - padding * 2f, scrollArrow_height);
+			Rect scrollDownButton_rect = new Rect(scrollUpButton_rect.xMin, bottomSeparator_rect.yMin - scrollArrow_height - links.guiManagerGeneral.standartOffset_02, scrollUpButton_rect.width, scrollUpButton_rect.height);
 			float listTop_y = scrollUpButton_rect.yMax + links.guiManagerGeneral.standartOffset_02;
-			global::UnityEngine.Rect content = new global::UnityEngine.Rect(padding, listTop_y, window_width - padding * 2f, scrollDownButton_rect.yMin - listTop_y - links.guiManagerGeneral.standartOffset_02);
-			changeCollectionWindowCollectionsList_rect = new global::UnityEngine.Rect(changeCollectionWindow_rect.xMin + content.xMin, changeCollectionWindow_rect.yMin + content.yMin, content.width, content.height);
+			Rect content = new Rect(padding, listTop_y, window_width - padding * 2f, scrollDownButton_rect.yMin - listTop_y - links.guiManagerGeneral.standartOffset_02);
+			changeCollectionWindowCollectionsList_rect = new Rect(changeCollectionWindow_rect.xMin + content.xMin, changeCollectionWindow_rect.yMin + content.yMin, content.width, content.height);
 			float row_height = 63f * links.guiManager.ratio;
 			float selectButton_width = 160f * links.guiManager.ratio;
 			float selectButton_height = row_height;
@@ -220,7 +220,7 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 			int rows_count = 0;
 			// Every collection of an opened brand is counted, including ones the search filter
 			// hides. With a filter active, the scroll range can be larger than the drawn rows.
-			foreach (global::Brand brandInList in brandsList)
+			foreach (Brand brandInList in brandsList)
 			{
 				rows_count++;
 				if (brandInList.opened_changeCollectionWindow)
@@ -230,37 +230,37 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 			}
 			// Rows have height row_height and are separated by standartOffset_03 gaps, giving n - 1
 			// gaps. With ratio 1, 10 rows and an offset of 10, the total is 630 + 90 = 720.
-			float list_height = row_height * (float)rows_count + links.guiManagerGeneral.standartOffset_03 * ((float)rows_count - 1f);
+			float list_height = row_height * rows_count + links.guiManagerGeneral.standartOffset_03 * (rows_count - 1f);
 			float list_overflow = list_height - content.height;
 			links.guiManagerGeneral.changeCollection_list_scrollHeight = list_overflow;
 			// scrollValue is scaled by the full list height, not the overflow, and then clamped to
 			// [0, overflow]. For example, 720 * 0.5 = 360, capped by 720 - content.height. With no
 			// overflow the offset stays 0.
-			float scroll_offset = ((!(list_overflow > 0f)) ? 0f : global::UnityEngine.Mathf.Clamp(list_height * links.guiManagerGeneral.changeCollection_list_scrollValue, 0f, list_overflow));
+			float scroll_offset = ((!(list_overflow > 0f)) ? 0f : Mathf.Clamp(list_height * links.guiManagerGeneral.changeCollection_list_scrollValue, 0f, list_overflow));
 			// GUI is disabled while a nested change-collection dialog is open. It must be restored
 			// by the EnableGUI call at the end of this method.
-			global::GUIState guistate = links.guiManager.DisableGUI(anyChangeCollectionDialogOpened, links.guiManager.fadeColor_02);
+			GUIState guistate = links.guiManager.DisableGUI(anyChangeCollectionDialogOpened, links.guiManager.fadeColor_02);
 			links.guiManagerGeneral.DrawFadeBackground();
 			links.guiManagerGeneral.DrawShadowForWindow(changeCollectionWindow_rect);
-			global::UnityEngine.GUI.BeginGroup(changeCollectionWindow_rect, string.Empty, styles.window);
-			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollDownButton_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(scrollDownButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollDownButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeCollectionWindow_rect }))
+			GUI.BeginGroup(changeCollectionWindow_rect, string.Empty, styles.window);
+			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollDownButton_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, new Rect(scrollDownButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollDownButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(Rect), acceptOnMouseExit: true, new Rect[1] { changeCollectionWindow_rect }))
 			{
 				// The bottom arrow scrolls with direction -1 and the top arrow with +1. Both scale
 				// by Time.deltaTime, so the speed does not depend on frame rate.
-				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeCollection_list_scrollValue, links.guiManagerGeneral.scrollSpeed * global::UnityEngine.Time.deltaTime, -1f, links.guiManagerGeneral.changeCollection_list_scrollHeight);
+				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeCollection_list_scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, -1f, links.guiManagerGeneral.changeCollection_list_scrollHeight);
 			}
-			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollUpButton_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(scrollUpButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollUpButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeCollectionWindow_rect }))
+			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollUpButton_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, new Rect(scrollUpButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollUpButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(Rect), acceptOnMouseExit: true, new Rect[1] { changeCollectionWindow_rect }))
 			{
-				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeCollection_list_scrollValue, links.guiManagerGeneral.scrollSpeed * global::UnityEngine.Time.deltaTime, 1f, links.guiManagerGeneral.changeCollection_list_scrollHeight);
+				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeCollection_list_scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, 1f, links.guiManagerGeneral.changeCollection_list_scrollHeight);
 			}
-			links.guiManagerGeneral.ShowLabel(currentCollectionLabel_rect, global::Translator.GetString("Текущая коллекция") + ":", "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
-			links.guiManagerGeneral.ShowLabel(currentCollectionName_rect, links.guiManager.collectionForChangeCollectionWindow.brandName + " > " + links.guiManager.collectionForChangeCollectionWindow.collectionName, "919191", 48, global::UnityEngine.TextAnchor.UpperLeft);
-			links.guiManagerGeneral.ShowLabel(chooseCollectionLabel_rect, global::Translator.GetString("Выберите коллекцию из списка") + ":", "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
+			links.guiManagerGeneral.ShowLabel(currentCollectionLabel_rect, Translator.GetString("Текущая коллекция") + ":", "434343", 48, TextAnchor.UpperLeft);
+			links.guiManagerGeneral.ShowLabel(currentCollectionName_rect, links.guiManager.collectionForChangeCollectionWindow.brandName + " > " + links.guiManager.collectionForChangeCollectionWindow.collectionName, "919191", 48, TextAnchor.UpperLeft);
+			links.guiManagerGeneral.ShowLabel(chooseCollectionLabel_rect, Translator.GetString("Выберите коллекцию из списка") + ":", "434343", 48, TextAnchor.UpperLeft);
 			if (links.guiManagerGeneral.ShowButton(editCollectionButton_rect, guitextures.editCollection_editIcon, styles.standartButton_01))
 			{
 				ChangeCollectionWindow_EditCollectionButton_Click(links.guiManager.collectionForChangeCollectionWindow);
 			}
-			if (links.guiManagerGeneral.ShowButton(searchField_rect, null, (searchCollectionString == string.Empty) ? (global::Translator.GetString("Введите название кол-ии") + "...") : searchCollectionString, styles.textField_02, "919191", 22, global::UnityEngine.TextAnchor.MiddleLeft, acceptOnMouseExit: false, new global::UnityEngine.Rect(0f, 0f, searchField_rect.width, searchField_rect.height), new global::UnityEngine.Rect(20f * links.guiManager.ratio, 0f, searchField_rect.width - 30f * links.guiManager.ratio - searchIcon_rect.width, searchField_rect.height)))
+			if (links.guiManagerGeneral.ShowButton(searchField_rect, null, (searchCollectionString == string.Empty) ? (Translator.GetString("Введите название кол-ии") + "...") : searchCollectionString, styles.textField_02, "919191", 22, TextAnchor.MiddleLeft, acceptOnMouseExit: false, new Rect(0f, 0f, searchField_rect.width, searchField_rect.height), new Rect(20f * links.guiManager.ratio, 0f, searchField_rect.width - 30f * links.guiManager.ratio - searchIcon_rect.width, searchField_rect.height)))
 			{
 				ChangeCollectionWindow_SearchCollectionByNameButton_Click();
 			}
@@ -269,18 +269,18 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 			// and shows every brand.
 			searchCollectionString = searchCollectionString.Trim();
 			links.guiManagerGeneral.ShowButton(searchIcon_rect, guitextures.searchCollectionIcon, styles.standartButton_01);
-			global::UnityEngine.GUI.DrawTexture(topSeparator_rect, guitextures.separator);
-			global::UnityEngine.GUI.DrawTexture(bottomSeparator_rect, guitextures.separator);
-			global::UnityEngine.GUI.BeginGroup(content);
+			GUI.DrawTexture(topSeparator_rect, guitextures.separator);
+			GUI.DrawTexture(bottomSeparator_rect, guitextures.separator);
+			GUI.BeginGroup(content);
 			float lastRow_yMax = 0f - scroll_offset;
 			bool lastRow_striped = false;
 			for (int i = 0; i < brandsList.Count; i++)
 			{
-				global::Brand brand = brandsList[i];
+				Brand brand = brandsList[i];
 				if (searchCollectionString != string.Empty)
 				{
 					bool brandMatchesSearch = false;
-					foreach (global::Collection collection in brand.collections)
+					foreach (Collection collection in brand.collections)
 					{
 						// Names are matched case-insensitively, but collectionIndex is matched as
 						// typed.
@@ -299,11 +299,11 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				// rows. This keeps each row's stripe colour the same while scrolling.
 				bool brandRow_striped = !lastRow_striped;
 				lastRow_striped = brandRow_striped;
-				global::UnityEngine.Rect brandRow_rect = new global::UnityEngine.Rect(0f, lastRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width, row_height);
+				Rect brandRow_rect = new Rect(0f, lastRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width, row_height);
 				// World rects are stored for every row that passes the filter, even rows that are
 				// not drawn.
-				brand.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeCollectionWindow_rect, content }, brandRow_rect);
-				global::UnityEngine.Rect expandIcon_rect = new global::UnityEngine.Rect(brandRow_rect.xMax - row_height, brandRow_rect.yMin, row_height, row_height);
+				brand.rect_changeCollectionWindow = GetWorldRect(new Rect[2] { changeCollectionWindow_rect, content }, brandRow_rect);
+				Rect expandIcon_rect = new Rect(brandRow_rect.xMax - row_height, brandRow_rect.yMin, row_height, row_height);
 				lastRow_yMax = brandRow_rect.yMax;
 				// Only rows that overlap the content area are drawn and clickable. The y position
 				// still advances for the others.
@@ -311,36 +311,36 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				{
 					if (brandRow_striped)
 					{
-						global::UnityEngine.GUI.DrawTexture(brandRow_rect, guitextures.window_title_background);
+						GUI.DrawTexture(brandRow_rect, guitextures.window_title_background);
 					}
 					// Clicks are ignored while onScroll is set, so a scroll drag does not also
 					// select a row.
-					if (links.guiManagerGeneral.ShowButton(brandRow_rect, null, brand.brandName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, expandIcon_rect.xMin - brandRow_rect.xMin - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
+					if (links.guiManagerGeneral.ShowButton(brandRow_rect, null, brand.brandName, null, "646464", 48, TextAnchor.MiddleLeft, default(Rect), new Rect(30f * links.guiManager.ratio, 0f, expandIcon_rect.xMin - brandRow_rect.xMin - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
 					{
 						// The click handler receives the list, row height, gap and this row's y so
 						// it can work out the layout after expanding.
 						StartCoroutine(ChangeCollectionWindow_BrandItem_Click(brand, brandsList, row_height, links.guiManagerGeneral.standartOffset_03, brandRow_rect.yMin));
 					}
-					global::UnityEngine.GUI.DrawTexture(expandIcon_rect, styles.standartButton_05.normal.background);
-					global::UnityEngine.GUI.DrawTexture(expandIcon_rect, brand.opened_changeCollectionWindow ? guitextures.minusIcon : guitextures.plusIcon);
+					GUI.DrawTexture(expandIcon_rect, styles.standartButton_05.normal.background);
+					GUI.DrawTexture(expandIcon_rect, brand.opened_changeCollectionWindow ? guitextures.minusIcon : guitextures.plusIcon);
 				}
 				if (brand.opened_changeCollectionWindow)
 				{
 					float lastCollectionRow_yMax = brandRow_rect.yMax + links.guiManagerGeneral.standartOffset_03;
 					for (int j = 0; j < brand.collections.Count; j++)
 					{
-						global::Collection shownCollection = brand.collections[j];
+						Collection shownCollection = brand.collections[j];
 						if (searchCollectionString != string.Empty && !shownCollection.collectionName.ToLower().Contains(searchCollectionString.ToLower()) && !shownCollection.collectionIndex.Contains(searchCollectionString))
 						{
 							continue;
 						}
 						bool collectionRow_striped = !lastRow_striped;
 						lastRow_striped = collectionRow_striped;
-						global::UnityEngine.Rect collectionRow_rect = new global::UnityEngine.Rect(brandRow_rect.xMin + collectionRow_indent, lastCollectionRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width - collectionRow_indent, row_height);
+						Rect collectionRow_rect = new Rect(brandRow_rect.xMin + collectionRow_indent, lastCollectionRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width - collectionRow_indent, row_height);
 						lastCollectionRow_yMax = collectionRow_rect.yMax;
-						shownCollection.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeCollectionWindow_rect, content }, collectionRow_rect);
-						global::UnityEngine.Rect selectButton_rect = new global::UnityEngine.Rect(collectionRow_rect.xMax - selectButton_width, collectionRow_rect.yMin, selectButton_width, selectButton_height);
-						global::UnityEngine.Rect collectionEditButton_rect = new global::UnityEngine.Rect(selectButton_rect.xMin - row_height - links.guiManagerGeneral.standartOffset_03, selectButton_rect.yMin, row_height, row_height);
+						shownCollection.rect_changeCollectionWindow = GetWorldRect(new Rect[2] { changeCollectionWindow_rect, content }, collectionRow_rect);
+						Rect selectButton_rect = new Rect(collectionRow_rect.xMax - selectButton_width, collectionRow_rect.yMin, selectButton_width, selectButton_height);
+						Rect collectionEditButton_rect = new Rect(selectButton_rect.xMin - row_height - links.guiManagerGeneral.standartOffset_03, selectButton_rect.yMin, row_height, row_height);
 						// lastRow_yMax moves to the last drawn collection, so the next brand starts below
 						// the expanded block.
 						lastRow_yMax = collectionRow_rect.yMax;
@@ -348,9 +348,9 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 						{
 							if (collectionRow_striped)
 							{
-								global::UnityEngine.GUI.DrawTexture(collectionRow_rect, guitextures.window_title_background);
+								GUI.DrawTexture(collectionRow_rect, guitextures.window_title_background);
 							}
-							if (links.guiManagerGeneral.ShowButton(new global::UnityEngine.Rect(collectionRow_rect.xMin, collectionRow_rect.yMin, collectionEditButton_rect.xMin - collectionRow_rect.xMin, collectionRow_rect.height), null, shownCollection.collectionName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, brandRow_rect.width - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
+							if (links.guiManagerGeneral.ShowButton(new Rect(collectionRow_rect.xMin, collectionRow_rect.yMin, collectionEditButton_rect.xMin - collectionRow_rect.xMin, collectionRow_rect.height), null, shownCollection.collectionName, null, "646464", 48, TextAnchor.MiddleLeft, default(Rect), new Rect(30f * links.guiManager.ratio, 0f, brandRow_rect.width - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
 							{
 								ChangeCollectionWindow_CollectionItem_Click(shownCollection);
 							}
@@ -358,7 +358,7 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 							{
 								ChangeCollectionWindow_EditCollectionButton_Click(shownCollection);
 							}
-							if (links.guiManagerGeneral.ShowButton(selectButton_rect, global::Translator.GetString("Выбрать"), styles.standartButton_01, "ffffff", 30, global::UnityEngine.TextAnchor.MiddleCenter) && !links.guiManagerGeneral.onScroll)
+							if (links.guiManagerGeneral.ShowButton(selectButton_rect, Translator.GetString("Выбрать"), styles.standartButton_01, "ffffff", 30, TextAnchor.MiddleCenter) && !links.guiManagerGeneral.onScroll)
 							{
 								ChangeCollectionWindow_SelectCollectionButton_Click(shownCollection);
 							}
@@ -371,22 +371,22 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 					// expand are not left on hidden items.
 					for (int k = 0; k < brand.collections.Count; k++)
 					{
-						brand.collections[k].rect_changeCollectionWindow = default(global::UnityEngine.Rect);
+						brand.collections[k].rect_changeCollectionWindow = default(Rect);
 					}
 				}
 			}
-			global::UnityEngine.GUI.EndGroup();
-			if (links.guiManagerGeneral.ShowButton(addCollectionButton_rect, global::Translator.GetString("Добавить коллекцию"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			GUI.EndGroup();
+			if (links.guiManagerGeneral.ShowButton(addCollectionButton_rect, Translator.GetString("Добавить коллекцию"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				ChangeCollectionWindow_AddCollectionButton_Click(false);
 			}
-			global::UnityEngine.GUI.EndGroup();
+			GUI.EndGroup();
 			links.guiManager.EnableGUI(guistate);
 		}
 
 		private void ShowChangeBrandWindow()
 		{
-			global::System.Collections.Generic.List<global::Brand> brandsList = new global::System.Collections.Generic.List<global::Brand>();
+			List<Brand> brandsList = new List<Brand>();
 			if (links.guiManager.onShowEditCollectionWindow)
 			{
 				brandsList = links.parser.brandsTemp_01;
@@ -396,22 +396,22 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 				brandsList = links.parser.brands;
 			}
 			float padding = 45f * links.guiManager.ratio;
-			float window_width = global::UnityEngine.Mathf.Clamp(1200f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
-			float window_height = (float)global::UnityEngine.Screen.height - 100f * links.guiManager.ratio;
+			float window_width = Mathf.Clamp(1200f * links.guiManager.ratio, 1f, links.guiManagerGeneral.windows_maxWidth);
+			float window_height = Screen.height - 100f * links.guiManager.ratio;
 			float scrollArrow_height = 85f * links.guiManager.ratio;
-			changeBrandWindow_rect = new global::UnityEngine.Rect((float)global::UnityEngine.Screen.width / 2f - window_width / 2f, (float)global::UnityEngine.Screen.height / 2f - window_height / 2f, window_width, window_height);
-			global::UnityEngine.Rect titleLabel_rect = new global::UnityEngine.Rect(padding, padding, window_width - padding * 2f, 115f * links.guiManager.ratio);
-			global::UnityEngine.Rect cancelButton_rect = new global::UnityEngine.Rect(padding, changeBrandWindow_rect.height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect addBrandButton_rect = new global::UnityEngine.Rect(window_width - links.guiManagerGeneral.standartButton_width_01 - padding, window_height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
-			global::UnityEngine.Rect separator_rect = new global::UnityEngine.Rect(padding, addBrandButton_rect.yMin - 35f * links.guiManager.ratio - 2f, window_width - padding * 2f, 2f);
-			global::UnityEngine.Rect scrollUpButton_rect = new global::UnityEngine.Rect(titleLabel_rect.xMin, titleLabel_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f, scrollArrow_height);
-			global::UnityEngine.Rect scrollDownButton_rect = new global::UnityEngine.Rect(scrollUpButton_rect.xMin, separator_rect.yMin - scrollArrow_height - links.guiManagerGeneral.standartOffset_02, scrollUpButton_rect.width, scrollUpButton_rect.height);
+			changeBrandWindow_rect = new Rect(Screen.width / 2f - window_width / 2f, Screen.height / 2f - window_height / 2f, window_width, window_height);
+			Rect titleLabel_rect = new Rect(padding, padding, window_width - padding * 2f, 115f * links.guiManager.ratio);
+			Rect cancelButton_rect = new Rect(padding, changeBrandWindow_rect.height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+			Rect addBrandButton_rect = new Rect(window_width - links.guiManagerGeneral.standartButton_width_01 - padding, window_height - links.guiManagerGeneral.standartButton_height_01 - padding, links.guiManagerGeneral.standartButton_width_01, links.guiManagerGeneral.standartButton_height_01);
+			Rect separator_rect = new Rect(padding, addBrandButton_rect.yMin - 35f * links.guiManager.ratio - 2f, window_width - padding * 2f, 2f);
+			Rect scrollUpButton_rect = new Rect(titleLabel_rect.xMin, titleLabel_rect.yMax + links.guiManagerGeneral.standartOffset_02, window_width - padding * 2f, scrollArrow_height);
+			Rect scrollDownButton_rect = new Rect(scrollUpButton_rect.xMin, separator_rect.yMin - scrollArrow_height - links.guiManagerGeneral.standartOffset_02, scrollUpButton_rect.width, scrollUpButton_rect.height);
 			float listTop_y = scrollUpButton_rect.yMax + links.guiManagerGeneral.standartOffset_02;
-			global::UnityEngine.Rect content = new global::UnityEngine.Rect(padding, listTop_y, window_width - padding * 2f, scrollDownButton_rect.yMin - listTop_y - links.guiManagerGeneral.standartOffset_02);
-			changeBrandWindowBrandsList_rect = new global::UnityEngine.Rect(changeBrandWindow_rect.xMin + content.xMin, changeBrandWindow_rect.yMin + content.yMin, content.width, content.height);
+			Rect content = new Rect(padding, listTop_y, window_width - padding * 2f, scrollDownButton_rect.yMin - listTop_y - links.guiManagerGeneral.standartOffset_02);
+			changeBrandWindowBrandsList_rect = new Rect(changeBrandWindow_rect.xMin + content.xMin, changeBrandWindow_rect.yMin + content.yMin, content.width, content.height);
 			float row_height = 63f * links.guiManager.ratio;
 			int rows_count = 0;
-			foreach (global::Brand brandInList in brandsList)
+			foreach (Brand brandInList in brandsList)
 			{
 				rows_count++;
 				// Opened brands add their collection count here even though this window draws
@@ -421,61 +421,61 @@ public partial class GUIManagerMobile : global::UnityEngine.MonoBehaviour
 					rows_count += brandInList.collections.Count;
 				}
 			}
-			float list_height = row_height * (float)rows_count + links.guiManagerGeneral.standartOffset_03 * ((float)rows_count - 1f);
+			float list_height = row_height * rows_count + links.guiManagerGeneral.standartOffset_03 * (rows_count - 1f);
 			float list_overflow = list_height - content.height;
 			links.guiManagerGeneral.changeBrand_list_scrollHeight = list_overflow;
 			// Same scroll mapping as the collection list: scrollValue times the full height,
 			// clamped to the overflow.
-			float scroll_offset = ((!(list_overflow > 0f)) ? 0f : global::UnityEngine.Mathf.Clamp(list_height * links.guiManagerGeneral.changeBrand_list_scrollValue, 0f, list_overflow));
-			global::GUIState guistate = links.guiManager.DisableGUI(anyChangeCollectionDialogOpened, links.guiManager.fadeColor_02);
+			float scroll_offset = ((!(list_overflow > 0f)) ? 0f : Mathf.Clamp(list_height * links.guiManagerGeneral.changeBrand_list_scrollValue, 0f, list_overflow));
+			GUIState guistate = links.guiManager.DisableGUI(anyChangeCollectionDialogOpened, links.guiManager.fadeColor_02);
 			links.guiManagerGeneral.DrawFadeBackground();
 			links.guiManagerGeneral.DrawShadowForWindow(changeBrandWindow_rect);
-			global::UnityEngine.GUI.BeginGroup(changeBrandWindow_rect, string.Empty, styles.window);
-			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollDownButton_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(scrollDownButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollDownButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeBrandWindow_rect }))
+			GUI.BeginGroup(changeBrandWindow_rect, string.Empty, styles.window);
+			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollDownButton_rect, guitextures.scrollArrow_down, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, new Rect(scrollDownButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollDownButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(Rect), acceptOnMouseExit: true, new Rect[1] { changeBrandWindow_rect }))
 			{
-				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeBrand_list_scrollValue, links.guiManagerGeneral.scrollSpeed * global::UnityEngine.Time.deltaTime, -1f, links.guiManagerGeneral.changeBrand_list_scrollHeight);
+				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeBrand_list_scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, -1f, links.guiManagerGeneral.changeBrand_list_scrollHeight);
 			}
-			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollUpButton_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, global::UnityEngine.TextAnchor.UpperLeft, new global::UnityEngine.Rect(scrollUpButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollUpButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(global::UnityEngine.Rect), acceptOnMouseExit: true, new global::UnityEngine.Rect[1] { changeBrandWindow_rect }))
+			if (links.guiManagerGeneral.ShowButton_InputMouse(scrollUpButton_rect, guitextures.scrollArrow_up, string.Empty, styles.scrollArrow, string.Empty, 0, TextAnchor.UpperLeft, new Rect(scrollUpButton_rect.width / 2f - 400f * links.guiManager.ratio / 2f, scrollUpButton_rect.height / 2f - 48f * links.guiManager.ratio / 2f, 400f * links.guiManager.ratio, 48f * links.guiManager.ratio), default(Rect), acceptOnMouseExit: true, new Rect[1] { changeBrandWindow_rect }))
 			{
-				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeBrand_list_scrollValue, links.guiManagerGeneral.scrollSpeed * global::UnityEngine.Time.deltaTime, 1f, links.guiManagerGeneral.changeBrand_list_scrollHeight);
+				links.guiManagerGeneral.ScrollList(ref links.guiManagerGeneral.changeBrand_list_scrollValue, links.guiManagerGeneral.scrollSpeed * Time.deltaTime, 1f, links.guiManagerGeneral.changeBrand_list_scrollHeight);
 			}
-			links.guiManagerGeneral.ShowLabel(titleLabel_rect, global::Translator.GetString("Выберите фабрику, в которую хотите\nдобавить коллекцию"), "434343", 48, global::UnityEngine.TextAnchor.UpperLeft);
-			global::UnityEngine.GUI.DrawTexture(separator_rect, guitextures.separator);
-			global::UnityEngine.GUI.BeginGroup(content);
+			links.guiManagerGeneral.ShowLabel(titleLabel_rect, Translator.GetString("Выберите фабрику, в которую хотите\nдобавить коллекцию"), "434343", 48, TextAnchor.UpperLeft);
+			GUI.DrawTexture(separator_rect, guitextures.separator);
+			GUI.BeginGroup(content);
 			float lastRow_yMax = 0f - scroll_offset;
 			bool lastRow_striped = false;
 			for (int i = 0; i < brandsList.Count; i++)
 			{
-				global::Brand brand = brandsList[i];
+				Brand brand = brandsList[i];
 				// The stripe alternates per brand. There is no filter, so the even and odd pattern
 				// follows the list index.
 				bool row_striped = !lastRow_striped;
 				lastRow_striped = row_striped;
-				global::UnityEngine.Rect brandRow_rect = new global::UnityEngine.Rect(0f, lastRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width, row_height);
-				brand.rect_changeCollectionWindow = GetWorldRect(new global::UnityEngine.Rect[2] { changeBrandWindow_rect, content }, brandRow_rect);
+				Rect brandRow_rect = new Rect(0f, lastRow_yMax + links.guiManagerGeneral.standartOffset_03, content.width, row_height);
+				brand.rect_changeCollectionWindow = GetWorldRect(new Rect[2] { changeBrandWindow_rect, content }, brandRow_rect);
 				lastRow_yMax = brandRow_rect.yMax;
 				if (!(brandRow_rect.yMax <= 0f) && !(brandRow_rect.yMin >= content.height))
 				{
 					if (row_striped)
 					{
-						global::UnityEngine.GUI.DrawTexture(brandRow_rect, guitextures.window_title_background);
+						GUI.DrawTexture(brandRow_rect, guitextures.window_title_background);
 					}
-					if (links.guiManagerGeneral.ShowButton(brandRow_rect, null, brand.brandName, null, "646464", 48, global::UnityEngine.TextAnchor.MiddleLeft, default(global::UnityEngine.Rect), new global::UnityEngine.Rect(30f * links.guiManager.ratio, 0f, brandRow_rect.width - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
+					if (links.guiManagerGeneral.ShowButton(brandRow_rect, null, brand.brandName, null, "646464", 48, TextAnchor.MiddleLeft, default(Rect), new Rect(30f * links.guiManager.ratio, 0f, brandRow_rect.width - 30f * links.guiManager.ratio, brandRow_rect.height)) && !links.guiManagerGeneral.onScroll)
 					{
 						ChangeBrandWindow_BrandItem_Click(brand);
 					}
 				}
 			}
-			global::UnityEngine.GUI.EndGroup();
-			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, global::Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			GUI.EndGroup();
+			if (links.guiManagerGeneral.ShowButton(cancelButton_rect, Translator.GetString("Отменить"), styles.standartButton_01, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				ChangeBrandWindow_CancelButton_Click();
 			}
-			if (links.guiManagerGeneral.ShowButton(addBrandButton_rect, global::Translator.GetString("Добавить фабрику"), styles.standartButton_04, "ffffff", 44, global::UnityEngine.TextAnchor.MiddleCenter))
+			if (links.guiManagerGeneral.ShowButton(addBrandButton_rect, Translator.GetString("Добавить фабрику"), styles.standartButton_04, "ffffff", 44, TextAnchor.MiddleCenter))
 			{
 				ChangeBrandWindow_AddBrand_Click();
 			}
-			global::UnityEngine.GUI.EndGroup();
+			GUI.EndGroup();
 			links.guiManager.EnableGUI(guistate);
 		}
 }

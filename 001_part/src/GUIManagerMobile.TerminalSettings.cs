@@ -11,7 +11,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 		float windowWidth = Mathf.Clamp(1270f * this.links.guiManager.ratio, 1f, this.links.guiManagerGeneral.windows_maxWidth);
 		float windowHeight = Mathf.Clamp(1320f * this.links.guiManager.ratio, 1f, this.links.guiManagerGeneral.windows_maxHeight);
 		// Centred on screen.
-		Rect _window_rect = new Rect((float)Screen.width / 2f - windowWidth / 2f, (float)Screen.height / 2f - windowHeight / 2f, windowWidth, windowHeight);
+		Rect _window_rect = new Rect(Screen.width / 2f - windowWidth / 2f, Screen.height / 2f - windowHeight / 2f, windowWidth, windowHeight);
 		Rect titleRect = new Rect(0f, 0f, windowWidth, 90f * this.links.guiManager.ratio);
 		float buttonOffset = 55f * this.links.guiManager.ratio;
 		float rowHeight = 100f * this.links.guiManager.ratio;
@@ -30,7 +30,7 @@ public partial class GUIManagerMobile : MonoBehaviour
 		// below (28). Otherwise the scroll range no longer matches the list.
 		float rowsCount = 28f;
 		int visibleRowsCount = Mathf.FloorToInt(contentRect.height / rowHeight);
-		bool needScroll = rowsCount > (float)visibleRowsCount;
+		bool needScroll = rowsCount > visibleRowsCount;
 		float scrollOffset = 0f;
 		if (needScroll)
 		{
