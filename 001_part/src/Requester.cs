@@ -17,7 +17,8 @@ public class Requester : MonoBehaviour
     /// <summary>
     /// One shared coroutine for every request to the store script. The result is left in the
     /// response field, and callers read it after yielding. A transport failure stores a string
-    /// beginning with "Error", which the callers test with StartsWith.
+    /// beginning with "Error", which the callers test with StartsWith; an order or an upload that
+    /// fails so is not accepted.
     /// </summary>
     public IEnumerator SendRequest(WWWForm _form, string _reason)
     {
@@ -159,6 +160,19 @@ public class Requester : MonoBehaviour
         else
         {
             response = "Error:\r\n" + www.error;
+
+            // A request that never reached the store is neither an accepted order nor an upload.
+            if (_reason == "createOrder")
+            {
+                orderServerAnswer = response;
+                orderAccepted = false;
+            }
+
+            if (_reason == "uploadProgect")
+            {
+                uploadDesignProjectServerAnswer = response;
+                uploadDesignProjectAccepted = false;
+            }
         }
 
         print("Отправка запроса завершена. dataPath: " + Application.dataPath + " | script: " + storeScriptUri + " | reason: " + _reason + "\r\nresponse: " + response);
@@ -798,12 +812,6 @@ public class Requester : MonoBehaviour
         print(printText);
 
         yield return StartCoroutine(SendRequest(form, "createOrder"));
-
-        if (response.StartsWith("Error"))
-        {
-            orderServerAnswer = response;
-            orderAccepted = false;
-        }
 
         // On success the design project is mailed next, and that step is left to close the wait
         // window. On failure the server's reason is shown.

@@ -433,12 +433,6 @@ public class Social : MonoBehaviour
 			print("orderIndex (uploadProgect): " + links.parser.orderIndex);
 			yield return StartCoroutine(links.requester.SendRequest(form, "uploadProgect"));
 		}
-
-		if (links.requester.response.StartsWith("Error"))
-		{
-			links.requester.uploadDesignProjectServerAnswer = links.requester.response;
-			links.requester.uploadDesignProjectAccepted = false;
-		}
 		
 		links.guiManager.CloseWaitWindow();
 	}
