@@ -525,9 +525,8 @@ public class Exporter : MonoBehaviour
 		// and saving go through GDI+ and not through Unity textures.
 		memoryStream = new MemoryStream (pageTexture.EncodeToPNG());
 		pageImage = Image.FromStream (memoryStream, true, true);
-		// The stream is closed right after loading, and the Image still uses it afterwards. Keep
-		// the stream open if image reads fail.
-		memoryStream.Close (); memoryStream = null;
+		// The Image reads from the stream for as long as it lives, so the stream stays open; the
+		// cleanup after the export closes it.
 
 		if (_allowDestroyTexture)
 		{
