@@ -331,7 +331,8 @@ public class LayoutTests
 
 	/// <summary>
 	/// "Модерн пол" (0.6 x 0.6 m, sold by box at 2100) on the 2 x 2 m floor: 4 x 4 = 16 tiles,
-	/// 5.76 m2. Boxes come from the pieces in a box, or from the area of a box when that is 0.
+	/// 5.76 m2, with no reserve. Boxes come from the pieces in a box, or from the area of a box when
+	/// that is 0, with the reserve and without it.
 	/// </summary>
 	[Theory]
 	[InlineData(3, 1.44f, 6)]
@@ -352,6 +353,7 @@ public class LayoutTests
 		Assert.Equal(16, line.countTiles_withReserve);
 		Assert.Equal(_boxes, line.countBoxes_withReserve);
 		Assert.Equal(_boxes * 2100f, line.costTiles_withReserve);
+		Assert.Equal(_boxes * 2100f, line.costTiles_withoutReserve);
 	}
 
 	/// <summary>

@@ -172,6 +172,7 @@ public class Budgeter : MonoBehaviour
             {
                 if (budgetTicFromBudgeter.tic.ticAreaInBox != 0)
                 {
+                    budgetTicFromBudgeter.countBoxes_withoutReserve = Mathf.CeilToInt(budgetTicFromBudgeter.areaTiles_withoutReserve / budgetTicFromBudgeter.tic.ticAreaInBox);
                     budgetTicFromBudgeter.countBoxes_reserve = Mathf.CeilToInt(budgetTicFromBudgeter.areaTiles_reserve / budgetTicFromBudgeter.tic.ticAreaInBox);
                     budgetTicFromBudgeter.countBoxes_withReserve = Mathf.CeilToInt(budgetTicFromBudgeter.areaTiles_withReserve / budgetTicFromBudgeter.tic.ticAreaInBox);
                 }
