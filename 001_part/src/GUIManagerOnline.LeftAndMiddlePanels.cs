@@ -483,8 +483,8 @@ public partial class GUIManagerOnline : MonoBehaviour {
 		Vector2 size = tic.ticSize;
 		string sizeOnPalette = string.Empty;
 		
-		// Size is divided by the parser scale to get millimetres, then always shown in inches with
-		// up to one decimal, whatever measurement system is active.
+		// Size is divided by the parser scale to get millimetres, then shown with up to one decimal,
+		// in inches in the imperial systems and in millimetres in Metric (UnitsManager).
 		float width = size.x / links.parser.sizeScale;
 		float height = size.y / links.parser.sizeScale;
 				
